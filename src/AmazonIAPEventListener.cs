@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Amazon I AP event listener.
+/// </summary>
+public class AmazonIAPEventListener : MonoBehaviour
+{
+
+}

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Com.Scheduler;
-using P31RestKit;
 using UnityEngine;
 
 // This SpecialEventReward calls a store product Award() function when invoked

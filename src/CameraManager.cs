@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Cameraman;
 using UI;
-using UI.Prompt;
 using UnityEngine;
 using Inspector;
 using Bundles;

@@ -1,6 +1,4 @@
 using Audio;
-using DiaUI;
-using DiaUI.Core.Utils;
 using Inspector;
 using System;
 using System.Collections;

@@ -1,6 +1,5 @@
 using System;
 using Audio;
-using MathExpressions;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;

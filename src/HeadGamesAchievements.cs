@@ -1,6 +1,5 @@
 using Social;
 using System.Collections.Generic;
-using Stats;
 using UnityEngine;
 
 /// <summary>

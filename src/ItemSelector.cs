@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using TMPro;
 using UI;
 
-using Player;
 
 [System.Serializable]
 public class ItemSelector : MonoBehaviour

@@ -13,8 +13,6 @@ using UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using GameSettings = Data.CombatData.GameSettings;
-using MenuScreens;
-using PlayerID;
 using Prime31;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using P31RestKit;
 using UnityEngine.UI;
 using System;
 

@@ -2,7 +2,6 @@ using UI;
 using UnityEngine;
 using System;
 using System.Diagnostics.CodeAnalysis;
-using Zest.MashLab;
 
 #pragma warning disable 0414
 /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using DownloadableData;
 using UI;
 
 /// <summary>

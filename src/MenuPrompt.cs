@@ -73,7 +73,7 @@ public class MenuPrompt : UI.View
         Manager<ELVOFENAnalyticsManager>.Instance.LogNavigationEvent("menu", "more_button", "age_gate");
 
 		// The age gate threshold is 13.
-		UI.UIManager.ShowView<AgeGatePrompt>(UI.ViewLayers.Prompt,new AgeGateInfo(13));
+		UI.UIManager.ShowView<AgeGatePrompt>(UI.ViewLayers.Prompt,new UI.AgeGateInfo(13));
 	}
 	
 	/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Managers;
 using UnityEngine;
 
 //Spider man QTE, where a player has to drag to a certain direction when they see the indication on the sides.

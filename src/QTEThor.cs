@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.Managers;
 
 //Thor QTE, where there are points that bounces from one side of the other and player has to press when it's the best timing. Different number of points in each turn.
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Assets.Scripts.Managers;
 
 public class QTEThorHammerPart : MonoBehaviour
 {

@@ -64,7 +64,7 @@ public class RateGamePrompt : UI.View
             // this prompt closes.
             AgeGatePrompt.onAgeGate += (object o, AgeGatePrompt.Result result) => 
 			{ if (result == AgeGatePrompt.Result.SUCCESS) Application.OpenURL("mailto:support@company.example"); };
-            UI.UIManager.ShowView<AgeGatePrompt>(UI.ViewLayers.Prompt, new AgeGateInfo(13));
+            UI.UIManager.ShowView<AgeGatePrompt>(UI.ViewLayers.Prompt, new UI.AgeGateInfo(13));
         }
     }
 

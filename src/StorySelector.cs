@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using System.Collections;
-using Core;
 
 /// <summary>
 /// Represents a StorySelector (basically a pair of button and labels) to choose between one of the stories

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Audio;
-using Core;
 
 /// <summary>
 /// One comic cell; its animation must call AnimationEnded so the page can reveal the next cell.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Core;
 
 /// <summary>
 /// Reveals its cells in list order, each one after the previous cell's animation ends.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using DownloadableData;
 using UI;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using JsonFx.Json;
 using UI;
 
 public class CaptainInputStep : TutorialStep 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Core;
 using Localization;
 using System.IO;
 

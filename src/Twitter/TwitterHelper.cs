@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Security.Cryptography;
 using System;
 using System.Collections.Generic;
-using JsonFx.Json;
 using Localization;
 
 

@@ -1,0 +1,129 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UI;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The host: loads the first scene, runs the engine stand-in's frames and takes typed input.
+/// </summary>
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		EngineHost.Reset(args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "save"));
+		UIManager.OnShowedView += (view, info) => Console.WriteLine("[view] shown " + view.GetType().Name);
+		UIManager.OnClosedView += (view, info) => Console.WriteLine("[view] closed " + view.GetType().Name);
+		SceneManager.LoadScene("Main");
+		EngineHost.Advance(1f);
+		string line;
+		while (!EngineHost.HasQuit && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+			{
+				continue;
+			}
+			Console.WriteLine("> " + line);
+			try
+			{
+				if (!Run(words))
+				{
+					return;
+				}
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("! " + (e.InnerException ?? e).Message);
+			}
+			EngineHost.Step();
+		}
+	}
+
+	static bool Run(string[] words)
+	{
+		switch (words[0])
+		{
+			case "wait":
+				EngineHost.Advance(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+				break;
+			case "press":
+				Press(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+				break;
+			case "tap":
+				GameObject target = Object.FindObjectsOfType<Button>().Select(b => b.gameObject).FirstOrDefault(g => g.name == words[1]);
+				if (target == null)
+				{
+					Console.WriteLine("! no button " + words[1]);
+					break;
+				}
+				target.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+				break;
+			case "key":
+				EngineHost.PressKey(words[1]);
+				break;
+			case "pause":
+				EngineHost.SetFocus(false);
+				EngineHost.SetPaused(true);
+				break;
+			case "resume":
+				EngineHost.SetPaused(false);
+				EngineHost.SetFocus(true);
+				break;
+			case "views":
+				foreach (View view in Object.FindObjectsOfType<View>())
+				{
+					string buttons = string.Join(" ", view.GetComponentsInChildren<Button>().Select(b => b.gameObject.name));
+					Console.WriteLine(view.GetType().Name + ": " + buttons);
+				}
+				break;
+			case "quit":
+				return false;
+			default:
+				Console.WriteLine("! commands: wait S, press VIEW METHOD [ARG], tap OBJECT, key K, pause, resume, views, quit");
+				break;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Calls a handler of an open view by name, as a button's persistent listener does.
+	/// </summary>
+	static void Press(string viewName, string method, string arg)
+	{
+		View view = Object.FindObjectsOfType<View>().LastOrDefault(v => v.GetType().Name == viewName);
+		if (view == null)
+		{
+			Console.WriteLine("! no open view " + viewName);
+			return;
+		}
+		MethodInfo info = view.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			.FirstOrDefault(m => m.Name == method && m.GetParameters().Length == (arg == null ? 0 : 1));
+		if (info == null)
+		{
+			Console.WriteLine("! " + viewName + " has no " + method);
+			return;
+		}
+		object[] values = arg == null ? new object[0] : new[] { Convert(arg, info.GetParameters()[0].ParameterType) };
+		info.Invoke(view, values);
+	}
+
+	static object Convert(string arg, Type type)
+	{
+		if (type.IsEnum)
+		{
+			return Enum.Parse(type, arg, true);
+		}
+		if (typeof(Object).IsAssignableFrom(type))
+		{
+			return Object.FindObjectsOfType<GameObject>().Where(g => g.name == arg)
+				.Select(g => type == typeof(GameObject) ? (object)g : g.GetComponent(type)).FirstOrDefault();
+		}
+		return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+	}
+}

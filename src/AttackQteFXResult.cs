@@ -1,0 +1,7 @@
+/// <summary>
+/// The outcome of one QTE input.
+/// </summary>
+public class AttackQteFXResult
+{
+	public bool success;
+}

@@ -1,0 +1,10 @@
+namespace Bundles
+{
+	/// <summary>
+	/// What a bundle holds.
+	/// </summary>
+	public enum AssetBundleType
+	{
+		Products
+	}
+}

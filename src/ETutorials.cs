@@ -1,0 +1,8 @@
+public enum ETutorials
+{
+	MAIN,
+	SPIDER_MAN_INPUT,
+	IRON_MAN_INPUT,
+	GROOT_INPUT,
+	CAPTAIN_INPUT
+}

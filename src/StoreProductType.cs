@@ -1,0 +1,10 @@
+/// <summary>
+/// What a store product grants when awarded.
+/// </summary>
+public enum StoreProductType
+{
+	Hero,
+	Item,
+	ItemUnlock,
+	ValuePack
+}

@@ -1,0 +1,15 @@
+// Stands in for the Advanced Inspector editor plug-in's [Collection] attribute.
+using System;
+
+namespace Inspector
+{
+	public class CollectionAttribute : Attribute
+	{
+		public int Size;
+
+		public CollectionAttribute(int size)
+		{
+			Size = size;
+		}
+	}
+}

@@ -1,0 +1,15 @@
+// Stands in for the Advanced Inspector editor plug-in's [Restrict] attribute.
+using System;
+
+namespace Inspector
+{
+	public class RestrictAttribute : Attribute
+	{
+		public string MethodName;
+
+		public RestrictAttribute(string methodName)
+		{
+			MethodName = methodName;
+		}
+	}
+}

@@ -1,0 +1,44 @@
+// Stand-in for Unity's UnityEngine.Bounds.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Bounds : IEquatable<Bounds>
+	{
+		public Vector3 center;
+		public Vector3 extents;
+
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
+
+		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
+		public Vector3 min { get { return center - extents; } set { SetMinMax(value, max); } }
+		public Vector3 max { get { return center + extents; } set { SetMinMax(min, value); } }
+
+		public void SetMinMax(Vector3 min, Vector3 max)
+		{
+			extents = (max - min) * 0.5f;
+			center = min + extents;
+		}
+		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
+		public void Encapsulate(Bounds bounds) { Encapsulate(bounds.min); Encapsulate(bounds.max); }
+		public void Expand(float amount) { extents += new Vector3(amount, amount, amount) * 0.5f; }
+		public bool Contains(Vector3 p)
+		{
+			Vector3 a = min, b = max;
+			return p.x >= a.x && p.y >= a.y && p.z >= a.z && p.x <= b.x && p.y <= b.y && p.z <= b.z;
+		}
+		public bool Intersects(Bounds o)
+		{
+			return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
+		}
+
+		public static bool operator ==(Bounds a, Bounds b) { return a.center == b.center && a.extents == b.extents; }
+		public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
+
+		public bool Equals(Bounds other) { return center.Equals(other.center) && extents.Equals(other.extents); }
+		public override bool Equals(object other) { return other is Bounds b && Equals(b); }
+		public override int GetHashCode() { return center.GetHashCode() ^ (extents.GetHashCode() << 2); }
+		public override string ToString() { return string.Format("Center: {0}, Extents: {1}", center, extents); }
+	}
+}

@@ -1,0 +1,21 @@
+// Stand-in for Unity's UnityEngine.EventSystems.PointerEventData.
+namespace UnityEngine.EventSystems
+{
+	public class PointerEventData : BaseEventData
+	{
+		public enum InputButton
+		{
+			Left = 0,
+			Right = 1,
+			Middle = 2
+		}
+
+		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+
+		public int pointerId { get; set; } = -1;
+		public Vector2 position { get; set; }
+		public Vector2 delta { get; set; }
+		public Vector2 pressPosition { get; set; }
+		public InputButton button { get; set; }
+	}
+}

@@ -1,0 +1,20 @@
+// Stand-in for Unity's UnityEngine.Events.UnityEvent<T0>.
+using System;
+
+namespace UnityEngine.Events
+{
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> call in InvokePersistent(new object[] { arg0 }))
+			{
+				call(arg0);
+			}
+		}
+	}
+}

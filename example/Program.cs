@@ -19,6 +19,10 @@ public static class Program
 		EngineHost.Reset(args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "save"));
 		UIManager.OnShowedView += (view, info) => Console.WriteLine("[view] shown " + view.GetType().Name);
 		UIManager.OnClosedView += (view, info) => Console.WriteLine("[view] closed " + view.GetType().Name);
+		if (args.Length > 1)
+		{
+			FuseSDK.SetGameConfiguration(Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, string>>(File.ReadAllText(args[1])));
+		}
 		SceneManager.LoadScene("Main");
 		EngineHost.Advance(1f);
 		string line;
@@ -39,7 +43,7 @@ public static class Program
 			}
 			catch (Exception e)
 			{
-				Console.WriteLine("! " + (e.InnerException ?? e).Message);
+				Console.WriteLine("! " + (e.InnerException ?? e));
 			}
 			EngineHost.Step();
 		}
@@ -100,6 +104,12 @@ public static class Program
 		if (view == null)
 		{
 			Console.WriteLine("! no open view " + viewName);
+			return;
+		}
+		FieldInfo field = view.GetType().GetField(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		if (field != null && typeof(InputField).IsAssignableFrom(field.FieldType))
+		{
+			((InputField)field.GetValue(view)).text = arg ?? "";
 			return;
 		}
 		MethodInfo info = view.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)

@@ -13,6 +13,8 @@ namespace UnityEngine
 	{
 		const int MaxNest = 7;
 		internal static int placeholderDepth;
+		/// <summary>Fields that the data sets to null: they get no placeholder.</summary>
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<string>> keptNull = new System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<string>>();
 		static readonly Type[] core = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject), typeof(Transform), typeof(RectTransform), typeof(GameObject) };
 		static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
@@ -237,7 +239,8 @@ namespace UnityEngine
 			{
 				Type ft = f.FieldType;
 				object v = f.GetValue(obj);
-				if (IsEngine(f.DeclaringType))
+				HashSet<string> nulls;
+				if (IsEngine(f.DeclaringType) || keptNull.TryGetValue(obj, out nulls) && nulls.Contains(f.Name))
 				{
 					continue;
 				}
@@ -484,6 +487,10 @@ namespace UnityEngine
 				try
 				{
 					FieldInfo f = Array.Find(Fields(type), x => x.Name == p.Name);
+					if (f != null && p.Value.Type == JTokenType.Null)
+					{
+						keptNull.GetOrCreateValue(target).Add(f.Name);
+					}
 					if (f != null)
 					{
 						f.SetValue(target, Read(p.Value, f.FieldType, tree, f.FieldType.IsValueType ? f.GetValue(target) : null));

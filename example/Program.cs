@@ -60,16 +60,41 @@ public static class Program
 				Press(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
 				break;
 			case "tap":
-				GameObject target = Object.FindObjectsOfType<Button>().Select(b => b.gameObject).FirstOrDefault(g => g.name == words[1]);
+				GameObject target = Object.FindObjectsOfType<Button>().Select(b => b.gameObject).Where(g => g.name == words[1]).Skip(words.Length > 2 ? int.Parse(words[2]) - 1 : 0).FirstOrDefault();
 				if (target == null)
 				{
+					// A tap on an object with a collider (an attack target) is Unity's OnMouseDown.
+					target = Object.FindObjectsOfType<Collider>().Select(c => c.gameObject).FirstOrDefault(g => g.name == words[1] || g.name == words[1] + "(Clone)");
+					if (target != null)
+					{
+						target.SendMessage("OnMouseDown");
+						break;
+					}
 					Console.WriteLine("! no button " + words[1]);
 					break;
 				}
 				target.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
 				break;
+			case "click":
+				EngineHost.SetMouseButton(0, true);
+				EngineHost.Step();
+				EngineHost.SetMouseButton(0, false);
+				break;
+			case "mouse":
+				EngineHost.SetMousePosition(new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), 0f));
+				if (words.Length > 3)
+				{
+					EngineHost.SetMouseButton(0, words[3] == "down");
+				}
+				break;
 			case "key":
 				EngineHost.PressKey(words[1]);
+				break;
+			case "online":
+				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+				break;
+			case "offline":
+				Application.internetReachability = NetworkReachability.NotReachable;
 				break;
 			case "pause":
 				EngineHost.SetFocus(false);
@@ -83,13 +108,15 @@ public static class Program
 				foreach (View view in Object.FindObjectsOfType<View>())
 				{
 					string buttons = string.Join(" ", view.GetComponentsInChildren<Button>().Select(b => b.gameObject.name));
-					Console.WriteLine(view.GetType().Name + ": " + buttons);
+					// What the view holds that was made at run time, e.g. the tutorial's hands and arrows.
+					string made = string.Join(" ", view.GetComponentsInChildren<Transform>().Where(t => t != view.transform && t.name.EndsWith("(Clone)")).Select(t => t.name));
+					Console.WriteLine(view.GetType().Name + ": " + buttons + (made.Length > 0 ? " | " + made : ""));
 				}
 				break;
 			case "quit":
 				return false;
 			default:
-				Console.WriteLine("! commands: wait S, press VIEW METHOD [ARG], tap OBJECT, key K, pause, resume, views, quit");
+				Console.WriteLine("! commands: wait S, press VIEW METHOD [ARG], tap OBJECT [N], click, mouse X Y [down|up], key K, online, offline, pause, resume, views, quit");
 				break;
 		}
 		return true;

@@ -20,12 +20,6 @@ public class AwardItem : SpecialEventStepReward
 	{
 	    for(int i = 0; i < quantity; i++)
 	    {
-        // Products of type Item are skipped on every pass, so an Item product is never granted
-        // here.
-        if (itemToAward.type == StoreProductType.Item)
-        {
-          continue;
-        }
         itemToAward.Award();
       }
 		if (awardOnNextResultScreen) {
@@ -37,6 +31,7 @@ public class AwardItem : SpecialEventStepReward
 			}
 
 		}
+		AwardDone();
 	}
 
 	void OnClosePrompt (object sender, object value)

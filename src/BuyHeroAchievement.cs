@@ -21,9 +21,9 @@ public class BuyHeroAchievement : AchievementBase {
 
     void Purchase(string id, int transactionStateId)
     {
-        // id must parse as an int or int.Parse throws. Only purchases whose id is now an unlocked
-        // hero count.
-        if (Manager<CharacterManager>.Instance.IsIdUnlocked(int.Parse(id)))
+        // id is the product's store id. Only purchases whose product's hero is now unlocked count.
+        StoreProduct product = System.Array.Find(Manager<StoreManager>.Instance.storeProducts, x => x.StoreID == id);
+        if (product != null && Manager<CharacterManager>.Instance.IsIdUnlocked(product.heroID))
             heroCount++;
     }
 }

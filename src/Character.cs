@@ -264,11 +264,11 @@ public class Character : MonoBehaviour
       {
         return;
       }
-      // OnReceiveHit fires before clamping and receives the new, unclamped value, not the damage
-      // dealt. For example, hp 50 set to -20 passes -20 while hp is stored as 0.
+      // OnReceiveHit fires before clamping and receives the damage dealt, unclamped. For example,
+      // hp 50 set to -20 passes 70 while hp is stored as 0.
       if (value < hp && OnReceiveHit != null)
       {
-        OnReceiveHit(this, value);
+        OnReceiveHit(this, hp - value);
       }
       float oldHP = hp;
       hp = Mathf.Clamp(value, 0, maxHP);
@@ -1215,9 +1215,7 @@ public class Character : MonoBehaviour
       case "angry":
         lWantedPrefab = headCharDef.Head.AngryHeadPrefab;
         break;
-      // The case label matches the lowercased argument, so callers must pass that exact spelling
-      // to get the surprised head.
-      case "suprised":
+      case "surprised":
         lWantedPrefab = headCharDef.Head.SurprisedHeadPrefab;
         break;
       case "impressed":

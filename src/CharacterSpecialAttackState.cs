@@ -101,7 +101,7 @@ public class CharacterSpecialAttackState : CharacterCombatActionState
 	/// </summary>
 	public void OnAnimDone()
 	{
-		if (!IsCurrent)
+		if (!IsCurrent || !played)
 		{
 			return;
 		}

@@ -193,6 +193,7 @@ public class CombatHUDScreen : View
 
 	public void SetSpecialVisual(int heroId)
 	{
+		currentSpecialHeroID = heroId;
 		specialButton.SetImage(heroId);
 	}
 

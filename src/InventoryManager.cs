@@ -120,11 +120,28 @@ public class InventoryManager : Manager<InventoryManager>
 	}
 
 	/// <summary>
-	/// Reserves one item of the type, used in the current fight.
+	/// Reserves one item of the type and applies it to the player's fighter: HP and special energy by
+	/// its ratios, its damage boost, its combat effect and its character switch.
 	/// </summary>
 	public void UseItem(SubItemType type)
 	{
 		usedItems.Add(type);
+
+		StoreProduct item = GetItemProduct(type);
+		CombatManager combat = Manager<CombatManager>.Instance;
+		Character player = combat.playerHero;
+		player.Hp += player.MaxHP * item.healthRatioRecover;
+		player.SpecialMoveEnergy += player.MaxSpecialMoveEnergy * item.powerRatioRecover;
+		player.GiveDamageBoost(item.multiplierDuration, item.damageMultiplier);
+		player.PlayFX(item.FeedbackFX);
+		if (item.IsItemWithEffect())
+		{
+			combat.ActivateCombatEffect(item.combatEffect);
+		}
+		if (item.IsItemWithSwitch())
+		{
+			combat.SwitchCharacter(item.characterSwitch);
+		}
 	}
 
 	/// <summary>

@@ -375,8 +375,8 @@ public class LoadingScreen : UI.View
     {
         // totalDownloadStep is at least 1 here, because progress only arrives while a download is
         // queued.
-        float globalStep = 100 / totalDownloadStep;
-        float progressStep = completedDownloadStep / totalDownloadStep;
+        float globalStep = 1f / totalDownloadStep;
+        float progressStep = (float)completedDownloadStep / totalDownloadStep;
         progressStep += globalStep * progress;
         currentLoadingLimit = progressStep;
     }

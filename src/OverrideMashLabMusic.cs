@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Adds no actions, and with an empty list BeginStep would index past the end.
+/// Sets the music the Mash Lab plays.
 /// </summary>
 public class OverrideMashLabMusic : SpecialEventStep
 {
@@ -9,6 +9,12 @@ public class OverrideMashLabMusic : SpecialEventStep
 
 	protected override void InitStep()
 	{
+		actionList.Add(new CallFunction(GetStep, "OverrideMusic"));
+	}
+
+	public void OverrideMusic()
+	{
+		Manager<MashLabManager>.Instance.music = music;
 	}
 
 	public override void SetAsDone()

@@ -116,15 +116,14 @@ public class QTEMagnet : QTE
         mTargetList.Clear();
 
         CombatHUDScreen combatHud = Manager<CombatManager>.Instance.CombatHud;
-        // The HUD shows Collected over TotalSpawn, e.g. 13 of 20 gives 65, while the callback gets
-        // mResult.
+        // The HUD shows Collected over TotalSpawn, e.g. 13 of 20 gives 65, and the callback 0.65.
         var result = Mathf.RoundToInt(100.0f * (float) Collected  / (float) TotalSpawn);
         combatHud.PlaySpecialInputResult(result, new Vector2(0.5f, 0.5f));
         Audio.AudioManager.Stop(grootLoop);
 
         if (callback != null)
         {
-            callback(mResult);
+            callback(mResult / 100);
         }
         // Destroying this object runs OnDestroy, which clears any collect effects still waiting
         // out their second.

@@ -219,8 +219,7 @@ public class QTESpider : QTE
             yield return null;
         }
 
-        // The score is hits over webToShoot, e.g. 3 of 4 gives 75. The callback still receives
-        // 1.0.
+        // The score is hits over webToShoot, e.g. 3 of 4 gives 75 and the callback 0.75.
         var result = Mathf.RoundToInt(100.0f * ((float)connectCount / (float)webToShoot));
         combatHud.PlaySpecialInputResult(result, new Vector2(0.5f, 0.5f));
         MasterAnimator.SetTrigger("out");
@@ -234,7 +233,7 @@ public class QTESpider : QTE
 
         if (callback != null)
         {
-            callback(1.0);
+            callback(connectCount / (double)webToShoot);
         }
         // Destroying Parent also ends this component, so the callback is made first.
         Destroy(Parent);

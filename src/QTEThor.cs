@@ -121,7 +121,7 @@ public class QTEThor : QTE
 
         if (callback != null)
         {
-            callback(finalResult);
+            callback(finalResult / 100.0);
         }
     }
 

@@ -136,6 +136,7 @@ public class ResultScreen : View
 		Manager<ELVOFENAnalyticsManager>.Instance.LogTimingEvent(string.Empty);
 		Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage = characterStory + "_" + characterHead + "_level_" + levelTag + "_" + outcomeTag;
 		Manager<ELVOFENAnalyticsManager>.Instance.LogPageViewEvent(Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage);
+		Manager<SpecialEventManager>.Instance.AwardResultScreenRewards();
 	}
 
 	private void OnDestroy()

@@ -49,8 +49,11 @@ public class SpecialEventManager : Manager<SpecialEventManager> {
     /// <returns>The for BS f manager.</returns>
     IEnumerator WaitForBSFManager()
     {
-        // Waits one frame only; nothing shown here calls OnBSFInitCompleted afterwards.
-        yield return null;
+        // The loading screen's end stands for the manager's initialisation; the tutorials exist
+        // by then.
+        while (!Manager<CameraManager>.Instance.loadingComplete)
+            yield return null;
+        OnBSFInitCompleted();
     }
 
     /// <summary>

@@ -689,7 +689,7 @@ public class StoreManager : Manager<StoreManager>
     {
         IsProcessingRequest = false;
         if (OnPurchaseFailed != null)
-            OnPurchaseFailed(transaction, -1);
+            OnPurchaseFailed(transaction, -2);
 
         if (transaction == "BILLING_RESPONSE_RESULT_USER_CANCELED")
         {

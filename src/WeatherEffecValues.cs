@@ -24,7 +24,7 @@ public class CityWeather : MonoBehaviour {
                 // Reseeds the global Unity generator from the clock, which affects every other
                 // Random call after this. The cast keeps only the low 32 bits of the tick count.
                 UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks;
-                int weatherID = UnityEngine.Random.Range(1, 3);
+                int weatherID = UnityEngine.Random.Range(1, 4);
                 Debug.Log("Random city weather id:  " + weatherID);
 
                 if (weatherID == 2)
@@ -76,7 +76,7 @@ public class ForestWeather : MonoBehaviour
             case ELevelWeather.RANDOM:
                 // Reseeds the shared Unity generator from the current tick count.
                 UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks;
-                int weatherID = UnityEngine.Random.Range(1, 3);
+                int weatherID = UnityEngine.Random.Range(1, 4);
 
                 if (weatherID == 2)
                     weather = dayNormalPrefab.Object;
@@ -125,7 +125,7 @@ public class MountainWeather : MonoBehaviour
             case ELevelWeather.RANDOM:
                 // Reseeds the shared Unity generator from the current tick count.
                 UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks;
-                int weatherID = UnityEngine.Random.Range(1, 3);
+                int weatherID = UnityEngine.Random.Range(1, 4);
 
                 if (weatherID == 2)
                     weather = dayNormalPrefab.Object;
@@ -174,7 +174,7 @@ public class SpaceStationWeather : MonoBehaviour
             case ELevelWeather.RANDOM:
                 // Reseeds the shared Unity generator from the current tick count.
                 UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks;
-                int weatherID = UnityEngine.Random.Range(1, 3);
+                int weatherID = UnityEngine.Random.Range(1, 4);
 
                 if (weatherID == 2)
                     weather = dayNormalPrefab.Object;

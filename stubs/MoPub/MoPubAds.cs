@@ -5,14 +5,19 @@ using System.Collections.Generic;
 
 public static class MoPub
 {
-	static readonly HashSet<string> requestedVideos = new HashSet<string>();
-	static readonly HashSet<string> requestedInterstitials = new HashSet<string>();
-	static readonly HashSet<string> loadedVideos = new HashSet<string>();
-	static readonly HashSet<string> loadedInterstitials = new HashSet<string>();
+	static readonly List<string> requestedVideos = new List<string>();
+	static readonly List<string> requestedInterstitials = new List<string>();
+	static readonly List<string> loadedVideos = new List<string>();
+	static readonly List<string> loadedInterstitials = new List<string>();
+
+	static void Add(List<string> adUnits, string adUnitId)
+	{
+		if (!adUnits.Contains(adUnitId)) adUnits.Add(adUnitId);
+	}
 
 	public static void requestRewardedVideo(string adUnitId)
 	{
-		requestedVideos.Add(adUnitId);
+		Add(requestedVideos, adUnitId);
 	}
 
 	public static bool hasRewardedVideo(string adUnitId)
@@ -34,7 +39,7 @@ public static class MoPub
 
 	public static void requestInterstitialAd(string adUnitId)
 	{
-		requestedInterstitials.Add(adUnitId);
+		Add(requestedInterstitials, adUnitId);
 	}
 
 	public static void showInterstitialAd(string adUnitId)
@@ -57,14 +62,14 @@ public static class MoPub
 		{
 			if (adUnitId != null && id != adUnitId) continue;
 			requestedVideos.Remove(id);
-			loadedVideos.Add(id);
+			Add(loadedVideos, id);
 			MoPubManager.RaiseRewardedVideoLoaded(id);
 		}
 		foreach (string id in new List<string>(requestedInterstitials))
 		{
 			if (adUnitId != null && id != adUnitId) continue;
 			requestedInterstitials.Remove(id);
-			loadedInterstitials.Add(id);
+			Add(loadedInterstitials, id);
 			MoPubManager.RaiseInterstitialLoaded(id);
 		}
 	}

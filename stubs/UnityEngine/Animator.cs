@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Animator: keeps its parameters and sends the messages its controller lists for a trigger, bool or state.
+// Stand-in for Unity's UnityEngine.Animator: keeps its parameters and sends the messages its controller lists for a trigger, bool or state ("Entry": the default state, on enable).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -10,6 +10,7 @@ namespace UnityEngine
 		sealed class Pending
 		{
 			internal string send;
+			internal string arg;
 			internal float left;
 		}
 
@@ -88,7 +89,7 @@ namespace UnityEngine
 			{
 				if (e.on != null && match(e))
 				{
-					pending.Add(new Pending { send = e.send, left = e.after });
+					pending.Add(new Pending { send = e.send, arg = e.arg, left = e.after });
 				}
 			}
 		}
@@ -101,10 +102,13 @@ namespace UnityEngine
 				p.left -= deltaTime * speed;
 				if (p.left <= EngineHost.Epsilon && pending.Remove(p))
 				{
-					gameObject.SendMessage(p.send);
+					int n;
+					gameObject.SendMessage(p.send, p.arg != null && int.TryParse(p.arg, out n) ? (object)n : p.arg);
 				}
 			}
 		}
+
+		void OnEnable() { Fire(e => e.on == "Entry"); }
 
 		void OnDisable() { pending.Clear(); }
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.RuntimeAnimatorController: Animators/NAME.json lists its clips' messages {"on","after","send"}.
+// Stand-in for Unity's UnityEngine.RuntimeAnimatorController: Animators/NAME.json lists its clips' messages {"on","after","send","arg"}.
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +12,8 @@ namespace UnityEngine
 			public string on;
 			public float after;
 			public string send;
+			/// <summary>The message's argument, as an animation event's: an int (also for an enum parameter) or a string.</summary>
+			public string arg;
 		}
 
 		public List<AnimatorEvent> events = new List<AnimatorEvent>();

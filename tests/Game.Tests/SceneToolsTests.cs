@@ -1,45 +1,106 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class SceneToolsTests
 {
-	public SceneToolsTests()
+	[Fact]
+	public void ALoftAlongATwoNodeSplineHasTheRingsAndQuadsOfItsProfile()
 	{
-		EngineHost.Reset(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-tools"));
-	}
+		GameStart.Boot(GameStart.NewFolder());
+		GameObject road = new GameObject("Road");
+		road.SetActive(false);
+		Pathing.Spline spline = road.AddComponent<Pathing.Spline>();
+		spline.nodes.Add(new Pathing.Spline.Node { position = Vector3.zero });
+		spline.nodes.Add(new Pathing.Spline.Node { position = new Vector3(0f, 0f, 10f) });
+		road.AddComponent<MeshFilter>();
+		road.AddComponent<MeshCollider>();
+		Loft loft = road.AddComponent<Loft>();
+		loft.GenerateCollision = true;
+		loft.a = loft.b = loft.c = loft.d = 1f;
+		road.SetActive(true);
+		EngineHost.Step();
 
-	static GameObject Quad(Transform parent, Vector3 position, Material material)
-	{
-		GameObject go = new GameObject("quad");
-		go.transform.parent = parent;
-		go.transform.localPosition = position;
-		Mesh mesh = new Mesh();
-		mesh.vertices = new[] { Vector3.zero, Vector3.right, Vector3.up, new Vector3(1, 1, 0) };
-		mesh.triangles = new[] { 0, 2, 1, 2, 3, 1 };
-		go.AddComponent<MeshFilter>().sharedMesh = mesh;
-		go.AddComponent<MeshRenderer>().sharedMaterial = material;
-		return go;
+		// 12 rings of the 19-point road profile, 6 rings of the 6-point collision profile.
+		Assert.Equal(12 * 19, loft.mf.sharedMesh.vertices.Length);
+		Assert.Equal(11 * 18 * 6, loft.mf.sharedMesh.triangles.Length);
+		Assert.Equal(6 * 6, loft.mc.sharedMesh.vertices.Length);
+		Assert.Equal(5 * 5 * 6, loft.mc.sharedMesh.triangles.Length);
+		Assert.Equal(10f, loft.mf.sharedMesh.vertices.Max(v => v.z), 3);
 	}
 
 	[Fact]
-	public void CombineChildrenMergesMeshesPerMaterial()
+	public void AnLSystemOfTwoIterationsSpawnsItsRuleTwice()
 	{
-		GameObject target = new GameObject("target");
-		target.transform.position = new Vector3(1, 0, 0);
-		Material red = new Material(Shader.Find("Standard")) { name = "red" };
-		Material blue = new Material(Shader.Find("Standard")) { name = "blue" };
-		GameObject a = Quad(target.transform, Vector3.zero, red);
-		Quad(target.transform, new Vector3(2, 0, 0), red);
-		Quad(target.transform, Vector3.zero, blue);
+		GameStart.Boot(GameStart.NewFolder());
+		// The rule: a seed grows two twigs, a twig grows two leaves.
+		GameObject leaf = new GameObject("Leaf");
+		GameObject twig = new GameObject("Twig");
+		twig.AddComponent<LsysSpawner>().target = new[]
+		{
+			new LsysTarget { prefabs = leaf, targetPos = Vector3.up, targetScale = Vector3.one },
+			new LsysTarget { prefabs = leaf, targetPos = Vector3.right, targetScale = Vector3.one },
+		};
+		GameObject seed = new GameObject("Seed");
+		LsysSpawner rule = seed.AddComponent<LsysSpawner>();
+		rule.target = new[]
+		{
+			new LsysTarget { prefabs = twig, targetPos = Vector3.up, targetScale = Vector3.one },
+			new LsysTarget { prefabs = twig, targetPos = Vector3.left, targetScale = Vector3.one },
+		};
+		GameObject tree = new GameObject("Tree");
+		tree.SetActive(false);
+		Lsys lsys = tree.AddComponent<Lsys>();
+		lsys.Roots = new System.Collections.Generic.List<LsysSpawner> { rule };
+		lsys.Iteration = 2;
+		tree.SetActive(true);
+		EngineHost.Step(3);
 
-		Transform root = MeshCombiner.CombineChildren(target.transform);
+		LsysSpawned[] spawned = Object.FindObjectsOfType<LsysSpawned>();
+		Assert.Equal(2 + 4, spawned.Length);
+		Assert.All(spawned, s => Assert.NotNull(s.transform.parent));
+		Assert.Equal(2, spawned.Count(s => s.ParentTo == seed.transform));
+	}
 
-		Assert.Equal(1, root.childCount);
-		Mesh combined = root.GetChild(0).GetComponent<MeshFilter>().sharedMesh;
-		Assert.Equal(8, combined.vertices.Length);
-		Assert.Equal(12, combined.triangles.Length);
-		Assert.Equal(new Vector3(3, 0, 0), combined.vertices[5]);
-		Assert.False(a.GetComponent<MeshRenderer>().enabled);
-		Assert.Same(red, root.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial);
+	[Fact]
+	public void CombiningChildrenMergesTheirMeshesPerMaterial()
+	{
+		GameStart.Boot(GameStart.NewFolder());
+		GameObject parent = new GameObject("Props");
+		Material stone = new Material((Shader)null) { name = "Stone" };
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject child = new GameObject("Rock" + i);
+			child.transform.SetParent(parent.transform);
+			child.transform.localPosition = new Vector3(i * 3f, 0f, 0f);
+			Mesh mesh = new Mesh();
+			mesh.vertices = new[] { Vector3.zero, Vector3.up, Vector3.right };
+			mesh.triangles = new[] { 0, 1, 2 };
+			child.AddComponent<MeshFilter>().sharedMesh = mesh;
+			child.AddComponent<MeshRenderer>().sharedMaterial = stone;
+		}
+
+		Transform root = MeshCombiner.CombineChildren(parent.transform);
+
+		MeshFilter combined = root.Find("Combined_Stone").GetComponent<MeshFilter>();
+		Assert.Equal(6, combined.sharedMesh.vertices.Length);
+		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, combined.sharedMesh.triangles);
+		Assert.Equal(new Vector3(4f, 0f, 0f), combined.sharedMesh.vertices[5]);
+		Assert.False(parent.transform.Find("Rock0").GetComponent<MeshRenderer>().enabled);
+	}
+
+	[Fact]
+	public void ACameraShakeMovesTheCameraAndReturnsIt()
+	{
+		GameStart.Boot(GameStart.NewFolder());
+		Transform camera = Manager<CameraManager>.Instance.MainCameraBehaviour.transform;
+		Vector3 still = camera.position;
+
+		Manager<CameraManager>.Instance.DoCamShake(0.3f);
+		EngineHost.Advance(0.2f);
+		Assert.NotEqual(still, camera.position);
+
+		EngineHost.Advance(0.5f);
+		Assert.Equal(still, camera.position);
 	}
 }

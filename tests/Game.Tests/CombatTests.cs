@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UI;
+using Xunit;
+
+public class CombatTests
+{
+	/// <summary>
+	/// Starts level 1 of story 1 as the level screen does, with the player's mash of that hero, and
+	/// runs until the countdown is over. Brawl and enemy special chances are set on the level's settings.
+	/// </summary>
+	internal static CombatManager StartFight(int heroId = 1, float brawlChance = 0f, float enemySpecialChance = 0f)
+	{
+		GameStart.ToMenu();
+		LevelManager levels = Manager<LevelManager>.Instance;
+		CombatManager combat = Manager<CombatManager>.Instance;
+		LevelDefinition level = levels.GetStory(1).levels[0];
+		combat.mCurrentStoryHeroId = 1;
+		combat.playerMashData = new MashedCharacterData(heroId);
+		levels.story = levels.GetStory(1);
+		levels.SetSelectedLevel(level);
+		CombatSettings settings = level.GetEasySetting();
+		Set(settings, "baseChanceToStartMashBrawl", brawlChance);
+		Set(settings, "incrementChanceToStartMashBrawl", 0f);
+		Set(settings, "enemyBaseChanceOfDoingSpecial", enemySpecialChance);
+		Set(settings, "enemyChanceOfDoingSpecialIncrement", 0f);
+		TransitionModal.ShowTransition();
+		levels.LoadLevel(level, LevelManager.Difficulty.Easy);
+		Until(() => combat.CombatHud != null && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
+		return combat;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+
+	internal static T Get<T>(object target, string field)
+	{
+		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+	}
+
+	/// <summary>Presses and releases the mouse button, as a tap on the screen.</summary>
+	internal static void Click()
+	{
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.Step();
+		EngineHost.SetMouseButton(0, false);
+		EngineHost.Step();
+	}
+
+	/// <summary>
+	/// Plays frames until the condition holds: taps each attack target when hitAttacks, and taps in
+	/// the defense windows when block.
+	/// </summary>
+	internal static void Play(Func<bool> until, bool hitAttacks, bool block, float seconds = 60f)
+	{
+		AttackQteFX tapped = null;
+		Until(delegate
+		{
+			AttackQteFX target = UnityEngine.Object.FindObjectOfType<AttackQteFX>();
+			if (hitAttacks && target != null && target != tapped && Get<Animator>(target, "mAnimator") != null)
+			{
+				tapped = target;
+				target.SendMessage("OnMouseDown");
+			}
+			DefenseQTE defense = Manager<QuickTimeEventManager>.Instance.GetDefenseQTE();
+			if (block && defense != null)
+			{
+				System.Collections.Generic.List<float> positions = Get<System.Collections.Generic.List<float>>(defense, "inputPositions");
+				int next = defense.Results.Count;
+				if (next < positions.Count && Math.Abs(Get<float>(defense, "clock") + Manager<CombatManager>.Instance.DefenseQTESpeed * EngineHost.FrameTime - positions[next]) < 0.05f)
+				{
+					Click();
+				}
+			}
+			return until();
+		}, seconds);
+	}
+
+	/// <summary>Runs frames until the condition holds, or fails.</summary>
+	internal static void Until(Func<bool> condition, float seconds)
+	{
+		for (float t = 0; t < seconds; t += EngineHost.FrameTime)
+		{
+			if (condition())
+			{
+				return;
+			}
+			EngineHost.Step();
+		}
+		CombatManager c = Manager<CombatManager>.Instance;
+		throw new Exception("timed out " + (c.playerHero == null ? "" : c.playerHero.Machine.CurrentState + " " + c.playerHero.Hp + " " + c.enemyHero.Machine.CurrentState + " " + c.enemyHero.Hp + " " + c.waitingForActionEnd));
+	}
+
+	[Fact]
+	public void LandedAttacksKnockTheEnemyOutAndWin()
+	{
+		CombatManager combat = StartFight();
+		bool won = false;
+		CombatManager.OnCombatWon += delegate { won = true; };
+		Character enemy = combat.enemyHero;
+		float damage = combat.playerHero.Damage;
+		List<float> hits = new List<float>();
+		enemy.OnHPChanged += delegate(object sender, float delta) { hits.Add(-delta); };
+
+		Play(() => won, true, true);
+
+		Assert.Equal(0f, enemy.Hp);
+		Assert.True(hits.Count >= 2);
+		Assert.All(hits.GetRange(0, hits.Count - 1), hit => Assert.InRange(hit, damage * 0.25f, damage * 0.5f));
+		Assert.Equal("-" + (int)hits[hits.Count - 2], combat.CombatHud.enemyLifeBar.damage.text);
+		GameStart.WaitFor<ResultScreen>(5f);
+	}
+
+	[Fact]
+	public void TurnsAlternateAndABlockedStrikeCostsLessThanAMissedOne()
+	{
+		UnityEngine.Random.InitState(3);
+		CombatManager combat = StartFight();
+		Set(combat.CombatSettings.EnemySettings[0], "enemyHP", 100000f);
+		combat.enemyHero.CalculateStats(combat.CombatSettings.EnemySettings[0]);
+		Character player = combat.playerHero;
+		float enemyDamage = combat.enemyHero.Damage;
+		List<string> turns = new List<string>();
+		List<float> missed = new List<float>();
+		List<float> blocked = new List<float>();
+		bool block = false;
+		player.OnHPChanged += delegate(object sender, float delta) { (block ? blocked : missed).Add(-delta); };
+		CharacterState last = null;
+		Func<bool> enemyTurnDone = delegate
+		{
+			foreach (Character c in new[] { player, combat.enemyHero })
+			{
+				if (c.Machine.CurrentState is CharacterMeleeAttackState && c.Machine.CurrentState != last)
+				{
+					last = c.Machine.CurrentState;
+					turns.Add(c.isPlayer ? "player" : "enemy");
+				}
+			}
+			return turns.Count > 0 && turns[turns.Count - 1] == "player" && turns.FindAll(t => t == "enemy").Count == (block ? 2 : 1);
+		};
+
+		Play(enemyTurnDone, false, false);
+		block = true;
+		Play(enemyTurnDone, false, true);
+
+		Assert.Equal(new[] { "player", "enemy", "player", "enemy", "player" }, turns);
+		Assert.NotEmpty(missed);
+		Assert.All(missed, hit => Assert.InRange(hit, enemyDamage * 0.25f, enemyDamage * 0.5f));
+		Assert.NotEmpty(blocked);
+		Assert.All(blocked, hit => Assert.InRange(hit, enemyDamage * 0.05f, enemyDamage * 0.24f));
+		Assert.Equal("-" + (int)blocked[blocked.Count - 1], combat.CombatHud.playerLifeBar.damage.text);
+	}
+
+	[Fact]
+	public void TheSecondWaveSpawnsAfterTheFirstEnemyIsKnockedOut()
+	{
+		CombatManager combat = StartFight();
+		EnemySetting second = new EnemySetting();
+		second.EnemyMash = new MashedCharacterData(1002);
+		Set(second, "enemyHP", 700f);
+		combat.CombatSettings.EnemySettings.Add(second);
+		bool won = false;
+		CombatManager.OnCombatWon += delegate { won = true; };
+		Character first = combat.enemyHero;
+
+		Play(() => combat.enemyHero != first && combat.enemyHero != null, true, true);
+		Assert.Equal(1002, combat.enemyHero.MashDef.headId);
+		Assert.Equal(700f, combat.enemyHero.Hp);
+		Assert.False(won);
+
+		Play(() => won, true, true);
+		combat.CombatSettings.EnemySettings.Remove(second);
+	}
+
+	[Fact]
+	public void AHeavyEnemyStrikeKnocksThePlayerOutAndTheFightIsLost()
+	{
+		CombatManager combat = StartFight();
+		bool lost = false;
+		CombatManager.OnCombatLost += delegate { lost = true; };
+		Set(combat.enemyHero, "damage", 100000f);
+		Set(combat.enemyHero, "hp", 100000f);
+		Set(combat.enemyHero, "maxHP", 100000f);
+
+		Play(() => lost, false, false);
+
+		Assert.Equal(0f, combat.playerHero.Hp);
+		Assert.True(combat.PlayerKO);
+		GameStart.WaitFor<ResultScreen>(5f);
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndLeavingReturnsToTheMap()
+	{
+		CombatManager combat = StartFight();
+
+		EngineHost.SetPaused(true);
+		PausePrompt pause = GameStart.WaitFor<PausePrompt>(1f);
+		Assert.Equal(0f, Time.timeScale);
+		GameStart.Tap(pause, "playButton");
+		Assert.Equal(1f, Time.timeScale);
+
+		Assert.True(combat.CombatHud.gameObject.activeInHierarchy, string.Join(",", Array.ConvertAll(combat.CombatHud.GetComponentsInChildren<UnityEngine.UI.Button>(true), b => b.name + b.gameObject.activeInHierarchy)));
+		GameStart.Tap(combat.CombatHud, "pauseButton");
+		pause = GameStart.WaitFor<PausePrompt>(1f);
+		GameStart.Tap(pause, "leaveButton");
+		GameStart.Tap(GameStart.WaitFor<GenericTextPrompt>(2f), "yesButton");
+
+		GameStart.WaitFor<LevelScreen>(10f);
+		Assert.False(combat.isInCombat);
+		Assert.Equal(1f, Time.timeScale);
+	}
+}

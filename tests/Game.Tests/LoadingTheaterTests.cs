@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UI;
+using Xunit;
+
+public class LoadingTheaterTests
+{
+	/// <summary>A PNG header of a 4x3 picture: enough for a texture to take its size.</summary>
+	static readonly byte[] Still = { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 4, 0, 0, 0, 3, 8, 6, 0, 0 };
+	static readonly byte[] Movie = Encoding.ASCII.GetBytes("movie");
+
+	/// <summary>The remote configuration naming one downloadable video and its still on loopback.</summary>
+	static Dictionary<string, string> VideoConfig()
+	{
+		Dictionary<string, string> config = new Dictionary<string, string>(GameStart.NoTutorials);
+		config["Video_Short3"] = "{url=\"http://127.0.0.1/short3.mp4\", image=\"http://127.0.0.1/short3.png\", description=\"VIDEO_3\"}";
+		return config;
+	}
+
+	/// <summary>
+	/// A plain HTTP server on 127.0.0.1:80 (the port Downloader asks) for the two files; a body
+	/// waits for the gate after its first half when one is given.
+	/// </summary>
+	static TcpListener Serve(ManualResetEventSlim gate = null)
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 80);
+		listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+		listener.Start();
+		new Thread(() =>
+		{
+			try
+			{
+				while (true)
+				{
+					TcpClient client = listener.AcceptTcpClient();
+					new Thread(() => Answer(client, gate)) { IsBackground = true }.Start();
+				}
+			}
+			catch (SocketException)
+			{
+			}
+		}) { IsBackground = true }.Start();
+		return listener;
+	}
+
+	static void Answer(TcpClient client, ManualResetEventSlim gate)
+	{
+		using (client)
+		{
+			NetworkStream stream = client.GetStream();
+			StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+			string path = reader.ReadLine().Split(' ')[1];
+			while (reader.ReadLine() != string.Empty)
+			{
+			}
+			byte[] body = path.EndsWith(".png") ? Still : Movie;
+			byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+			stream.Write(head, 0, head.Length);
+			stream.Write(body, 0, body.Length / 2);
+			if (gate != null)
+			{
+				gate.Wait(30000);
+			}
+			stream.Write(body, body.Length / 2, body.Length - body.Length / 2);
+		}
+	}
+
+	[Fact]
+	public void LoadingSavesTheServedFilesAndTexturesComeFromThem()
+	{
+		string folder = GameStart.NewFolder();
+		TcpListener server = Serve();
+		try
+		{
+			GameStart.Boot(folder, VideoConfig());
+			GameStart.WaitFor<InAppWarningPrompt>(15f);
+		}
+		finally
+		{
+			server.Stop();
+		}
+
+		Assert.Equal(Movie, File.ReadAllBytes(Path.Combine(folder, "Videos", "MMShort3.mp4")));
+		Assert.Equal(Still, File.ReadAllBytes(Path.Combine(folder, "Videos", "MMShort3.png")));
+		Assert.Equal(4, Manager<TextureManager>.Instance.GetVideoImage(3).width);
+		Assert.Contains(Manager<VideoManager>.Instance.GetVideoList(), v => v.videoId == 3 && v.videoDescription == "Episode 3");
+	}
+
+	[Fact]
+	public void LoadingWaitsForASlowDownload()
+	{
+		ManualResetEventSlim gate = new ManualResetEventSlim();
+		TcpListener server = Serve(gate);
+		try
+		{
+			GameStart.Boot(GameStart.NewFolder(), VideoConfig());
+			EngineHost.Advance(10f);
+			Assert.Null(UIManager.GetInstance<InAppWarningPrompt>());
+
+			gate.Set();
+			GameStart.WaitFor<InAppWarningPrompt>(15f);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void WithTheServerDownLoadingCompletesAndTheFallbackIsServed()
+	{
+		GameStart.Boot(GameStart.NewFolder(), VideoConfig());
+		GameStart.WaitFor<InAppWarningPrompt>(15f);
+
+		Assert.Same(Resources.Load("Textures/VideoStillFrames/MMShort3"), Manager<TextureManager>.Instance.GetVideoImage(3));
+	}
+
+	[Fact]
+	public void TheTheaterListsTheVideosAndPlaysOne()
+	{
+		GameStart.ToMenu();
+		UIManager.ShowView<MenuPrompt>(ViewLayers.Prompt);
+		GameStart.Tap(GameStart.WaitFor<MenuPrompt>(3f), "theaterButton");
+		TheaterPrompt theater = GameStart.WaitFor<TheaterPrompt>(3f);
+		EngineHost.Step();
+
+		VideoThumbnail[] thumbnails = theater.GetComponentsInChildren<VideoThumbnail>();
+		Assert.Equal(new[] { "Episode 2", "Episode 1" }, thumbnails.Select(t => (string)t.Description));
+		Assert.Null(UIManager.GetInstance<MenuPrompt>());
+
+		GameStart.Tap(thumbnails[1], "VideoThumbnail(Clone)");
+		EngineHost.Advance(1f);
+		Assert.Equal("MMShort1.mp4", EngineHost.LastMovie);
+		Assert.Contains(ELVOFEN.Analytics.Events, e => e.Data.ContainsValue("MMShort1.mp4") && e.Data.Values.Any(v => v.Contains("end")));
+	}
+}

@@ -1,0 +1,93 @@
+using System.Linq;
+using UnityEngine;
+using UI;
+using Xunit;
+
+/// <summary>
+/// Issue 7: the loadout (difficulty, items bought with coins, the basket) and loading the fight.
+/// </summary>
+public class LoadoutTests
+{
+	/// <summary>From a new game, the loadout of the story's first level.</summary>
+	public static ItemLoadoutPrompt ToLoadout()
+	{
+		StoryTests.ToMashLab();
+		GameStart.Tap(StoryTests.ToMap(1)[0], "levelButton");
+		ItemLoadoutPrompt loadout = GameStart.WaitFor<ItemLoadoutPrompt>(3f);
+		EngineHost.Advance(0.5f);
+		return loadout;
+	}
+
+	static ItemSelector Selector(ItemLoadoutPrompt loadout, SubItemType type)
+	{
+		return loadout.GetComponentsInChildren<ItemSelector>().First(s => s.Item.itemType == type);
+	}
+
+	[Fact]
+	public void AnItemBoughtWithCoinsGoesInTheBasketAndTheFightBegins()
+	{
+		ItemLoadoutPrompt loadout = ToLoadout();
+		InventoryManager inventory = Manager<InventoryManager>.Instance;
+		int coins = inventory.Currency;
+		int owned = inventory.GetItemAmount(SubItemType.Damage1);
+
+		GameStart.Tap(Selector(loadout, SubItemType.Damage1), "buyButton");
+
+		Assert.Equal(coins - 50, inventory.Currency);
+		Assert.Equal(owned + 1, inventory.GetItemAmount(SubItemType.Damage1));
+		Assert.Equal(1, loadout.GetCountFromBasket(SubItemType.Damage1));
+
+		GameStart.Tap(loadout, "BtnNext");
+		CombatManager combat = Manager<CombatManager>.Instance;
+		for (float t = 0; t < 20f && !combat.isInCombat; t += EngineHost.FrameTime)
+		{
+			EngineHost.Step();
+		}
+		Assert.True(combat.isInCombat);
+		Assert.NotNull(Object.FindObjectOfType<AnchorDef>());
+		Assert.NotNull(combat.playerHero);
+		Assert.NotNull(combat.enemyHero);
+		Assert.Equal(new[] { 101, -1, -1 }, inventory.GetLoadoutItems());
+		Assert.Same(Manager<LevelManager>.Instance.GetStory(1).levels[0].GetEasySetting(), combat.CombatSettings);
+	}
+
+	[Fact]
+	public void TooFewCoinsBuyNothing()
+	{
+		ItemLoadoutPrompt loadout = ToLoadout();
+		InventoryManager inventory = Manager<InventoryManager>.Instance;
+		inventory.removeCurrency(inventory.Currency - 40);
+		int owned = inventory.GetItemAmount(SubItemType.Damage1);
+
+		GameStart.Tap(Selector(loadout, SubItemType.Damage1), "buyButton");
+
+		Assert.Equal(40, inventory.Currency);
+		Assert.Equal(owned, inventory.GetItemAmount(SubItemType.Damage1));
+		Assert.Equal(0, loadout.GetCountFromBasket(SubItemType.Damage1));
+	}
+
+	[Fact]
+	public void TheLevelsMedalOpensTheHigherDifficulties()
+	{
+		ItemLoadoutPrompt loadout = ToLoadout();
+		LevelManager levels = Manager<LevelManager>.Instance;
+
+		// No medal yet: Easy only.
+		Assert.Equal(LevelManager.Difficulty.Easy, levels.selectedDifficulty);
+		GameStart.Tap(loadout, "normalButton");
+		Assert.Equal(LevelManager.Difficulty.Easy, levels.selectedDifficulty);
+
+		// Bronze: Normal is picked and open, Hard stays shut.
+		GameStart.Tap(loadout, "BtnBack");
+		EngineHost.Advance(1f);
+		levels.GetStory(1).levels[0].CurrentMedal = LevelManager.Medal.Bronze;
+		GameStart.Tap(UIManager.GetInstance<LevelScreen>().GetComponentsInChildren<LevelNode>()[0], "levelButton");
+		loadout = GameStart.WaitFor<ItemLoadoutPrompt>(3f);
+		EngineHost.Advance(0.5f);
+		Assert.Equal(LevelManager.Difficulty.Normal, levels.selectedDifficulty);
+		GameStart.Tap(loadout, "hardButton");
+		Assert.Equal(LevelManager.Difficulty.Normal, levels.selectedDifficulty);
+		GameStart.Tap(loadout, "easyButton");
+		Assert.Equal(LevelManager.Difficulty.Easy, levels.selectedDifficulty);
+	}
+}

@@ -1,0 +1,115 @@
+using System.Linq;
+using Prime31;
+using UnityEngine;
+using UI;
+using Xunit;
+
+public class ShopTests
+{
+	static StoreProduct Product(string name)
+	{
+		return Resources.Load<StoreProduct>("Products/" + name);
+	}
+
+	/// <summary>A new game on a device that is online, so the store has listed its products.</summary>
+	static string Online()
+	{
+		string folder = GameStart.ToMenu();
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		EngineHost.Advance(0.5f);
+		return folder;
+	}
+
+	/// <summary>Answers the age gate that a money purchase opens, then runs the billing answer.</summary>
+	static void AnswerAgeGate(string birthYear)
+	{
+		AgeGatePrompt gate = GameStart.WaitFor<AgeGatePrompt>(2f);
+		gate.GetComponentInChildren<UInputField>().text = birthYear;
+		gate.Submit();
+		EngineHost.Advance(1f);
+	}
+
+	[Fact]
+	public void ShopBrowsesTheThreeTabsAndBuysPizzasWithCoins()
+	{
+		Online();
+		UIManager.ShowView<ShopScreen>(ViewLayers.Main);
+		ShopScreen shop = GameStart.WaitFor<ShopScreen>(2f);
+		EngineHost.Advance(0.5f);
+		Assert.Single(shop.GetComponentsInChildren<ShopPack>());
+		GameStart.Tap(shop, "characterTabButton");
+		EngineHost.Advance(0.5f);
+		Assert.Equal(4, shop.GetComponentsInChildren<ShopCharacter>().Length);
+		GameStart.Tap(shop, "itemTabButton");
+		ShopItem pizzas = Assert.Single(shop.GetComponentsInChildren<ShopItem>());
+		int coins = Manager<InventoryManager>.Instance.Currency;
+
+		GameStart.Tap(pizzas, "buyButton");
+
+		Assert.Equal(coins - pizzas.Product.softCost, Manager<InventoryManager>.Instance.Currency);
+		Assert.Equal(10, Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Pizza3));
+	}
+
+	[Fact]
+	public void ItemBoughtWithCoins()
+	{
+		GameStart.ToMenu();
+		StoreProduct item = Product("Item_Damage1");
+		object bought = null;
+		Manager<InventoryManager>.Instance.OnItemBought += p => bought = p;
+		int coins = Manager<InventoryManager>.Instance.Currency;
+
+		Manager<StoreManager>.Instance.PurchaseProduct(item);
+
+		Assert.Equal(coins - item.softCost, Manager<InventoryManager>.Instance.Currency);
+		Assert.Equal(1, Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Damage1));
+		Assert.Same(item, bought);
+	}
+
+	[Fact]
+	public void HeroBoughtWithMoneyIsRefusedUnpaid()
+	{
+		Online();
+		UIManager.ShowView<ShopScreen>(ViewLayers.Main);
+		ShopScreen shop = GameStart.WaitFor<ShopScreen>(2f);
+		int failed = 0;
+		StoreManager.OnPurchaseFailed += (id, state) => failed++;
+
+		shop.PurchaseProduct(Product("Hero_4"));
+		AnswerAgeGate("1990");
+
+		Assert.Equal(1, failed);
+		Assert.False(StoreManager.IsProcessingRequest);
+		Assert.False(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+	}
+
+	[Fact]
+	public void HeroBoughtWithMoneyStaysUnlockedAfterRestart()
+	{
+		string folder = Online();
+		GoogleIAB.TestPurchaseSucceeds = true;
+
+		Manager<StoreManager>.Instance.PurchaseProduct(Product("Hero_4"));
+		AnswerAgeGate("1990");
+		Assert.True(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+
+		GameStart.Boot(folder);
+		EngineHost.Advance(2f);
+		Assert.True(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+	}
+
+	[Fact]
+	public void WrongAgeCancelsTheMoneyPurchase()
+	{
+		GameStart.ToMenu();
+		GoogleIAB.TestPurchaseSucceeds = true;
+		int cancelled = 0;
+		StoreManager.OnPurchaseCancelled += (id, state) => cancelled++;
+
+		Manager<StoreManager>.Instance.PurchaseProduct(Product("Hero_4"));
+		AnswerAgeGate("2020");
+
+		Assert.Equal(1, cancelled);
+		Assert.False(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+	}
+}

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using UI;
+using UnityEngine;
+using Xunit;
+
+public class SpecialEventTests
+{
+	/// <summary>A new game with that remote configuration, through the first-run prompts.</summary>
+	static void ToMenu(bool halloween)
+	{
+		Dictionary<string, string> config = new Dictionary<string, string>(GameStart.NoTutorials);
+		if (halloween)
+		{
+			config["halloween"] = "[on]";
+		}
+		GameStart.Boot(GameStart.NewFolder(), config);
+		GameStart.Tap(GameStart.WaitFor<InAppWarningPrompt>(10f), "okButton");
+		AgeGatePrompt gate = GameStart.WaitFor<AgeGatePrompt>(3f);
+		gate.GetComponentInChildren<UInputField>().text = "1990";
+		gate.Submit();
+		EngineHost.Advance(3f);
+	}
+
+	static int PowerItems()
+	{
+		return Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Power1);
+	}
+
+	static void ShowResultScreen()
+	{
+		UIManager.ShowView<ResultScreen>(ViewLayers.Main);
+		GameStart.WaitFor<ResultScreen>(1f);
+		EngineHost.Advance(0.5f);
+	}
+
+	[Fact]
+	public void AnEventSwitchedOnAddsItsStoryAndRewardsItsVillainOnTheResultScreen()
+	{
+		ToMenu(true);
+		SpecialEventManager events = Manager<SpecialEventManager>.Instance;
+		Halloween halloween = (Halloween)events.GetSpecialEvent<Halloween>();
+		Assert.Equal("on", Preference.ActiveProfile.GetValue<string>("Halloween_status"));
+		Assert.Same(halloween, events.ActiveEvent);
+		Assert.True(events.IsEventStoryActive(5));
+		Assert.True(Manager<MashLabManager>.Instance.music.loop);
+		int items = PowerItems();
+
+		AchievementTests.WinFight();
+		Assert.True(halloween.IsMissionCompleted(0));
+		Assert.Equal(items, PowerItems());
+
+		ShowResultScreen();
+		Assert.Equal(items + 3, PowerItems());
+	}
+
+	[Fact]
+	public void AnEventSwitchedOffChangesNothing()
+	{
+		ToMenu(false);
+		SpecialEventManager events = Manager<SpecialEventManager>.Instance;
+		Assert.Equal("off", events.GetSpecialEvent<Halloween>().eventStatus);
+		Assert.False(events.IsEventStoryActive(5));
+		int items = PowerItems();
+
+		AchievementTests.WinFight();
+		ShowResultScreen();
+		Assert.Equal(items, PowerItems());
+	}
+}

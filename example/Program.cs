@@ -64,7 +64,7 @@ public static class Program
 				if (target == null)
 				{
 					// A tap on an object with a collider (an attack target) is Unity's OnMouseDown.
-					target = Object.FindObjectsOfType<Collider>().Select(c => c.gameObject).FirstOrDefault(g => g.name == words[1] || g.name == words[1] + "(Clone)");
+					target = Object.FindObjectsOfType<Collider>().Select(c => c.gameObject).Where(g => g.name == words[1] || g.name == words[1] + "(Clone)").Skip(words.Length > 2 ? int.Parse(words[2]) - 1 : 0).FirstOrDefault();
 					if (target != null)
 					{
 						target.SendMessage("OnMouseDown");
@@ -112,6 +112,8 @@ public static class Program
 					string made = string.Join(" ", view.GetComponentsInChildren<Transform>().Where(t => t != view.transform && t.name.EndsWith("(Clone)")).Select(t => t.name));
 					Console.WriteLine(view.GetType().Name + ": " + buttons + (made.Length > 0 ? " | " + made : ""));
 				}
+				string tappable = string.Join(" ", Object.FindObjectsOfType<Collider>().Where(c => c.gameObject.activeInHierarchy).Select(c => c.name));
+				Console.WriteLine("objects: " + tappable);
 				break;
 			case "quit":
 				return false;

@@ -315,6 +315,10 @@ public class MashLabManager : Manager<MashLabManager>
 			if (part.GetComponent<CapsuleCollider>() == null)
 			{
 				part.GetComponent<PartInformation>().Part.SpawnCollider(part);
+				if (hero == previewHero)
+				{
+					part.AddComponent<PartDoubleClick>();
+				}
 			}
 		}
 

@@ -9,11 +9,16 @@ public class CombatTests
 {
 	/// <summary>
 	/// Starts level 1 of story 1 as the level screen does, with the player's mash of that hero, and
-	/// runs until the countdown is over. Brawl and enemy special chances are set on the level's settings.
+	/// runs until the countdown is over. Brawl and enemy special chances are set on the level's settings;
+	/// prepare runs on the started game before the level loads.
 	/// </summary>
-	internal static CombatManager StartFight(int heroId = 1, float brawlChance = 0f, float enemySpecialChance = 0f)
+	internal static CombatManager StartFight(int heroId = 1, float brawlChance = 0f, float enemySpecialChance = 0f, Action prepare = null)
 	{
 		GameStart.ToMenu();
+		if (prepare != null)
+		{
+			prepare();
+		}
 		LevelManager levels = Manager<LevelManager>.Instance;
 		CombatManager combat = Manager<CombatManager>.Instance;
 		LevelDefinition level = levels.GetStory(1).levels[0];
@@ -204,8 +209,7 @@ public class CombatTests
 		GameStart.Tap(pause, "playButton");
 		Assert.Equal(1f, Time.timeScale);
 
-		Assert.True(combat.CombatHud.gameObject.activeInHierarchy, string.Join(",", Array.ConvertAll(combat.CombatHud.GetComponentsInChildren<UnityEngine.UI.Button>(true), b => b.name + b.gameObject.activeInHierarchy)));
-		GameStart.Tap(combat.CombatHud, "pauseButton");
+		GameStart.Tap(combat.CombatHud, "BtnPause");
 		pause = GameStart.WaitFor<PausePrompt>(1f);
 		GameStart.Tap(pause, "leaveButton");
 		GameStart.Tap(GameStart.WaitFor<GenericTextPrompt>(2f), "yesButton");

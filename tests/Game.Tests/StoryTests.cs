@@ -32,11 +32,12 @@ public class StoryTests
 	{
 		GameStart.Tap(ToStorySelect().First(s => s.Story.id == storyId), "playButton");
 		ComicStripScreen comic = GameStart.WaitFor<ComicStripScreen>(3f);
-		while (UIManager.GetInstance<LevelScreen>() == null)
+		EngineHost.Advance(0.5f);
+		while (comic.GetComponentInChildren<ComicStrip>().HasNextPage())
 		{
 			GameStart.Tap(comic, "BtnNext");
-			EngineHost.Advance(0.5f);
 		}
+		GameStart.Tap(comic, "BtnNext");
 		LevelScreen map = GameStart.WaitFor<LevelScreen>(5f);
 		EngineHost.Advance(1.5f);
 		return map.GetComponentsInChildren<LevelNode>();

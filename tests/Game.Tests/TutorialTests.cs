@@ -125,10 +125,10 @@ public class TutorialTests
 				selector.GetComponent<UButton>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
 			}
 		}
-		EngineHost.Step();
-		Assert.Equal(0, Visuals());
-		var step = typeof(Tutorial).GetField("currentStep", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(main);
 		EngineHost.Advance(2f);
-		System.Console.WriteLine("PROBE " + typeof(TutorialStep).GetField("currentActionIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(step));
+
+		// The hero is loaded: the hand gives way to the arrow from the preview's body to the player's.
+		Assert.NotNull(UIManager.GetInstance<TutorialModal>().visualParent.GetComponentInChildren<DragArrow>());
+		Assert.Null(UIManager.GetInstance<TutorialModal>().visualParent.Find("HandTap(Clone)"));
 	}
 }

@@ -1,0 +1,122 @@
+using System;
+using UnityEngine;
+using UI;
+using Xunit;
+
+/// <summary>
+/// The mash brawl, the player's items and the revive by video.
+/// </summary>
+public class CombatItemTests
+{
+	[Fact]
+	public void AWonBrawlGivesAFreeSpecialOnTheStunnedEnemy()
+	{
+		CombatManager combat = CombatTests.StartFight(1, 1f);
+		Character player = combat.playerHero;
+		Character enemy = combat.enemyHero;
+		Set(enemy, "hp", 100000f);
+		Set(enemy, "maxHP", 100000f);
+		bool stunned = false;
+
+		CombatTests.Until(delegate
+		{
+			if (combat.isOnBrawl && Get<bool>(combat.CombatHud.mashBrawlUI, "brawlDone") == false && combat.CombatHud.mashBrawlUI.gameObject.activeSelf)
+			{
+				GameStart.Tap(combat.CombatHud, "mashButton");
+			}
+			stunned |= enemy.Machine.CurrentState is CharacterStunnedState;
+			return player.Machine.CurrentState is CharacterSpecialAttackState;
+		}, 10f);
+		float energy = player.SpecialMoveEnergy;
+		CombatTests.Until(() => enemy.Hp < 100000f, 5f);
+
+		Assert.True(stunned);
+		Assert.Equal(100000f - player.Damage * combat.CombatSettings.BrawlWinnerDamageCoeff, enemy.Hp, 2);
+		Assert.Equal(energy, player.SpecialMoveEnergy);
+		CombatTests.Until(() => !combat.waitingForActionEnd, 5f);
+		Assert.IsType<CharacterIdleState>(enemy.Machine.CurrentState);
+	}
+
+	[Fact]
+	public void AHealItemRestoresHPAndIsTakenFromTheStockWhenTheFightIsLeft()
+	{
+		CombatManager combat = CombatTests.StartFight(prepare: delegate
+		{
+			Manager<InventoryManager>.Instance.AddItemAmount(SubItemType.Pizza3, false);
+			Manager<InventoryManager>.Instance.SetLoadoutItems(new[] { 102, -1, -1 });
+		});
+		int stock = Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Pizza3);
+		Character player = combat.playerHero;
+		player.Hp = 500f;
+
+		GameStart.Tap(combat.CombatHud, "item0");
+
+		Assert.Equal(player.MaxHP, player.Hp);
+		Assert.Equal("+" + (int)(player.MaxHP - 500f), combat.CombatHud.playerLifeBar.heal.text);
+		Assert.False(combat.CombatHud.GetComponentsInChildren<CombatHudItem>(true)[0].gameObject.activeSelf);
+		GameStart.Tap(combat.CombatHud, "BtnPause");
+		GameStart.Tap(GameStart.WaitFor<PausePrompt>(1f), "leaveButton");
+		GameStart.Tap(GameStart.WaitFor<GenericTextPrompt>(2f), "yesButton");
+		Assert.Equal(stock - 1, Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Pizza3));
+	}
+
+	[Fact]
+	public void AKnockedOutPlayerRevivesOnceByVideoAndThenLoses()
+	{
+		CombatManager combat = KnockOutThePlayer(true);
+		PostDeathVideoPrompt prompt = GameStart.WaitFor<PostDeathVideoPrompt>(3f);
+		bool lost = false;
+		CombatManager.OnCombatLost += delegate { lost = true; };
+		CombatTests.Until(() => combat.enemyHero.Machine.CurrentState is CharacterIdleState, 5f);
+
+		GameStart.Tap(prompt, "watchButton");
+		Assert.Equal(combat.playerHero.MaxHP, combat.playerHero.Hp);
+		CombatTests.Until(() => combat.playerHero.Machine.CurrentState is CharacterMeleeAttackState, 3f);
+		Assert.False(lost);
+		Assert.True(combat.hasBeenRespawned);
+		Assert.Equal(1, Preference.ActiveProfile.GetValue<DailyRespawn>("DAILY_RESPAWN_KEY").respawnCount);
+
+		MoPub.Fill();
+		CombatTests.Play(() => lost, false, false);
+		Assert.Null(UIManager.GetInstance<PostDeathVideoPrompt>());
+	}
+
+	[Fact]
+	public void WithoutAnAdTheKnockedOutPlayerLoses()
+	{
+		CombatManager combat = KnockOutThePlayer(false);
+		Assert.True(combat.PlayerKO);
+		Assert.False(combat.isInCombat);
+		Assert.Null(UIManager.GetInstance<PostDeathVideoPrompt>());
+		GameStart.WaitFor<ResultScreen>(3f);
+	}
+
+	/// <summary>
+	/// A fight where the enemy's first strike knocks the player out, with a revive video ready or not.
+	/// </summary>
+	static CombatManager KnockOutThePlayer(bool adReady)
+	{
+		CombatManager combat = CombatTests.StartFight();
+		Manager<LevelManager>.Instance.GetStory(1).unlockMopub = true;
+		if (adReady)
+		{
+			MoPub.Fill();
+		}
+		Set(combat.enemyHero, "damage", 100000f);
+		Set(combat.enemyHero, "hp", 100000f);
+		Set(combat.enemyHero, "maxHP", 100000f);
+		CombatTests.Play(() => combat.playerHero.Hp == 0f, false, false);
+		EngineHost.Step();
+		return combat;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+	}
+
+	static T Get<T>(object target, string field)
+	{
+		return CombatTests.Get<T>(target, field);
+	}
+}

@@ -110,7 +110,9 @@ public static class Program
 					string buttons = string.Join(" ", view.GetComponentsInChildren<Button>().Select(b => b.gameObject.name));
 					// What the view holds that was made at run time, e.g. the tutorial's hands and arrows.
 					string made = string.Join(" ", view.GetComponentsInChildren<Transform>().Where(t => t != view.transform && t.name.EndsWith("(Clone)")).Select(t => t.name));
-					Console.WriteLine(view.GetType().Name + ": " + buttons + (made.Length > 0 ? " | " + made : ""));
+					// The texts it shows, e.g. the life bars' damage and heal numbers.
+					string texts = string.Join(" ", view.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.transform.parent.name + "/" + t.name + "=\"" + t.text + "\""));
+					Console.WriteLine(view.GetType().Name + ": " + buttons + (made.Length > 0 ? " | " + made : "") + (texts.Length > 0 ? " | " + texts : ""));
 				}
 				string tappable = string.Join(" ", Object.FindObjectsOfType<Collider>().Where(c => c.gameObject.activeInHierarchy).Select(c => c.name));
 				Console.WriteLine("objects: " + tappable);

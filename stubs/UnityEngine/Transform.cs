@@ -79,6 +79,14 @@ namespace UnityEngine
 			{
 				return;
 			}
+			// As in Unity, a transform cannot become its own parent or a child of its children.
+			for (Transform t = parent; t != null; t = t.p)
+			{
+				if (t == this)
+				{
+					return;
+				}
+			}
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
 			bool was = go.activeInHierarchy;

@@ -4,7 +4,7 @@ using UI;
 using Xunit;
 
 /// <summary>
-/// The mash brawl, the player's items and the revive by video.
+/// Issue 10: the mash brawl, the player's items and their effects, the revive by video.
 /// </summary>
 public class CombatItemTests
 {
@@ -14,13 +14,13 @@ public class CombatItemTests
 		CombatManager combat = CombatTests.StartFight(1, 1f);
 		Character player = combat.playerHero;
 		Character enemy = combat.enemyHero;
-		Set(enemy, "hp", 100000f);
-		Set(enemy, "maxHP", 100000f);
+		CombatTests.Set(enemy, "hp", 100000f);
+		CombatTests.Set(enemy, "maxHP", 100000f);
 		bool stunned = false;
 
 		CombatTests.Until(delegate
 		{
-			if (combat.isOnBrawl && Get<bool>(combat.CombatHud.mashBrawlUI, "brawlDone") == false && combat.CombatHud.mashBrawlUI.gameObject.activeSelf)
+			if (combat.isOnBrawl && !CombatTests.Get<bool>(combat.CombatHud.mashBrawlUI, "brawlDone") && combat.CombatHud.mashBrawlUI.gameObject.activeSelf)
 			{
 				GameStart.Tap(combat.CombatHud, "mashButton");
 			}
@@ -58,6 +58,46 @@ public class CombatItemTests
 		GameStart.Tap(GameStart.WaitFor<PausePrompt>(1f), "leaveButton");
 		GameStart.Tap(GameStart.WaitFor<GenericTextPrompt>(2f), "yesButton");
 		Assert.Equal(stock - 1, Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Pizza3));
+	}
+
+	[Fact]
+	public void ABoostAndAShieldHoldForTheirTurns()
+	{
+		CombatManager combat = CombatTests.StartFight(prepare: delegate
+		{
+			Manager<InventoryManager>.Instance.AddItemAmount(SubItemType.Damage1, false);
+			Manager<InventoryManager>.Instance.AddItemAmount(SubItemType.Shield, false);
+			Manager<InventoryManager>.Instance.SetLoadoutItems(new[] { 101, 104, -1 });
+		});
+		Character player = combat.playerHero;
+		CombatTests.Set(combat.enemyHero, "hp", 100000f);
+		CombatTests.Set(combat.enemyHero, "maxHP", 100000f);
+		float damage = player.Damage;
+		float speed = combat.DefenseQTESpeed;
+		int enemyTurns = 0;
+		CharacterState last = null;
+		Func<int, Func<bool>> afterEnemyTurns = count => delegate
+		{
+			CharacterState state = combat.enemyHero.Machine.CurrentState;
+			if (state is CharacterMeleeAttackState && state != last)
+			{
+				last = state;
+				enemyTurns++;
+			}
+			return enemyTurns == count && player.Machine.CurrentState is CharacterMeleeAttackState;
+		};
+
+		GameStart.Tap(combat.CombatHud, "item0");
+		GameStart.Tap(combat.CombatHud, "item1");
+		Assert.Equal(damage * 1.5f, player.Damage);
+		Assert.Equal(speed - 0.3f, combat.DefenseQTESpeed, 3);
+
+		CombatTests.Play(afterEnemyTurns(1), false, false);
+		Assert.Equal(damage * 1.5f, player.Damage);
+		Assert.Equal(speed - 0.3f, combat.DefenseQTESpeed, 3);
+		CombatTests.Play(afterEnemyTurns(2), false, false);
+		Assert.Equal(damage, player.Damage);
+		Assert.Equal(speed, combat.DefenseQTESpeed, 3);
 	}
 
 	[Fact]
@@ -102,21 +142,11 @@ public class CombatItemTests
 		{
 			MoPub.Fill();
 		}
-		Set(combat.enemyHero, "damage", 100000f);
-		Set(combat.enemyHero, "hp", 100000f);
-		Set(combat.enemyHero, "maxHP", 100000f);
+		CombatTests.Set(combat.enemyHero, "damage", 100000f);
+		CombatTests.Set(combat.enemyHero, "hp", 100000f);
+		CombatTests.Set(combat.enemyHero, "maxHP", 100000f);
 		CombatTests.Play(() => combat.playerHero.Hp == 0f, false, false);
 		EngineHost.Step();
 		return combat;
-	}
-
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-	}
-
-	static T Get<T>(object target, string field)
-	{
-		return CombatTests.Get<T>(target, field);
 	}
 }

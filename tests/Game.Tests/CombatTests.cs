@@ -5,14 +5,18 @@ using UnityEngine;
 using UI;
 using Xunit;
 
+/// <summary>
+/// Issue 8: the fight's turns, the attack and defense QTEs, the waves, the KO, the pause.
+/// </summary>
 public class CombatTests
 {
 	/// <summary>
 	/// Starts level 1 of story 1 as the level screen does, with the player's mash of that hero, and
-	/// runs until the countdown is over. Brawl and enemy special chances are set on the level's settings;
-	/// prepare runs on the started game before the level loads.
+	/// runs until the countdown is over. The brawl chance is set on the level's settings and the
+	/// enemy's special chance is 0 unless its meter is filled; prepare runs on the started game
+	/// before the level loads.
 	/// </summary>
-	internal static CombatManager StartFight(int heroId = 1, float brawlChance = 0f, float enemySpecialChance = 0f, Action prepare = null)
+	internal static CombatManager StartFight(int heroId = 1, float brawlChance = 0f, Action prepare = null)
 	{
 		GameStart.ToMenu();
 		if (prepare != null)
@@ -29,7 +33,7 @@ public class CombatTests
 		CombatSettings settings = level.GetEasySetting();
 		Set(settings, "baseChanceToStartMashBrawl", brawlChance);
 		Set(settings, "incrementChanceToStartMashBrawl", 0f);
-		Set(settings, "enemyBaseChanceOfDoingSpecial", enemySpecialChance);
+		Set(settings, "enemyBaseChanceOfDoingSpecial", 0f);
 		Set(settings, "enemyChanceOfDoingSpecialIncrement", 0f);
 		TransitionModal.ShowTransition();
 		levels.LoadLevel(level, LevelManager.Difficulty.Easy);
@@ -37,14 +41,22 @@ public class CombatTests
 		return combat;
 	}
 
-	static void Set(object target, string field, object value)
+	/// <summary>Sets a field of the object (or of its base classes), as the data would.</summary>
+	internal static void Set(object target, string field, object value)
 	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		Type type = target.GetType();
+		while (type.GetField(field, Flags) == null)
+		{
+			type = type.BaseType;
+		}
+		type.GetField(field, Flags).SetValue(target, value);
 	}
+
+	const BindingFlags Flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
 	internal static T Get<T>(object target, string field)
 	{
-		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+		return (T)target.GetType().GetField(field, Flags).GetValue(target);
 	}
 
 	/// <summary>Presses and releases the mouse button, as a tap on the screen.</summary>
@@ -74,7 +86,7 @@ public class CombatTests
 			DefenseQTE defense = Manager<QuickTimeEventManager>.Instance.GetDefenseQTE();
 			if (block && defense != null)
 			{
-				System.Collections.Generic.List<float> positions = Get<System.Collections.Generic.List<float>>(defense, "inputPositions");
+				List<float> positions = Get<List<float>>(defense, "inputPositions");
 				int next = defense.Results.Count;
 				if (next < positions.Count && Math.Abs(Get<float>(defense, "clock") + Manager<CombatManager>.Instance.DefenseQTESpeed * EngineHost.FrameTime - positions[next]) < 0.05f)
 				{
@@ -96,8 +108,7 @@ public class CombatTests
 			}
 			EngineHost.Step();
 		}
-		CombatManager c = Manager<CombatManager>.Instance;
-		throw new Exception("timed out " + (c.playerHero == null ? "" : c.playerHero.Machine.CurrentState + " " + c.playerHero.Hp + " " + c.enemyHero.Machine.CurrentState + " " + c.enemyHero.Hp + " " + c.waitingForActionEnd));
+		throw new Exception("timed out");
 	}
 
 	[Fact]
@@ -206,7 +217,12 @@ public class CombatTests
 		EngineHost.SetPaused(true);
 		PausePrompt pause = GameStart.WaitFor<PausePrompt>(1f);
 		Assert.Equal(0f, Time.timeScale);
+		float music = Audio.AudioManager.GetCategory("Music").Volume;
+		GameStart.Tap(pause, "musicButton");
+		GameStart.Tap(pause, "soundButton");
+		Assert.Equal(music < 0.5f ? 0.9f : 0f, Audio.AudioManager.GetCategory("Music").Volume);
 		GameStart.Tap(pause, "playButton");
+		Assert.Null(UIManager.GetInstance<PausePrompt>());
 		Assert.Equal(1f, Time.timeScale);
 
 		GameStart.Tap(combat.CombatHud, "BtnPause");

@@ -14,6 +14,7 @@ public class CharacterSpecialAttackState : CharacterCombatActionState
 	private int heroId;
 	private bool skipQTE;
 	private float qteResult = 1f;
+	private bool begun;
 	private bool ready;
 	private bool played;
 
@@ -32,22 +33,26 @@ public class CharacterSpecialAttackState : CharacterCombatActionState
 		combat.SetCombatHUDVisibility(false);
 		combat.ShowCinematicBorder();
 		Manager<CameraManager>.Instance.ChangeContext(character.isPlayer ? combat.playerAttackCam : combat.enemyAttackCam, CharacterMoveState.DASH_TIME);
-
-		if (character.isPlayer && !skipQTE)
-		{
-			Manager<QuickTimeEventManager>.Instance.StartSpecialQTE(heroId, OnQTEDone);
-		}
-		else
-		{
-			ready = true;
-		}
 	}
 
 	/// <summary>
-	/// Plays from Update, since the target enters its reaction state after this state is entered.
+	/// Starts the QTE and plays from Update: the QTE begins after the special button's handlers
+	/// have run, and the target enters its reaction state after this state is entered.
 	/// </summary>
 	public override void Update()
 	{
+		if (!begun)
+		{
+			begun = true;
+			if (character.isPlayer && !skipQTE)
+			{
+				Manager<QuickTimeEventManager>.Instance.StartSpecialQTE(heroId, OnQTEDone);
+			}
+			else
+			{
+				ready = true;
+			}
+		}
 		if (ready && !played)
 		{
 			played = true;

@@ -1,5 +1,8 @@
+using UI;
+
 /// <summary>
-/// Selects a story's level at a difficulty and loads its fight.
+/// Selects a story's level at a difficulty and loads its fight behind the transition, as the item
+/// loadout does.
 /// </summary>
 public class LoadFight : GameAction
 {
@@ -20,7 +23,22 @@ public class LoadFight : GameAction
 		levelManager.story = levelManager.GetStory(storyID);
 		levelManager.selectedDifficulty = difficulty;
 		levelManager.SetSelectedLevel(levelManager.story.levels[levelIndex]);
-		levelManager.LoadSelectedLevel();
-		ActionDone();
+		UIManager.OnShowedView += OnTransitionInDone;
+		TransitionModal.ShowTransition();
+	}
+
+	private void OnTransitionInDone(IView screen, IViewInfo viewInfo)
+	{
+		if(screen is TransitionModal)
+		{
+			UIManager.OnShowedView -= OnTransitionInDone;
+			Manager<LevelManager>.Instance.LoadSelectedLevel();
+			ActionDone();
+		}
+	}
+
+	public override void Dispose()
+	{
+		UIManager.OnShowedView -= OnTransitionInDone;
 	}
 }

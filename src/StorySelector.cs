@@ -275,6 +275,8 @@ public class StorySelector : MonoBehaviour
                 // Played only once per story and only if an intro is assigned; otherwise the level
                 // screen opens directly.
                 LevelManager.CinematicToPlay = story.intro;
+                story.introPlayed = true;
+                Manager<LevelManager>.Instance.Save();
 
                 Manager<LevelManager>.Instance.PlayCinematic();
             }

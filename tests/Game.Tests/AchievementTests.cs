@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Social;
 using UI;
 using UnityEngine;
@@ -10,57 +9,47 @@ using Xunit;
 
 public class AchievementTests
 {
-	/// <summary>A fighter of the given parts, as CombatManager places them.</summary>
-	static Character Fighter(int id)
+	/// <summary>
+	/// Starts level 1 of story 1 on the started game with the player's mash of that hero, as the
+	/// level screen does, or restarts it from the result screen, and runs until the fight begins.
+	/// </summary>
+	internal static CombatManager StartFight(int hero = 1)
 	{
-		Character fighter = new GameObject("Fighter").AddComponent<Character>();
-		fighter.MashDef = new MashedCharacterData { headId = id, chestId = id, rightArmId = id, leftArmId = id, rightLegId = id, leftLegId = id };
-		return fighter;
-	}
-
-	/// <summary>Starts a fight of hero 1 against the level's enemies, as CombatManager's start does.</summary>
-	public static void StartFight(int hero = 1)
-	{
+		LevelManager levels = Manager<LevelManager>.Instance;
 		CombatManager combat = Manager<CombatManager>.Instance;
-		LevelDefinition level = Manager<LevelManager>.Instance.GetStory(1).levels[0];
-		Manager<SpecialEventManager>.Instance.SetCombatSettings(level, LevelManager.Difficulty.Easy);
-		combat.playerHero = Fighter(hero);
-		combat.enemyHero = Fighter(combat.CombatSettings.EnemySettings[0].EnemyMash.headId);
-		combat.mCurrentStoryHeroId = 1;
-		combat.playerMashData = combat.playerHero.MashDef;
-		Manager<LevelManager>.Instance.story = Manager<LevelManager>.Instance.GetStory(1);
-		Manager<LevelManager>.Instance.SetSelectedLevel(level);
-		combat.LoadSounds(level.EasyCombatSetting.EnemySettings);
-		GameObject hud = new GameObject("CombatHUDScreen");
-		hud.SetActive(false);
-		combat.CombatHud = hud.AddComponent<CombatHUDScreen>();
-		Raise("OnCombatStart");
-	}
-
-	/// <summary>Ends the fight as CombatManager.EndFight does, won or lost.</summary>
-	public static void EndFight(bool won)
-	{
-		if (won)
+		combat.playerMashData = new MashedCharacterData(hero);
+		ResultScreen result = UIManager.GetInstance<ResultScreen>();
+		if (result != null)
 		{
-			WinAchievement.hasWin = true;
+			GameStart.Tap(result, "BtnRestart");
 		}
-		Raise(won ? "OnCombatWon" : "OnCombatLost");
-		EngineHost.Step(2);
-	}
-
-	public static void WinFight(int hero = 1)
-	{
-		StartFight(hero);
-		EndFight(true);
-	}
-
-	static void Raise(string name)
-	{
-		Delegate handler = (Delegate)typeof(CombatManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-		if (handler != null)
+		else
 		{
-			handler.DynamicInvoke();
+			combat.mCurrentStoryHeroId = 1;
+			levels.story = levels.GetStory(1);
+			levels.SetSelectedLevel(levels.story.levels[0]);
+			TransitionModal.ShowTransition();
+			levels.LoadLevel(levels.story.levels[0], LevelManager.Difficulty.Easy);
 		}
+		CombatTests.Until(() => combat.isInCombat && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
+		return combat;
+	}
+
+	/// <summary>
+	/// Plays a fight of that hero to its end, until the result screen opens: every attack target
+	/// tapped and every strike blocked to win; to lose, the enemy's first strike knocks the player out.
+	/// </summary>
+	internal static ResultScreen Fight(bool win, int hero = 1)
+	{
+		CombatManager combat = StartFight(hero);
+		if (!win)
+		{
+			CombatTests.Set(combat.enemyHero, "damage", 100000f);
+			CombatTests.Set(combat.enemyHero, "hp", 100000f);
+			CombatTests.Set(combat.enemyHero, "maxHP", 100000f);
+		}
+		CombatTests.Play(() => !combat.isInCombat, win, win);
+		return GameStart.WaitFor<ResultScreen>(3f);
 	}
 
 	static AchievementBase Tracker(string id)
@@ -80,34 +69,37 @@ public class AchievementTests
 	{
 		GameStart.ToMenu();
 
-		WinFight();
+		Fight(true);
 
 		Assert.Equal(100f, Tracker("first_victory").Progress);
 		AchievementSuccessPrompt prompt = GameStart.WaitFor<AchievementSuccessPrompt>(1f);
 		EngineHost.Step();
-		Assert.Equal("first_victory", prompt.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+		Assert.Equal("First Victory", prompt.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
 		Assert.True(Reported("first_victory").completed);
 		EngineHost.Advance(4f);
 		Assert.Null(UIManager.GetInstance<AchievementSuccessPrompt>());
 
-		UIManager.ShowView<MenuPrompt>(ViewLayers.Prompt);
-		GameStart.Tap(GameStart.WaitFor<MenuPrompt>(1f), "achievementsButton");
+		GameStart.Tap(UIManager.GetInstance<ResultScreen>(), "BtnMixlab");
+		GameStart.Tap(GameStart.WaitFor<MashLabScreen>(10f), "BTNMenu");
+		GameStart.Tap(GameStart.WaitFor<MenuPrompt>(2f), "achievementsButton");
 		AchievementsScreen screen = GameStart.WaitFor<AchievementsScreen>(1f);
 		EngineHost.Advance(0.5f);
 		Assert.Null(UIManager.GetInstance<MenuPrompt>());
 		List<AchievementDisplay> displays = screen.GetComponentsInChildren<AchievementDisplay>().ToList();
 		Assert.Equal(SocialManager.Achievements.Count, displays.Count);
 		TMPro.TextMeshProUGUI[] first = displays[0].GetComponentsInChildren<TMPro.TextMeshProUGUI>();
-		Assert.Equal(new[] { "first_victory", "first_victory_done", "100%" }, first.Select(t => t.text).ToArray());
-		Assert.Equal("33%", displays[1].GetComponentsInChildren<TMPro.TextMeshProUGUI>()[2].text);
-		Assert.Equal("win_with_hero1", displays[1].GetComponentsInChildren<TMPro.TextMeshProUGUI>()[0].text);
+		Assert.Equal(new[] { "First Victory", "You won a fight", "100%" }, first.Select(t => t.text).ToArray());
+		string[][] texts = displays.Select(d => d.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text).ToArray()).ToArray();
+		Assert.Contains(new[] { "Web Champion", "Win 3 fights with the Web Slinger", "33%" }, texts);
+		int[] progress = texts.Select(t => int.Parse(t[2].TrimEnd('%'))).ToArray();
+		Assert.Equal(progress.OrderByDescending(p => p), progress);
 	}
 
 	[Fact]
 	public void ProgressSurvivesARestartWithoutAnnouncingAgain()
 	{
 		string folder = GameStart.ToMenu();
-		WinFight();
+		Fight(true);
 		EngineHost.Advance(4f);
 
 		GameStart.Boot(folder);
@@ -123,15 +115,14 @@ public class AchievementTests
 	public void WinsCountOnlyInAnUnbrokenStreakAndWithTheRightHero()
 	{
 		GameStart.ToMenu();
-		WinFight(2);
-		StartFight();
-		EndFight(false);
-		WinFight();
-		WinFight();
+		Fight(true, 2);
+		Fight(false);
+		Fight(true);
+		Fight(true);
 		Assert.Equal(0f, Tracker("three_in_a_row").Progress);
 		Assert.Equal(200f / 3, Tracker("win_with_hero1").Progress, 3);
 
-		WinFight(2);
+		Fight(true, 2);
 		Assert.Equal(100f, Tracker("three_in_a_row").Progress);
 		Assert.Equal(200f / 3, Tracker("win_with_hero1").Progress, 3);
 	}
@@ -140,9 +131,9 @@ public class AchievementTests
 	public void DamageAchievementsCountTheDamageOfEachHit()
 	{
 		GameStart.ToMenu();
-		StartFight();
-		Character enemy = Manager<CombatManager>.Instance.enemyHero;
-		enemy.Hp = 1000;
+		Character enemy = StartFight().enemyHero;
+		CombatTests.Set(enemy, "hp", 1000f);
+		CombatTests.Set(enemy, "maxHP", 1000f);
 		enemy.Hp = 800;
 		enemy.Hp = 700;
 		Assert.Equal(300f / 5000 * 100, Tracker("damage_done").Progress, 3);
@@ -159,8 +150,7 @@ public class AchievementTests
 	public void SpecialMovesCountByTheHeroWhoseSpecialItIs()
 	{
 		GameStart.ToMenu();
-		StartFight();
-		CombatHUDScreen hud = Manager<CombatManager>.Instance.CombatHud;
+		CombatHUDScreen hud = StartFight().CombatHud;
 		foreach (int hero in new[] { 2, 1, 1, 3, 2 })
 		{
 			hud.SetSpecialVisual(hero);

@@ -55,7 +55,7 @@ public class CombatItemTests
 		Assert.Equal("+" + (int)(player.MaxHP - 500f), combat.CombatHud.playerLifeBar.heal.text);
 		Assert.False(combat.CombatHud.GetComponentsInChildren<CombatHudItem>(true)[0].gameObject.activeSelf);
 		GameStart.Tap(combat.CombatHud, "BtnPause");
-		GameStart.Tap(GameStart.WaitFor<PausePrompt>(1f), "leaveButton");
+		GameStart.Tap(GameStart.WaitFor<PausePrompt>(1f), "BTN_Leave");
 		GameStart.Tap(GameStart.WaitFor<GenericTextPrompt>(2f), "yesButton");
 		Assert.Equal(stock - 1, Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Pizza3));
 	}

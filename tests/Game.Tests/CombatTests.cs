@@ -227,7 +227,7 @@ public class CombatTests
 
 		GameStart.Tap(combat.CombatHud, "BtnPause");
 		pause = GameStart.WaitFor<PausePrompt>(1f);
-		GameStart.Tap(pause, "leaveButton");
+		GameStart.Tap(pause, "BTN_Leave");
 		GameStart.Tap(GameStart.WaitFor<GenericTextPrompt>(2f), "yesButton");
 
 		GameStart.WaitFor<LevelScreen>(10f);

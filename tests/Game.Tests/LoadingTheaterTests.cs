@@ -15,6 +15,7 @@ public class LoadingTheaterTests
 	/// <summary>A PNG header of a 4x3 picture: enough for a texture to take its size.</summary>
 	static readonly byte[] Still = { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 4, 0, 0, 0, 3, 8, 6, 0, 0 };
 	static readonly byte[] Movie = Encoding.ASCII.GetBytes("movie");
+	static readonly List<string> Requests = new List<string>();
 
 	/// <summary>The remote configuration naming one downloadable video and its still on loopback.</summary>
 	static Dictionary<string, string> VideoConfig()
@@ -57,6 +58,10 @@ public class LoadingTheaterTests
 			NetworkStream stream = client.GetStream();
 			StreamReader reader = new StreamReader(stream, Encoding.ASCII);
 			string path = reader.ReadLine().Split(' ')[1];
+			lock (Requests)
+			{
+				Requests.Add(path);
+			}
 			while (reader.ReadLine() != string.Empty)
 			{
 			}
@@ -76,6 +81,7 @@ public class LoadingTheaterTests
 	public void LoadingSavesTheServedFilesAndTexturesComeFromThem()
 	{
 		string folder = GameStart.NewFolder();
+		Requests.Clear();
 		TcpListener server = Serve();
 		try
 		{
@@ -87,6 +93,7 @@ public class LoadingTheaterTests
 			server.Stop();
 		}
 
+		Assert.Equal(new[] { "/short3.mp4", "/short3.png" }, Requests);
 		Assert.Equal(Movie, File.ReadAllBytes(Path.Combine(folder, "Videos", "MMShort3.mp4")));
 		Assert.Equal(Still, File.ReadAllBytes(Path.Combine(folder, "Videos", "MMShort3.png")));
 		Assert.Equal(4, Manager<TextureManager>.Instance.GetVideoImage(3).width);

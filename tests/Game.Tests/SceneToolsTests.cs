@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -102,5 +103,25 @@ public class SceneToolsTests
 
 		EngineHost.Advance(0.5f);
 		Assert.Equal(still, camera.position);
+	}
+
+	[Fact]
+	public void AFightSpawnsItsLevelsWeatherAndTheCameraFollowsItsContexts()
+	{
+		CombatManager combat = CombatTests.StartFight();
+		Assert.NotNull(GameObject.Find("CityDay(Clone)"));
+		Transform camera = Manager<CameraManager>.Instance.MainCameraBehaviour.transform;
+		List<Vector3> positions = new List<Vector3>();
+		bool won = false;
+		CombatManager.OnCombatWon += delegate { won = true; };
+
+		CombatTests.Play(delegate
+		{
+			positions.Add(camera.position);
+			return won;
+		}, true, true);
+
+		Assert.Contains(combat.combatCam.position, positions);
+		Assert.Contains(combat.playerAttackCam.position, positions);
 	}
 }

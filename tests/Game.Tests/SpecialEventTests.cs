@@ -26,10 +26,10 @@ public class SpecialEventTests
 		return Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Power1);
 	}
 
+	/// <summary>Runs until the result screen that follows the fight has shown its rewards.</summary>
 	static void ShowResultScreen()
 	{
-		UIManager.ShowView<ResultScreen>(ViewLayers.Main);
-		GameStart.WaitFor<ResultScreen>(1f);
+		GameStart.WaitFor<ResultScreen>(3f);
 		EngineHost.Advance(0.5f);
 	}
 
@@ -45,7 +45,7 @@ public class SpecialEventTests
 		Assert.True(Manager<MashLabManager>.Instance.music.loop);
 		int items = PowerItems();
 
-		AchievementTests.WinFight();
+		AchievementTests.Fight(true);
 		Assert.True(halloween.IsMissionCompleted(0));
 		Assert.Equal(items, PowerItems());
 
@@ -62,7 +62,7 @@ public class SpecialEventTests
 		Assert.False(events.IsEventStoryActive(5));
 		int items = PowerItems();
 
-		AchievementTests.WinFight();
+		AchievementTests.Fight(true);
 		ShowResultScreen();
 		Assert.Equal(items, PowerItems());
 	}

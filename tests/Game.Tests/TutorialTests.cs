@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UI;
 using Xunit;
 
@@ -39,31 +40,6 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void IntroStepGuidesTheComicPagesFromTheStart()
-	{
-		StartWithMainTutorial();
-		ComicStripScreen comic = GameStart.WaitFor<ComicStripScreen>(5f);
-		EngineHost.Step();
-
-		Assert.True(Preference.Suspended);
-		Assert.False(comic.automaticNavigation);
-		Assert.False(comic.nextButton.activeSelf);
-		for (int page = 0; page < 2; page++)
-		{
-			// The page's last cell shows, then the hand points at Next.
-			Until(() => comic.nextButton.activeSelf, 3f);
-			Assert.Equal(1, Visuals());
-			GameStart.Tap(comic, "BtnNext");
-			Assert.Equal(0, Visuals());
-		}
-
-		CombatHUDScreen hud = GameStart.WaitFor<CombatHUDScreen>(20f);
-		EngineHost.Step();
-		Assert.False(hud.transform.Find("TopHUD/BtnPause").GetComponent<UnityEngine.UI.Button>().interactable);
-		Assert.False(hud.transform.Find("BottomHUD/SpecialMove").GetComponent<UnityEngine.UI.Button>().enabled);
-	}
-
-	[Fact]
 	public void RestartDuringTheIntroBeginsItAgain()
 	{
 		string folder = StartWithMainTutorial();
@@ -97,14 +73,74 @@ public class TutorialTests
 		Assert.Equal(on, Preference.Suspended);
 	}
 
-	[Fact]
-	public void ResumesAtTheMashLabStepAfterARestart()
+	/// <summary>
+	/// Plays the guided fight as a player following the hands: taps each attack target, answers the
+	/// paused defense and rhythm inputs, taps the special button when it is pointed at, and goes on
+	/// until the result screen opens.
+	/// </summary>
+	static void PlayIntroFight()
 	{
-		string folder = GameStart.ToMenu();
-		TutorialSave save = new TutorialSave();
-		save.TutorialStepID = 0;
-		Preference.ActiveProfile.SetValue("Tutorial_MAIN", save);
-		Preference.Save();
+		QuickTimeEventManager qte = Manager<QuickTimeEventManager>.Instance;
+		CombatHUDScreen hud = UIManager.GetInstance<CombatHUDScreen>();
+		AttackQteFX tapped = null;
+		Until(delegate
+		{
+			AttackQteFX target = Object.FindObjectOfType<AttackQteFX>();
+			if (target != null && target != tapped && CombatTests.Get<Animator>(target, "mAnimator") != null)
+			{
+				tapped = target;
+				target.SendMessage("OnMouseDown");
+			}
+			DefenseQTE defense = qte.GetDefenseQTE();
+			QTEHulk hulk = qte.GetHulkQTE();
+			if (defense != null && CombatTests.Get<bool>(defense, "paused") && !CombatTests.Get<bool>(defense, "inputBlocked")
+				|| hulk != null && (hulk.IsPaused() || hulk.GetTimeMultiplier() < 1f) && Visuals() == 1)
+			{
+				CombatTests.Click();
+			}
+			if (qte.blockPlayerAttackSequence && Visuals() == 1)
+			{
+				GameStart.Tap(hud, "SpecialMove");
+			}
+			return UIManager.GetInstance<ResultScreen>() != null;
+		}, 120f);
+	}
+
+	/// <summary>
+	/// The intro from the start: the comic pages, the guided fight, the result screen's Mash Lab
+	/// button; the finished step is saved, and a restart resumes at the Mash Lab step.
+	/// </summary>
+	[Fact]
+	public void IntroLeadsThroughItsFightToTheMashLabAndResumesThereAfterARestart()
+	{
+		string folder = StartWithMainTutorial();
+		ComicStripScreen comic = GameStart.WaitFor<ComicStripScreen>(5f);
+		EngineHost.Step();
+		Assert.True(Preference.Suspended);
+		Assert.False(comic.automaticNavigation);
+		Assert.False(comic.nextButton.activeSelf);
+		for (int page = 0; page < 2; page++)
+		{
+			// The page's last cell shows, then the hand points at Next.
+			Until(() => comic.nextButton.activeSelf, 3f);
+			Assert.Equal(1, Visuals());
+			GameStart.Tap(comic, "BtnNext");
+			Assert.Equal(0, Visuals());
+		}
+
+		CombatHUDScreen hud = GameStart.WaitFor<CombatHUDScreen>(20f);
+		EngineHost.Step();
+		Assert.False(hud.transform.Find("TopHUD/BtnPause").GetComponent<UnityEngine.UI.Button>().interactable);
+		Assert.False(hud.transform.Find("BottomHUD/SpecialMove").GetComponent<UnityEngine.UI.Button>().enabled);
+		PlayIntroFight();
+
+		ResultScreen result = UIManager.GetInstance<ResultScreen>();
+		Until(() => Visuals() == 1, 10f);
+		Assert.False(result.transform.Find("PanelRight/BtnNextWrapper/BtnNext").GetComponent<UnityEngine.UI.Button>().interactable);
+		GameStart.Tap(result, "BtnMixlab");
+		GameStart.WaitFor<MashLabScreen>(10f);
+		Assert.False(Preference.Suspended);
+		Assert.Equal(1, Manager<TutorialManager>.Instance.GetTutorial(ETutorials.MAIN).GetCurrentStepID());
 
 		GameStart.Boot(folder, Only("tutorial_main"));
 
@@ -130,5 +166,38 @@ public class TutorialTests
 		// The hero is loaded: the hand gives way to the arrow from the preview's body to the player's.
 		Assert.NotNull(UIManager.GetInstance<TutorialModal>().visualParent.GetComponentInChildren<DragArrow>());
 		Assert.Null(UIManager.GetInstance<TutorialModal>().visualParent.Find("HandTap(Clone)"));
+	}
+
+	[Fact]
+	public void GrootInputTutorialStopsTimeUntilTheMagnetIsHeldAndIsDoneAfterwards()
+	{
+		string folder = GameStart.NewFolder();
+		GameStart.Boot(folder, Only("tutorial_groot"));
+		GameStart.Tap(GameStart.WaitFor<InAppWarningPrompt>(10f), "okButton");
+		AgeGatePrompt gate = GameStart.WaitFor<AgeGatePrompt>(3f);
+		gate.GetComponentInChildren<UInputField>().text = "1990";
+		gate.Submit();
+		EngineHost.Advance(3f);
+		CombatManager combat = Manager<CombatManager>.Instance;
+		combat.mCurrentStoryHeroId = 3;
+		new SetPlayerMashData(4).DoAction();
+		new LoadFight(3, 0, LevelManager.Difficulty.Easy).DoAction();
+		Until(() => combat.CombatHud != null && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
+
+		combat.FillSpecialMoveMeter();
+		GameStart.Tap(combat.CombatHud, "SpecialMove");
+		Until(() => Visuals() == 1, 5f);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.NotNull(Object.FindObjectOfType<QTEMagnet>());
+		Assert.False(Manager<TutorialManager>.Instance.IsTutorialDone(ETutorials.GROOT_INPUT));
+
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.Step();
+		EngineHost.SetMouseButton(0, false);
+		EngineHost.Step();
+
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(0, Visuals());
+		Assert.True(Manager<TutorialManager>.Instance.IsTutorialDone(ETutorials.GROOT_INPUT));
 	}
 }

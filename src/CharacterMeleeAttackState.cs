@@ -144,7 +144,11 @@ public class CharacterMeleeAttackState : CharacterAttackState
 			GameAction.DispatchEvent("OnAttackQTEDone");
 		}
 
-		combat.ReturnToCombatCam(CharacterMoveState.DASH_TIME);
+		// A KO'd target leaves the camera on the KO context.
+		if (target.Hp > 0)
+		{
+			combat.ReturnToCombatCam(CharacterMoveState.DASH_TIME);
+		}
 		character.SetTrigger(Character.AnimatorTrigger.StartBackwardsDash);
 		dash = Dash(character.idlePos);
 		while (dash.MoveNext())

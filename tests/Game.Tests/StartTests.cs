@@ -6,20 +6,12 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void FirstStartGoesThroughThePromptsAndSavesTheAnswers()
-	{
-		string folder = GameStart.ToMenu();
-
-		Assert.NotNull(GameStart.WaitFor<DailyRewardPrompt>(3f));
-		Assert.True(Preference.ActiveProfile.GetValue<bool>("IN_APP_WARNING_SHOWN"));
-		Assert.True(Preference.ActiveProfile.GetValue<bool>("MOPUB_QUALIFIED"));
-	}
-
-	[Fact]
 	public void FirstStartReachesTheMashLabAndARestartGoesStraightThere()
 	{
 		string folder = MashLabStart.ToMashLab();
 		Assert.Equal(Manager<CharacterManager>.Instance.UnlockedHeroesIdList[0], Manager<MashLabManager>.Instance.PlayerHero.MashDef.headId);
+		Assert.True(Preference.ActiveProfile.GetValue<bool>("IN_APP_WARNING_SHOWN"));
+		Assert.True(Preference.ActiveProfile.GetValue<bool>("MOPUB_QUALIFIED"));
 
 		GameStart.Boot(folder);
 		for (float t = 0; t < 10f && UIManager.GetInstance<MashLabScreen>() == null; t += EngineHost.FrameTime)

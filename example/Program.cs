@@ -116,6 +116,11 @@ public static class Program
 				}
 				string tappable = string.Join(" ", Object.FindObjectsOfType<Collider>().Where(c => c.gameObject.activeInHierarchy).Select(c => c.name));
 				Console.WriteLine("objects: " + tappable);
+				QTE qte = Object.FindObjectOfType<QTE>();
+				if (qte != null)
+				{
+					Console.WriteLine("qte " + qte.GetType().Name + Aim(qte));
+				}
 				break;
 			case "quit":
 				return false;
@@ -124,6 +129,42 @@ public static class Program
 				break;
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The screen positions of what a special's QTE asks the player to aim at: the web and the
+	/// target to swipe toward, or the magnet and its targets.
+	/// </summary>
+	static string Aim(QTE qte)
+	{
+		QTESpider spider = qte as QTESpider;
+		if (spider != null)
+		{
+			GameObject target = spider.GetCurrentTarget();
+			return ": web " + At(spider.GetCamera(), spider.spideyWeb) + (target != null ? " target " + At(spider.GetCamera(), target) : "");
+		}
+		if (qte is QTEMagnet)
+		{
+			return ": magnet " + At(Camera.main, qte.gameObject) + " targets " + string.Join(" ", Object.FindObjectsOfType<QTEMagnetTarget>().Select(t => At(Camera.main, t.gameObject)));
+		}
+		// The timing QTEs: a tap counts while a circle's scale is near the target, or while a node is lit.
+		QTEHulk hulk = qte as QTEHulk;
+		if (hulk != null)
+		{
+			return ": circles " + string.Join(" ", hulk.GetComponentsInChildren<TimingCircle>().Where(c => c.gameObject.activeInHierarchy).Select(c => c.transform.localScale.x.ToString("0.000"))) + " target " + hulk.targetScale.ToString("0.000");
+		}
+		QTEIronMan ironMan = qte as QTEIronMan;
+		if (ironMan != null && ironMan.UsedNodeList != null && ironMan.UsedNodeList.Select(n => n.GetComponentInChildren<Animator>()).Any(a => a.GetBool("Over") && !a.GetBool("Success") && !a.GetBool("Missed")))
+		{
+			return ": node lit";
+		}
+		return "";
+	}
+
+	static string At(Camera camera, GameObject target)
+	{
+		Vector3 point = camera.WorldToScreenPoint(target.transform.position);
+		return (int)point.x + "," + (int)point.y;
 	}
 
 	/// <summary>

@@ -8,11 +8,8 @@ namespace TMPro
 	{
 		[SerializeField]
 		protected string m_text = string.Empty;
-		[SerializeField]
-		protected float m_fontSize = 36f;
 
 		public virtual string text { get { return m_text; } set { m_text = value; } }
-		public float fontSize { get { return m_fontSize; } set { m_fontSize = value; } }
 
 		public float alpha
 		{

@@ -25,8 +25,6 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public float GetFloat(string name) { return Get(name, 0f); }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { return Get(name, 0); }
 		public bool GetBool(string name) { return Get(name, false); }
 
 		public void SetBool(string name, bool value)
@@ -44,10 +42,6 @@ namespace UnityEngine
 			parameters[name] = true;
 			Fire(e => e.on == name);
 		}
-
-		public void ResetTrigger(string name) { parameters[name] = false; }
-
-		public void Play(string stateName) { Play(StringToHash(stateName)); }
 
 		public void Play(int stateNameHash) { Fire(e => StringToHash(e.on) == stateNameHash); }
 

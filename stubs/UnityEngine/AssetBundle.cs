@@ -7,9 +7,6 @@ namespace UnityEngine
 	{
 		string folder = "";
 
-		/// <summary>The bundle at that folder (under EngineHost.ResourcesPath, or absolute).</summary>
-		public static AssetBundle LoadFromFile(string path) { return new AssetBundle { folder = path, name = System.IO.Path.GetFileName(path) }; }
-
 		public Object LoadAsset(string name, Type type) { return Resources.Load(folder.Length == 0 ? name : folder.TrimEnd('/') + "/" + name, type); }
 	}
 }

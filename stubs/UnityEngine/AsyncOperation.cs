@@ -15,7 +15,6 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get; private set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 
 		internal void Complete()
 		{

@@ -8,8 +8,6 @@ namespace UnityEngine
 		[SerializeField]
 		float m_NearClipPlane = 0.3f;
 		[SerializeField]
-		float m_FarClipPlane = 1000f;
-		[SerializeField]
 		bool m_Orthographic;
 		[SerializeField]
 		float m_OrthographicSize = 5f;
@@ -17,10 +15,6 @@ namespace UnityEngine
 		Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
 		[SerializeField]
 		CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
-		[SerializeField]
-		int m_CullingMask = -1;
-		[SerializeField]
-		float m_Depth;
 
 		/// <summary>The first enabled camera tagged MainCamera, else the first enabled camera.</summary>
 		public static Camera main
@@ -44,15 +38,9 @@ namespace UnityEngine
 			}
 		}
 
-		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
-		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 		public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
 		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
-		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
-		public float depth { get { return m_Depth; } set { m_Depth = value; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		/// <summary>Half extents of the view at distance 1 (perspective) or in world units (orthographic).</summary>

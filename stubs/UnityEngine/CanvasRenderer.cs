@@ -7,7 +7,5 @@ namespace UnityEngine
 
 		public Color GetColor() { return m_Color; }
 		public void SetColor(Color color) { m_Color = color; }
-		public float GetAlpha() { return m_Color.a; }
-		public void SetAlpha(float alpha) { m_Color.a = alpha; }
 	}
 }

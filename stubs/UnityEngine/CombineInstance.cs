@@ -4,7 +4,6 @@ namespace UnityEngine
 	public struct CombineInstance
 	{
 		public Mesh mesh { get; set; }
-		public int subMeshIndex { get; set; }
 		public Matrix4x4 transform { get; set; }
 	}
 }

@@ -10,18 +10,10 @@ namespace UnityEngine
 
 		public bool useWorldSpace { get { return m_UseWorldSpace; } set { m_UseWorldSpace = value; } }
 
-		public int positionCount
-		{
-			get { return m_Positions.Length; }
-			set { System.Array.Resize(ref m_Positions, value); }
-		}
-
 		public void SetPosition(int index, Vector3 position)
 		{
 			m_Positions = (Vector3[])m_Positions.Clone();
 			m_Positions[index] = position;
 		}
-
-		public Vector3 GetPosition(int index) { return m_Positions[index]; }
 	}
 }

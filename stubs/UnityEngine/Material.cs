@@ -9,7 +9,6 @@ namespace UnityEngine
 		Shader m_Shader;
 
 		readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-		readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 
@@ -22,22 +21,16 @@ namespace UnityEngine
 			name = source.name;
 			m_Shader = source.m_Shader;
 			m_Floats = new Dictionary<string, float>(source.m_Floats);
-			m_Colors = new Dictionary<string, Color>(source.m_Colors);
 			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
 			m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
 		}
 
 		public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
 		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
-		public float GetFloat(string propertyName) { float v; return m_Floats.TryGetValue(propertyName, out v) ? v : 0f; }
-		public void SetColor(string propertyName, Color value) { m_Colors[propertyName] = value; }
-		public Color GetColor(string propertyName) { Color v; return m_Colors.TryGetValue(propertyName, out v) ? v : Color.white; }
 		public void SetTexture(string propertyName, Texture value) { m_Textures[propertyName] = value; }
 		public Texture GetTexture(string propertyName) { Texture v; return m_Textures.TryGetValue(propertyName, out v) ? v : null; }
 		public void SetTextureOffset(string propertyName, Vector2 value) { m_Offsets[propertyName] = value; }
-		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return m_Offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
 	}
 }

@@ -30,7 +30,6 @@ namespace UnityEngine
 		public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = Copy(value); } }
 		public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = Copy(value); } }
 		public Color[] colors { get { return (Color[])m_Colors.Clone(); } set { m_Colors = Copy(value); } }
-		public int vertexCount { get { return m_Vertices.Length; } }
 		public Bounds bounds { get; set; }
 
 		static T[] Copy<T>(T[] source) { return source == null ? new T[0] : (T[])source.Clone(); }

@@ -36,8 +36,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int GetInstanceID() { return id; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public override bool Equals(object other)

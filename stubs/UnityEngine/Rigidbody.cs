@@ -13,7 +13,6 @@ namespace UnityEngine
 		bool m_UseGravity = true;
 
 		public Vector3 velocity { get; set; }
-		public float mass { get { return m_Mass; } set { m_Mass = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
 

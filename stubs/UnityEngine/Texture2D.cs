@@ -45,11 +45,6 @@ namespace UnityEngine
 			m_Pixels = null;
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			return Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)];
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < m_Width && y < m_Height)

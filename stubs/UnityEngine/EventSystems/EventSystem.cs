@@ -11,10 +11,6 @@ namespace UnityEngine.EventSystems
 			set { s_Current = value; }
 		}
 
-		public GameObject currentSelectedGameObject { get; private set; }
-
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-
 		protected override void OnEnable()
 		{
 			if (s_Current == null)

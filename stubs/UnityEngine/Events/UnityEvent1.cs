@@ -6,9 +6,6 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-
 		public void Invoke(T0 arg0)
 		{
 			foreach (UnityAction<T0> call in InvokePersistent(new object[] { arg0 }))

@@ -15,10 +15,6 @@ namespace UnityEngine.Events
 
 		internal List<Delegate> listeners { get { return m_Calls ?? (m_Calls = new List<Delegate>()); } }
 
-		public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-		public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].method; }
-		public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].target; }
-
 		public void RemoveAllListeners() { listeners.Clear(); }
 
 		/// <summary>Calls the persistent listeners and returns a snapshot of the runtime ones, for the caller to run.</summary>

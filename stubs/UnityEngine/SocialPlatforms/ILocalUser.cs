@@ -5,11 +5,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		string userName { get; }
-		string id { get; }
-		bool authenticated { get; }
-		bool underage { get; }
-
 		void Authenticate(Action<bool> callback);
 	}
 }

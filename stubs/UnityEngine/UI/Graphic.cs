@@ -8,11 +8,8 @@ namespace UnityEngine.UI
 	{
 		[SerializeField]
 		Color m_Color = Color.white;
-		[SerializeField]
-		bool m_RaycastTarget = true;
 
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 
 		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }

@@ -11,20 +11,12 @@ namespace UnityEngine.UI
 		{
 		}
 
-		[Serializable]
-		public class SubmitEvent : UnityEvent<string>
-		{
-		}
-
 		[SerializeField]
 		string m_Text = string.Empty;
 		[SerializeField]
 		OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-		[SerializeField]
-		SubmitEvent m_OnEndEdit = new SubmitEvent();
 
 		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
 
 		/// <summary>A change invokes onValueChanged with the new text.</summary>
 		public string text

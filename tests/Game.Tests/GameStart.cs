@@ -27,10 +27,11 @@ public static class GameStart
 	}
 
 	/// <summary>Starts the game on the save folder, as a new process would, and runs the splash.</summary>
-	public static void Boot(string folder, Dictionary<string, string> configuration = null)
+	public static void Boot(string folder, Dictionary<string, string> configuration = null, SystemLanguage language = SystemLanguage.English)
 	{
 		ResetStatics();
 		EngineHost.Reset(folder);
+		Application.systemLanguage = language;
 		FuseSDK.SetGameConfiguration(configuration ?? NoTutorials);
 		SceneManager.LoadScene("Main");
 		EngineHost.Advance(1f);

@@ -122,4 +122,26 @@ public class MenuSettingsTests
 		Win(1);
 		Assert.True(Manager<RateManager>.Instance.RemindToRate);
 	}
+
+	/// <summary>Starts the game as GameStart.Boot does, on a device set to that language before the start.</summary>
+	[Fact]
+	public void TheFirstStartOnAFrenchDeviceAsksForTheLanguageAndTheNextLoadsIt()
+	{
+		string folder = GameStart.NewFolder();
+		GameStart.Boot(folder, null, SystemLanguage.French);
+		SettingsPrompt settings = GameStart.WaitFor<SettingsPrompt>(10f);
+		EngineHost.Advance(0.5f);
+
+		GameStart.Tap(settings, "flagsButton");
+		GameStart.Tap(settings, "frButton");
+		GameStart.Tap(settings, "confirmButton");
+		GameStart.Tap(settings, "closeButton");
+		GameStart.WaitFor<InAppWarningPrompt>(10f);
+		Assert.Equal("fr", Preference.ActiveProfile.GetValue<string>("INITIAL_LOC_SET"));
+
+		GameStart.Boot(folder, null, SystemLanguage.French);
+		GameStart.WaitFor<InAppWarningPrompt>(10f);
+		Assert.Null(UIManager.GetInstance<SettingsPrompt>());
+		Assert.Equal("fr", Localization.LocalizationManager.Language);
+	}
 }

@@ -112,4 +112,18 @@ public class ShopTests
 		Assert.Equal(1, cancelled);
 		Assert.False(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
 	}
+
+	[Fact]
+	public void FuseOfferAcceptedBuysThroughTheStore()
+	{
+		Online();
+		GoogleIAB.TestPurchaseSucceeds = true;
+		FuseSDK.SetAdAvailable("zone_PromoOfferZone", new FuseMisc.IAPOfferInfo { ProductId = Product("Hero_4").StoreID });
+
+		Manager<FuseManager>.Instance.ShowZone(FuseManager.Zone.PromoOfferZone);
+		AnswerAgeGate("1990");
+
+		Assert.True(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+		Assert.Contains(ELVOFEN.Analytics.Events, e => e.Data.ContainsValue("upsell_ad"));
+	}
 }

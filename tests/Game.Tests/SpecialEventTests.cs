@@ -66,4 +66,20 @@ public class SpecialEventTests
 		ShowResultScreen();
 		Assert.Equal(items, PowerItems());
 	}
+
+	[Fact]
+	public void TheEventStoryUnlocksWhenItsSecondMissionIsDone()
+	{
+		ToMenu(true);
+		HeroStory story = Manager<LevelManager>.Instance.GetStory(5);
+		Assert.False(story.IsUnlocked());
+
+		AchievementTests.Fight(true);
+		ShowResultScreen();
+		Assert.False(story.IsUnlocked());
+		AchievementTests.Fight(true);
+
+		Assert.True(story.IsUnlocked());
+		Assert.Equal(1, story.GetTotalMedalCount());
+	}
 }

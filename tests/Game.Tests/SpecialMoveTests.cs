@@ -85,7 +85,7 @@ public class SpecialMoveTests
 	{
 		int hits = 0;
 		float full;
-		float damage = Special(2, delegate(QTE qte)
+		float damage = Special(1, delegate(QTE qte)
 		{
 			if (hits < 3 && CombatTests.Get<bool>(qte, "CurrentInputHasBegun") && CombatTests.Get<int>(qte, "SuccessCount") == hits)
 			{
@@ -104,7 +104,7 @@ public class SpecialMoveTests
 		int swipes = 0;
 		GameObject swiped = null;
 		float full;
-		float damage = Special(1, delegate(QTE qte)
+		float damage = Special(2, delegate(QTE qte)
 		{
 			GameObject target = Manager<QuickTimeEventManager>.Instance.GetSpiderManCurrentTarget();
 			if (swipes < 4 && target != null && target != swiped && CombatTests.Get<bool>(qte, "waitingForInput"))

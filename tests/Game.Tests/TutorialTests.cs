@@ -168,24 +168,39 @@ public class TutorialTests
 		Assert.Null(UIManager.GetInstance<TutorialModal>().visualParent.Find("HandTap(Clone)"));
 	}
 
-	[Fact]
-	public void GrootInputTutorialStopsTimeUntilTheMagnetIsHeldAndIsDoneAfterwards()
+	/// <summary>
+	/// A new game with only that input tutorial on, a fight with a mash of the hero, and its special
+	/// fired from the HUD; gives the special's QTE once it is up. prepare runs before the fight.
+	/// </summary>
+	static QTE FireSpecial(string tutorial, int heroId, System.Action prepare = null)
 	{
 		string folder = GameStart.NewFolder();
-		GameStart.Boot(folder, Only("tutorial_groot"));
+		GameStart.Boot(folder, Only(tutorial));
 		GameStart.Tap(GameStart.WaitFor<InAppWarningPrompt>(10f), "okButton");
 		AgeGatePrompt gate = GameStart.WaitFor<AgeGatePrompt>(3f);
 		gate.GetComponentInChildren<UInputField>().text = "1990";
 		gate.Submit();
 		EngineHost.Advance(3f);
+		if (prepare != null)
+		{
+			prepare();
+		}
 		CombatManager combat = Manager<CombatManager>.Instance;
 		combat.mCurrentStoryHeroId = 3;
-		new SetPlayerMashData(4).DoAction();
+		new SetPlayerMashData(heroId).DoAction();
 		new LoadFight(3, 0, LevelManager.Difficulty.Easy).DoAction();
 		Until(() => combat.CombatHud != null && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
 
 		combat.FillSpecialMoveMeter();
 		GameStart.Tap(combat.CombatHud, "SpecialMove");
+		Until(() => Object.FindObjectOfType<QTE>() != null, 5f);
+		return Object.FindObjectOfType<QTE>();
+	}
+
+	[Fact]
+	public void GrootInputTutorialStopsTimeUntilTheMagnetIsHeldAndIsDoneAfterwards()
+	{
+		FireSpecial("tutorial_groot", 4);
 		Until(() => Visuals() == 1, 5f);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.NotNull(Object.FindObjectOfType<QTEMagnet>());
@@ -199,5 +214,85 @@ public class TutorialTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(0, Visuals());
 		Assert.True(Manager<TutorialManager>.Instance.IsTutorialDone(ETutorials.GROOT_INPUT));
+	}
+
+	/// <summary>
+	/// Five drags, each shown from the web to its target: the web count is raised to six, the first two
+	/// hold the target until a good drag, the third runs slowed.
+	/// </summary>
+	[Fact]
+	public void SpiderManInputTutorialShowsFiveDragsAndIsDoneAfterwards()
+	{
+		QTESpider spider = (QTESpider)FireSpecial("tutorial_spiderman", 2);
+		for (int drag = 0; drag < 5; drag++)
+		{
+			Until(() => CombatTests.Get<bool>(spider, "waitingForInput") && Visuals() == 1, 5f);
+			Assert.Equal(6, CombatTests.Get<int>(spider, "webToShoot"));
+			Assert.Equal(drag < 2, spider.waitForGoodInput);
+			Assert.Equal(drag == 2 ? 0.3f : 1f, spider.timeMultiplier);
+			Assert.NotNull(UIManager.GetInstance<TutorialModal>().visualParent.GetComponentInChildren<DragArrow>());
+			Vector2 direction = CombatTests.Get<Vector2>(spider, "currentTargetScreenDir").normalized;
+			Vector3 start = new Vector3(640f, 360f, 0f);
+			EngineHost.SetMousePosition(start);
+			EngineHost.SetMouseButton(0, true);
+			EngineHost.Step();
+			EngineHost.SetMousePosition(start + (Vector3)(direction * 50f));
+			EngineHost.Step();
+			EngineHost.SetMouseButton(0, false);
+			EngineHost.Step();
+		}
+		Until(() => Manager<TutorialManager>.Instance.IsTutorialDone(ETutorials.SPIDER_MAN_INPUT), 5f);
+		Assert.Equal(0, Visuals());
+		Assert.False(spider.waitForGoodInput);
+	}
+
+	/// <summary>
+	/// A hand on each of the five nodes: the first two with time stopped and only hits counted, the
+	/// third slowed, the last two at full speed.
+	/// </summary>
+	[Fact]
+	public void IronManInputTutorialPointsAtEachNodeAndIsDoneAfterwards()
+	{
+		QTEIronMan ironMan = (QTEIronMan)FireSpecial("tutorial_ironman", 1);
+		float[] timeScales = { 0f, 0f, 0.3f, 1f, 1f };
+		for (int node = 0; node < 5; node++)
+		{
+			Until(() => Visuals() == 1, 5f);
+			Assert.Equal(timeScales[node], Time.timeScale);
+			Assert.Equal(node < 2, ironMan.allowOnlySuccess);
+			CombatTests.Click();
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(0, Visuals());
+		}
+		Assert.True(Manager<TutorialManager>.Instance.IsTutorialDone(ETutorials.IRON_MAN_INPUT));
+		Assert.Equal(5, CombatTests.Get<int>(ironMan, "SuccessCount"));
+	}
+
+	/// <summary>
+	/// A hand on each of the three target zones: the first two pause the rhythm, the third slows it.
+	/// No hero of the data is the captain (id 5): a copy of hero 3's definition, with the same rhythm
+	/// QTE, stands in for it.
+	/// </summary>
+	[Fact]
+	public void CaptainInputTutorialPausesTwoZonesSlowsTheThirdAndIsDoneAfterwards()
+	{
+		QTEHulk captain = (QTEHulk)FireSpecial("tutorial_captainamerica", 5, delegate
+		{
+			CharacterManager characters = Manager<CharacterManager>.Instance;
+			CharacterDefinition captainDefinition = Object.Instantiate(characters.GetCharacterDefinitionById(3));
+			CombatTests.Set(captainDefinition, "id", 5);
+			CombatTests.Get<Dictionary<int, CharacterDefinition>>(characters, "characterDefMap")[5] = captainDefinition;
+		});
+		for (int zone = 0; zone < 3; zone++)
+		{
+			Until(() => Visuals() == 1, 5f);
+			Assert.Equal(zone < 2, captain.IsPaused());
+			Assert.Equal(zone == 2, captain.GetTimeMultiplier() < 1f);
+			CombatTests.Click();
+			Assert.Equal(0, Visuals());
+			Assert.False(captain.IsPaused());
+			Assert.Equal(1f, captain.GetTimeMultiplier());
+		}
+		Assert.True(Manager<TutorialManager>.Instance.IsTutorialDone(ETutorials.CAPTAIN_INPUT));
 	}
 }

@@ -22,10 +22,12 @@ namespace Bundles
 		public static event Action OnUpdated;
 
 		/// <summary>
-		/// Completes on the next frame, as the check for cached bundles does on a device.
+		/// Completes on the next frame, as the check for cached bundles does on a device; until then
+		/// the bundles are not loaded.
 		/// </summary>
 		public static void UpdateBundles()
 		{
+			Loaded = false;
 			Universe.Instance.StartCoroutine(Update());
 		}
 

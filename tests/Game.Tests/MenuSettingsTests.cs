@@ -132,10 +132,8 @@ public class MenuSettingsTests
 		SettingsPrompt settings = GameStart.WaitFor<SettingsPrompt>(10f);
 		EngineHost.Advance(0.5f);
 
-		GameStart.Tap(settings, "flagsButton");
 		GameStart.Tap(settings, "frButton");
 		GameStart.Tap(settings, "confirmButton");
-		GameStart.Tap(settings, "closeButton");
 		GameStart.WaitFor<InAppWarningPrompt>(10f);
 		Assert.Equal("fr", Preference.ActiveProfile.GetValue<string>("INITIAL_LOC_SET"));
 

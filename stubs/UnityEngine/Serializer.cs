@@ -384,10 +384,19 @@ namespace UnityEngine
 			{
 				return null;
 			}
+			return NewAsset(t, name, j, null, path);
+		}
+
+		/// <summary>An asset of that type filled from the JSON object; cached under its path first, if it has one.</summary>
+		static Object NewAsset(Type t, string name, JObject j, Tree tree, string path)
+		{
 			Object asset = (Object)New(t);
 			asset.name = name;
-			Resources.cache[path] = asset;
-			Populate(asset, j, null);
+			if (path != null)
+			{
+				Resources.cache[path] = asset;
+			}
+			Populate(asset, j, tree);
 			FillPlaceholders(asset);
 			ScriptableObject so = asset as ScriptableObject;
 			if (so != null)
@@ -589,16 +598,7 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			Object o = (Object)New(t);
-			o.name = "";
-			Populate(o, jo, tree);
-			FillPlaceholders(o);
-			ScriptableObject so = o as ScriptableObject;
-			if (so != null)
-			{
-				so.Wake();
-			}
-			return o;
+			return NewAsset(t, "", jo, tree, null);
 		}
 
 		/// <summary>A type by full name or name, across the loaded assemblies (and those they reference).</summary>

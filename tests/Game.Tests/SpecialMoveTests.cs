@@ -98,6 +98,19 @@ public class SpecialMoveTests
 		Assert.Equal(full * 3f / 5f, damage, 1);
 	}
 
+	/// <summary>A swipe from the screen's centre toward the web QTE's current target.</summary>
+	public static void SwipeTowardTarget(QTE spider)
+	{
+		Vector2 direction = CombatTests.Get<Vector2>(spider, "currentTargetScreenDir").normalized;
+		Vector3 start = new Vector3(640f, 360f, 0f);
+		EngineHost.SetMousePosition(start);
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.Step();
+		EngineHost.SetMousePosition(start + (Vector3)(direction * 50f));
+		EngineHost.Step();
+		EngineHost.SetMouseButton(0, false);
+	}
+
 	[Fact]
 	public void WebSwipesTowardFourOfSixTargetsDoTwoThirdsOfTheDamage()
 	{
@@ -111,14 +124,7 @@ public class SpecialMoveTests
 			{
 				swiped = target;
 				swipes++;
-				Vector2 direction = CombatTests.Get<Vector2>(qte, "currentTargetScreenDir").normalized;
-				Vector3 start = new Vector3(640f, 360f, 0f);
-				EngineHost.SetMousePosition(start);
-				EngineHost.SetMouseButton(0, true);
-				EngineHost.Step();
-				EngineHost.SetMousePosition(start + (Vector3)(direction * 50f));
-				EngineHost.Step();
-				EngineHost.SetMouseButton(0, false);
+				SwipeTowardTarget(qte);
 			}
 		}, out full);
 

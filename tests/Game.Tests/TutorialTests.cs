@@ -231,14 +231,7 @@ public class TutorialTests
 			Assert.Equal(drag < 2, spider.waitForGoodInput);
 			Assert.Equal(drag == 2 ? 0.3f : 1f, spider.timeMultiplier);
 			Assert.NotNull(UIManager.GetInstance<TutorialModal>().visualParent.GetComponentInChildren<DragArrow>());
-			Vector2 direction = CombatTests.Get<Vector2>(spider, "currentTargetScreenDir").normalized;
-			Vector3 start = new Vector3(640f, 360f, 0f);
-			EngineHost.SetMousePosition(start);
-			EngineHost.SetMouseButton(0, true);
-			EngineHost.Step();
-			EngineHost.SetMousePosition(start + (Vector3)(direction * 50f));
-			EngineHost.Step();
-			EngineHost.SetMouseButton(0, false);
+			SpecialMoveTests.SwipeTowardTarget(spider);
 			EngineHost.Step();
 		}
 		Until(() => Manager<TutorialManager>.Instance.IsTutorialDone(ETutorials.SPIDER_MAN_INPUT), 5f);

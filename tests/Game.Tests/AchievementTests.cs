@@ -90,7 +90,7 @@ public class AchievementTests
 		TMPro.TextMeshProUGUI[] first = displays[0].GetComponentsInChildren<TMPro.TextMeshProUGUI>();
 		Assert.Equal(new[] { "First Victory", "You won a fight", "100%" }, first.Select(t => t.text).ToArray());
 		string[][] texts = displays.Select(d => d.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text).ToArray()).ToArray();
-		Assert.Contains(new[] { "Web Champion", "Win 3 fights with the Web Slinger", "33%" }, texts);
+		Assert.Contains(new[] { "Iron Champion", "Win 3 fights with the Iron Flyer", "33%" }, texts);
 		int[] progress = texts.Select(t => int.Parse(t[2].TrimEnd('%'))).ToArray();
 		Assert.Equal(progress.OrderByDescending(p => p), progress);
 	}

@@ -50,9 +50,8 @@ public class QTEThor : QTE
     public void Update()
     {
         timer -= Time.deltaTime;
-        // A tap, or the 3 s timer running out, stops the current group; without ended the timer
-        // would keep triggering input after the end.
-        if (Input.GetMouseButtonDown(0) || timer <= 0 && !ended)
+        // A tap, or the 3 s timer running out, stops the current group, until the end.
+        if ((Input.GetMouseButtonDown(0) || timer <= 0) && !ended)
         {
             timer = initialTime;
             OnInput();
@@ -62,7 +61,6 @@ public class QTEThor : QTE
     void OnInput()
     {
         Audio.AudioManager.Play(successSFX);
-        // Needs a group at groupCount; a tap after the end would index past the list.
         foreach (QTEThorHammerPart part in partsGroups[groupCount])
         {
             part.Stop();

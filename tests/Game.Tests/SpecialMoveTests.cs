@@ -14,19 +14,11 @@ public class SpecialMoveTests
 	/// <summary>
 	/// Starts a fight with a mash of that hero, fills the meter, taps the special button and plays
 	/// the QTE with the input until the special is over; gives the special's damage, and the damage of a
-	/// full hit. A QTE prefab given stands in for the hero's own (no hero of the data has the hammer QTE).
+	/// full hit.
 	/// </summary>
-	static float Special(int heroId, Action<QTE> input, out float fullDamage, string qtePrefab = null)
+	static float Special(int heroId, Action<QTE> input, out float fullDamage)
 	{
-		CombatManager combat = CombatTests.StartFight(heroId, prepare: delegate
-		{
-			if (qtePrefab != null)
-			{
-				GameObjectRef reference = new GameObjectRef();
-				CombatTests.Set(reference, "path", qtePrefab);
-				CombatTests.Set(Manager<CharacterManager>.Instance.GetCharacterDefinitionById(heroId), "specialInputPrefab", reference);
-			}
-		});
+		CombatManager combat = CombatTests.StartFight(heroId);
 		Character player = combat.playerHero;
 		Character enemy = combat.enemyHero;
 		CombatTests.Set(enemy, "hp", EnemyHP);
@@ -156,7 +148,7 @@ public class SpecialMoveTests
 		int stops = 0;
 		QTE thor = null;
 		float full;
-		float damage = Special(4, delegate(QTE qte)
+		float damage = Special(6, delegate(QTE qte)
 		{
 			thor = qte;
 			List<List<QTEThorHammerPart>> groups = ((QTEThor)qte).partsGroups;
@@ -170,7 +162,7 @@ public class SpecialMoveTests
 					CombatTests.Click();
 				}
 			}
-		}, out full, "Prefabs/QTE/QTEThor");
+		}, out full);
 
 		int score = CombatTests.Get<int>(thor, "finalResult");
 		Assert.Equal(3, stops);

@@ -170,9 +170,9 @@ public class TutorialTests
 
 	/// <summary>
 	/// A new game with only that input tutorial on, a fight with a mash of the hero, and its special
-	/// fired from the HUD; gives the special's QTE once it is up. prepare runs before the fight.
+	/// fired from the HUD; gives the special's QTE once it is up.
 	/// </summary>
-	static QTE FireSpecial(string tutorial, int heroId, System.Action prepare = null)
+	static QTE FireSpecial(string tutorial, int heroId)
 	{
 		string folder = GameStart.NewFolder();
 		GameStart.Boot(folder, Only(tutorial));
@@ -181,10 +181,6 @@ public class TutorialTests
 		gate.GetComponentInChildren<UInputField>().text = "1990";
 		gate.Submit();
 		EngineHost.Advance(3f);
-		if (prepare != null)
-		{
-			prepare();
-		}
 		CombatManager combat = Manager<CombatManager>.Instance;
 		combat.mCurrentStoryHeroId = 3;
 		new SetPlayerMashData(heroId).DoAction();
@@ -263,19 +259,11 @@ public class TutorialTests
 
 	/// <summary>
 	/// A hand on each of the three target zones: the first two pause the rhythm, the third slows it.
-	/// No hero of the data is the captain (id 5): a copy of hero 3's definition, with the same rhythm
-	/// QTE, stands in for it.
 	/// </summary>
 	[Fact]
 	public void CaptainInputTutorialPausesTwoZonesSlowsTheThirdAndIsDoneAfterwards()
 	{
-		QTEHulk captain = (QTEHulk)FireSpecial("tutorial_captainamerica", 5, delegate
-		{
-			CharacterManager characters = Manager<CharacterManager>.Instance;
-			CharacterDefinition captainDefinition = Object.Instantiate(characters.GetCharacterDefinitionById(3));
-			CombatTests.Set(captainDefinition, "id", 5);
-			CombatTests.Get<Dictionary<int, CharacterDefinition>>(characters, "characterDefMap")[5] = captainDefinition;
-		});
+		QTEHulk captain = (QTEHulk)FireSpecial("tutorial_captainamerica", 5);
 		for (int zone = 0; zone < 3; zone++)
 		{
 			Until(() => Visuals() == 1, 5f);

@@ -6,12 +6,16 @@ using Xunit;
 public class SpecialEventTests
 {
 	/// <summary>A new game with that remote configuration, through the first-run prompts.</summary>
-	static void ToMenu(bool halloween)
+	static void ToMenu(bool halloween, string holiday = null)
 	{
 		Dictionary<string, string> config = new Dictionary<string, string>(GameStart.NoTutorials);
 		if (halloween)
 		{
 			config["halloween"] = "[on]";
+		}
+		if (holiday != null)
+		{
+			config["holiday"] = holiday;
 		}
 		GameStart.Boot(GameStart.NewFolder(), config);
 		GameStart.Tap(GameStart.WaitFor<InAppWarningPrompt>(10f), "okButton");
@@ -81,5 +85,22 @@ public class SpecialEventTests
 
 		Assert.True(story.IsUnlocked());
 		Assert.Equal(1, story.GetTotalMedalCount());
+	}
+
+	/// <summary>
+	/// With no status the holiday event is on, its story listed and locked until its second
+	/// mission; once it is done, its after-event step unlocks the story for good.
+	/// </summary>
+	[Fact]
+	public void TheHolidayEventIsOnWithoutAStatusAndOnceDoneUnlocksItsStory()
+	{
+		ToMenu(false);
+		Assert.Equal("on", Manager<SpecialEventManager>.Instance.GetSpecialEvent<Holiday>().eventStatus);
+		Assert.True(Manager<SpecialEventManager>.Instance.IsEventStoryActive(6));
+		Assert.False(Manager<LevelManager>.Instance.GetStory(6).IsUnlocked());
+
+		ToMenu(false, "[done]");
+		Assert.False(Manager<SpecialEventManager>.Instance.IsEventStoryActive(6));
+		Assert.True(Manager<LevelManager>.Instance.GetStory(6).IsUnlocked());
 	}
 }

@@ -81,7 +81,7 @@ public class StoryTests
 	{
 		ToMashLab();
 		StorySelector[] selectors = ToStorySelect();
-		Assert.Equal(new[] { 1, 2, 3, 4 }, selectors.Select(s => s.Story.id));
+		Assert.Equal(new[] { 1, 2, 3, 4, 6 }, selectors.Select(s => s.Story.id));
 
 		// Unlocked only by clearing the story before it: nothing opens.
 		selectors[1].SelectStory();

@@ -52,7 +52,7 @@ public class AchievementTests
 		return GameStart.WaitFor<ResultScreen>(3f);
 	}
 
-	static AchievementBase Tracker(string id)
+	internal static AchievementBase Tracker(string id)
 	{
 		return SocialManager.Achievements.Single(a => a.Description.id == id);
 	}
@@ -72,6 +72,10 @@ public class AchievementTests
 		Fight(true);
 
 		Assert.Equal(100f, Tracker("first_victory").Progress);
+		// The level's bronze medal, its villain, and the strikes blocked without a miss count too.
+		Assert.Equal(100f / 3, Tracker("bronze_medals").Progress, 3);
+		Assert.Equal(100f / 3, Tracker("defeat_thug").Progress, 3);
+		Assert.True(Tracker("perfect_blocks").Progress > 0);
 		AchievementSuccessPrompt prompt = GameStart.WaitFor<AchievementSuccessPrompt>(1f);
 		EngineHost.Step();
 		Assert.Equal("First Victory", prompt.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
@@ -86,13 +90,14 @@ public class AchievementTests
 		EngineHost.Advance(0.5f);
 		Assert.Null(UIManager.GetInstance<MenuPrompt>());
 		List<AchievementDisplay> displays = screen.GetComponentsInChildren<AchievementDisplay>().ToList();
-		Assert.Equal(SocialManager.Achievements.Count, displays.Count);
 		TMPro.TextMeshProUGUI[] first = displays[0].GetComponentsInChildren<TMPro.TextMeshProUGUI>();
 		Assert.Equal(new[] { "First Victory", "You won a fight", "100%" }, first.Select(t => t.text).ToArray());
 		string[][] texts = displays.Select(d => d.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text).ToArray()).ToArray();
 		Assert.Contains(new[] { "Iron Champion", "Win 3 fights with the Iron Flyer", "33%" }, texts);
 		int[] progress = texts.Select(t => int.Parse(t[2].TrimEnd('%'))).ToArray();
 		Assert.Equal(progress.OrderByDescending(p => p), progress);
+		// The row shows the first of them: every one begun is among those.
+		Assert.Equal(SocialManager.Achievements.Count(a => a.Progress > 0), progress.Count(p => p > 0));
 	}
 
 	[Fact]

@@ -54,7 +54,7 @@ public class ShopTests
 	public void ItemBoughtWithCoins()
 	{
 		GameStart.ToMenu();
-		StoreProduct item = Product("Item_Damage1");
+		StoreProduct item = Product("Item_Pizza3");
 		object bought = null;
 		Manager<InventoryManager>.Instance.OnItemBought += p => bought = p;
 		int coins = Manager<InventoryManager>.Instance.Currency;
@@ -62,8 +62,10 @@ public class ShopTests
 		Manager<StoreManager>.Instance.PurchaseProduct(item);
 
 		Assert.Equal(coins - item.softCost, Manager<InventoryManager>.Instance.Currency);
-		Assert.Equal(1, Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Damage1));
+		Assert.Equal(1, Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Pizza3));
 		Assert.Same(item, bought);
+		Assert.Equal(100f, AchievementTests.Tracker("buy_pizza").Progress);
+		Assert.Equal(100f / 11, AchievementTests.Tracker("buy_all_items").Progress, 3);
 	}
 
 	[Fact]
@@ -92,6 +94,7 @@ public class ShopTests
 		Manager<StoreManager>.Instance.PurchaseProduct(Product("Hero_4"));
 		AnswerAgeGate("1990");
 		Assert.True(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+		Assert.Equal(100f, AchievementTests.Tracker("new_hero").Progress);
 
 		GameStart.Boot(folder);
 		EngineHost.Advance(2f);

@@ -112,16 +112,23 @@ public class SceneToolsTests
 		Assert.NotNull(GameObject.Find("CityDay(Clone)"));
 		Transform camera = Manager<CameraManager>.Instance.MainCameraBehaviour.transform;
 		List<Vector3> positions = new List<Vector3>();
+		List<float> framingGaps = new List<float>();
 		bool won = false;
 		CombatManager.OnCombatWon += delegate { won = true; };
 
 		CombatTests.Play(delegate
 		{
 			positions.Add(camera.position);
+			// The fight's context frames both fighters, pulled back as they part, give or take its
+			// drift of half a unit.
+			Vector3 a = combat.playerHero.transform.position;
+			Vector3 b = combat.enemyHero.transform.position;
+			Vector3 framing = (a + b) * 0.5f + Vector3.up * 2.5f + Vector3.Lerp(new Vector3(0f, -1.5f, -3f), new Vector3(0f, 1.5f, -12.5f), Mathf.Min(Mathf.Abs(a.x - b.x), 27f) / 27f);
+			framingGaps.Add(Vector3.Distance(camera.position, framing));
 			return won;
 		}, true, true);
 
-		Assert.Contains(combat.combatCam.position, positions);
+		Assert.Contains(framingGaps, gap => gap <= 0.6f);
 		Assert.Contains(combat.playerAttackCam.position, positions);
 	}
 }

@@ -58,6 +58,13 @@ public class MashLabTests
 
 		Assert.Equal(1, SavedMash().headId);
 		Assert.Equal(1, lab.PlayerHero.HeadCharDef.Id);
+
+		// An unlocked hero next: the lock panel plays out and the Mash Lab's buttons come back.
+		MashLabStart.SelectHero(1);
+		EngineHost.Advance(1f);
+		Transform screen = UIManager.GetInstance<MashLabScreen>().transform;
+		Assert.False(screen.Find("LockedCharacter").gameObject.activeSelf);
+		Assert.True(screen.Find("ContainerRight").gameObject.activeSelf);
 	}
 
 	[Fact]

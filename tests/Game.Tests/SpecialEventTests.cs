@@ -98,6 +98,11 @@ public class SpecialEventTests
 		Assert.Equal("on", Manager<SpecialEventManager>.Instance.GetSpecialEvent<Holiday>().eventStatus);
 		Assert.True(Manager<SpecialEventManager>.Instance.IsEventStoryActive(6));
 		Assert.False(Manager<LevelManager>.Instance.GetStory(6).IsUnlocked());
+		// The Mash Lab shows the icon of the event that is on.
+		UIManager.ShowView<MashLabScreen>(ViewLayers.Main);
+		Transform lab = GameStart.WaitFor<MashLabScreen>(2f).transform;
+		Assert.True(lab.Find("ContainerLeft/HolidayIcon").gameObject.activeSelf);
+		Assert.False(lab.Find("ContainerLeft/HalloweenIcon").gameObject.activeSelf);
 
 		ToMenu(false, "[done]");
 		Assert.False(Manager<SpecialEventManager>.Instance.IsEventStoryActive(6));

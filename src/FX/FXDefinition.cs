@@ -41,7 +41,7 @@ namespace FX
 			Transform anchor = target.transform;
 			if (wantedBone != CharacterBone.None)
 			{
-				anchor = FindChild(wantedBone.ToString(), anchor);
+				anchor = FXDefinitionAB.FindChild(wantedBone.ToString(), anchor);
 				if (anchor == null)
 				{
 					return null;
@@ -75,27 +75,6 @@ namespace FX
 			{
 				Destroy(instance);
 			}
-		}
-
-		/// <summary>
-		/// Depth-first search by name over all descendants.
-		/// </summary>
-		private Transform FindChild(string name, Transform parent)
-		{
-			for (int i = 0; i < parent.childCount; i++)
-			{
-				Transform child = parent.GetChild(i);
-				if (child.name == name)
-				{
-					return child;
-				}
-				Transform found = FindChild(name, child);
-				if (found != null)
-				{
-					return found;
-				}
-			}
-			return null;
 		}
 	}
 }

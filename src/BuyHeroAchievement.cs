@@ -22,8 +22,7 @@ public class BuyHeroAchievement : AchievementBase {
     void Purchase(string id, int transactionStateId)
     {
         // id is the product's store id. Only purchases whose product's hero is now unlocked count.
-        StoreProduct product = System.Array.Find(Manager<StoreManager>.Instance.storeProducts, x => x.StoreID == id);
-        if (product != null && Manager<CharacterManager>.Instance.IsIdUnlocked(product.heroID))
+        if (Manager<CharacterManager>.Instance.IsIdUnlocked(Manager<StoreManager>.Instance.GetProductByStoreID(id).heroID))
             heroCount++;
     }
 }

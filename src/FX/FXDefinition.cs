@@ -1,20 +1,13 @@
-using System.Collections;
 using UnityEngine;
 
 namespace FX
 {
 	/// <summary>
-	/// An effect spawned on a character: the prefab is placed at a bone of the target (its own
-	/// transform for None), optionally parented to it, and removed after lifeTime (kept when 0).
+	/// An effect spawned on a character, at the target's own place.
 	/// </summary>
 	public class FXDefinition : ScriptableObject
 	{
 		public GameObject prefab;
-		public CharacterBone wantedBone = CharacterBone.None;
-		public bool parentToTarget;
-		public Vector3 localOffset;
-		public Vector3 rotationOffset;
-		public float lifeTime;
 
 		private bool pooled;
 
@@ -38,43 +31,9 @@ namespace FX
 				return null;
 			}
 
-			Transform anchor = target.transform;
-			if (wantedBone != CharacterBone.None)
-			{
-				anchor = FXDefinitionAB.FindChild(wantedBone.ToString(), anchor);
-				if (anchor == null)
-				{
-					return null;
-				}
-			}
-
 			GameObject instance = pooled ? ObjectPoolController.Instantiate(prefab) : (GameObject)Instantiate(prefab);
-			instance.transform.position = anchor.position + anchor.rotation * localOffset;
-			instance.transform.rotation = anchor.rotation * Quaternion.Euler(rotationOffset);
-			if (parentToTarget)
-			{
-				instance.transform.SetParent(anchor, true);
-			}
-
-			if (lifeTime > 0)
-			{
-				Universe.Instance.StartCoroutine(Unspawn(instance));
-			}
+			instance.transform.position = target.transform.position;
 			return instance;
-		}
-
-		private IEnumerator Unspawn(GameObject instance)
-		{
-			yield return new WaitForSeconds(lifeTime);
-
-			if (pooled)
-			{
-				ObjectPoolController.Destroy(instance);
-			}
-			else
-			{
-				Destroy(instance);
-			}
 		}
 	}
 }

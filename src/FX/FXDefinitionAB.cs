@@ -228,7 +228,7 @@ namespace FX
 		/// Depth-first search by exact name over all descendants, not including the root itself.
 		/// The first match found in child order wins.
 		/// </summary>
-		internal static Transform FindChild(string name, Transform transform)
+		private Transform FindChild(string name, Transform transform)
 		{
 			for (int num = 0; num < transform.childCount; num++)
 			{

@@ -5,11 +5,8 @@ namespace Inspector
 {
 	public class CollectionAttribute : Attribute
 	{
-		public int Size;
-
 		public CollectionAttribute(int size)
 		{
-			Size = size;
 		}
 	}
 }

@@ -10,13 +10,8 @@ namespace Inspector
 
 	public class HelpAttribute : Attribute
 	{
-		public HelpType Type;
-		public string Message;
-
 		public HelpAttribute(HelpType type, string message)
 		{
-			Type = type;
-			Message = message;
 		}
 	}
 }

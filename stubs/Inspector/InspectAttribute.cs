@@ -5,34 +5,24 @@ namespace Inspector
 {
 	public class InspectAttribute : Attribute
 	{
-		public string MethodName;
-		public bool Inverted;
-		public int Priority;
-
 		public InspectAttribute()
 		{
 		}
 
 		public InspectAttribute(int priority)
 		{
-			Priority = priority;
 		}
 
 		public InspectAttribute(string methodName)
 		{
-			MethodName = methodName;
 		}
 
 		public InspectAttribute(string methodName, bool inverted)
 		{
-			MethodName = methodName;
-			Inverted = inverted;
 		}
 
 		public InspectAttribute(string methodName, int priority)
 		{
-			MethodName = methodName;
-			Priority = priority;
 		}
 	}
 }

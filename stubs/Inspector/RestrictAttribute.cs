@@ -5,11 +5,8 @@ namespace Inspector
 {
 	public class RestrictAttribute : Attribute
 	{
-		public string MethodName;
-
 		public RestrictAttribute(string methodName)
 		{
-			MethodName = methodName;
 		}
 	}
 }

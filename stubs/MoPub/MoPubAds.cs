@@ -34,7 +34,6 @@ public static class MoPub
 		}
 		Console.WriteLine("MoPub: rewarded video " + adUnitId + " played");
 		MoPubManager.RaiseRewardedVideoReceivedReward(adUnitId, string.Empty, 0f);
-		MoPubManager.RaiseRewardedVideoClosed(adUnitId);
 	}
 
 	public static void requestInterstitialAd(string adUnitId)
@@ -63,7 +62,6 @@ public static class MoPub
 			if (adUnitId != null && id != adUnitId) continue;
 			requestedVideos.Remove(id);
 			Add(loadedVideos, id);
-			MoPubManager.RaiseRewardedVideoLoaded(id);
 		}
 		foreach (string id in new List<string>(requestedInterstitials))
 		{
@@ -77,18 +75,14 @@ public static class MoPub
 
 public static class MoPubManager
 {
-	public static event Action<string> onRewardedVideoLoadedEvent;
 	public static event Action<string, string> onRewardedVideoFailedToPlayEvent;
 	public static event Action<string, string, float> onRewardedVideoReceivedRewardEvent;
-	public static event Action<string> onRewardedVideoClosedEvent;
 	public static event Action<string> onInterstitialLoadedEvent;
 	public static event Action<string> onInterstitialFailedEvent;
 	public static event Action<string> onInterstitialDismissedEvent;
 
-	internal static void RaiseRewardedVideoLoaded(string id) { if (onRewardedVideoLoadedEvent != null) onRewardedVideoLoadedEvent(id); }
 	internal static void RaiseRewardedVideoFailedToPlay(string id, string error) { if (onRewardedVideoFailedToPlayEvent != null) onRewardedVideoFailedToPlayEvent(id, error); }
 	internal static void RaiseRewardedVideoReceivedReward(string id, string label, float amount) { if (onRewardedVideoReceivedRewardEvent != null) onRewardedVideoReceivedRewardEvent(id, label, amount); }
-	internal static void RaiseRewardedVideoClosed(string id) { if (onRewardedVideoClosedEvent != null) onRewardedVideoClosedEvent(id); }
 	internal static void RaiseInterstitialLoaded(string id) { if (onInterstitialLoadedEvent != null) onInterstitialLoadedEvent(id); }
 	internal static void RaiseInterstitialFailed(string id) { if (onInterstitialFailedEvent != null) onInterstitialFailedEvent(id); }
 	internal static void RaiseInterstitialDismissed(string id) { if (onInterstitialDismissedEvent != null) onInterstitialDismissedEvent(id); }

@@ -21,16 +21,11 @@ namespace UnityEngine
 		public int[] triangles
 		{
 			get { return (int[])m_Triangles.Clone(); }
-			set
-			{
-				m_Triangles = Copy(value);
-				RecalculateBounds();
-			}
+			set { m_Triangles = Copy(value); }
 		}
 		public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = Copy(value); } }
 		public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = Copy(value); } }
 		public Color[] colors { get { return (Color[])m_Colors.Clone(); } set { m_Colors = Copy(value); } }
-		public Bounds bounds { get; set; }
 
 		static T[] Copy<T>(T[] source) { return source == null ? new T[0] : (T[])source.Clone(); }
 
@@ -41,22 +36,6 @@ namespace UnityEngine
 			m_Normals = new Vector3[0];
 			m_UV = new Vector2[0];
 			m_Colors = new Color[0];
-			bounds = new Bounds();
-		}
-
-		public void RecalculateBounds()
-		{
-			if (m_Vertices.Length == 0)
-			{
-				bounds = new Bounds();
-				return;
-			}
-			Bounds b = new Bounds(m_Vertices[0], Vector3.zero);
-			foreach (Vector3 v in m_Vertices)
-			{
-				b.Encapsulate(v);
-			}
-			bounds = b;
 		}
 
 		/// <summary>Each vertex normal is the normalised sum of the (area-weighted) normals of the triangles that use it.</summary>

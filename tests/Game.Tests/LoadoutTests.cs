@@ -36,6 +36,7 @@ public class LoadoutTests
 		Assert.Equal(coins - 50, inventory.Currency);
 		Assert.Equal(owned + 1, inventory.GetItemAmount(SubItemType.Damage1));
 		Assert.Equal(1, loadout.GetCountFromBasket(SubItemType.Damage1));
+		Assert.Equal(100f / 11, AchievementTests.Tracker("buy_all_items").Progress, 3);
 
 		GameStart.Tap(loadout, "BtnNext");
 		CombatManager combat = Manager<CombatManager>.Instance;

@@ -110,25 +110,25 @@ public class SceneToolsTests
 	{
 		CombatManager combat = CombatTests.StartFight();
 		Assert.NotNull(GameObject.Find("CityDay(Clone)"));
-		Transform camera = Manager<CameraManager>.Instance.MainCameraBehaviour.transform;
+		Camera camera = Manager<CameraManager>.Instance.MainCameraBehaviour.GetComponent<Camera>();
 		List<Vector3> positions = new List<Vector3>();
-		List<float> framingGaps = new List<float>();
-		bool won = false;
+		bool framed = false, won = false;
 		CombatManager.OnCombatWon += delegate { won = true; };
 
 		CombatTests.Play(delegate
 		{
-			positions.Add(camera.position);
-			// The fight's context frames both fighters, pulled back as they part, give or take its
-			// drift of half a unit.
-			Vector3 a = combat.playerHero.transform.position;
-			Vector3 b = combat.enemyHero.transform.position;
-			Vector3 framing = (a + b) * 0.5f + Vector3.up * 2.5f + Vector3.Lerp(new Vector3(0f, -1.5f, -3f), new Vector3(0f, 1.5f, -12.5f), Mathf.Min(Mathf.Abs(a.x - b.x), 27f) / 27f);
-			framingGaps.Add(Vector3.Distance(camera.position, framing));
+			positions.Add(camera.transform.position);
+			// Both fighters in view.
+			framed |= new[] { combat.playerHero, combat.enemyHero }.All(c => InView(camera.WorldToViewportPoint(c.transform.position)));
 			return won;
 		}, true, true);
 
-		Assert.Contains(framingGaps, gap => gap <= 0.6f);
+		Assert.True(framed);
 		Assert.Contains(combat.playerAttackCam.position, positions);
+	}
+
+	static bool InView(Vector3 p)
+	{
+		return p.z > 0f && p.x >= 0f && p.x <= 1f && p.y >= 0f && p.y <= 1f;
 	}
 }

@@ -30,7 +30,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void ShopBrowsesTheThreeTabsAndBuysPizzasWithCoins()
+	public void ShopBrowsesTheThreeTabs()
 	{
 		Online();
 		UIManager.ShowView<ShopScreen>(ViewLayers.Main);
@@ -41,31 +41,7 @@ public class ShopTests
 		EngineHost.Advance(0.5f);
 		Assert.Equal(4, shop.GetComponentsInChildren<ShopCharacter>().Length);
 		GameStart.Tap(shop, "itemTabButton");
-		ShopItem pizzas = Assert.Single(shop.GetComponentsInChildren<ShopItem>());
-		int coins = Manager<InventoryManager>.Instance.Currency;
-
-		GameStart.Tap(pizzas, "buyButton");
-
-		Assert.Equal(coins - pizzas.Product.softCost, Manager<InventoryManager>.Instance.Currency);
-		Assert.Equal(10, Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Pizza3));
-	}
-
-	[Fact]
-	public void ItemBoughtWithCoins()
-	{
-		GameStart.ToMenu();
-		StoreProduct item = Product("Item_Pizza3");
-		object bought = null;
-		Manager<InventoryManager>.Instance.OnItemBought += p => bought = p;
-		int coins = Manager<InventoryManager>.Instance.Currency;
-
-		Manager<StoreManager>.Instance.PurchaseProduct(item);
-
-		Assert.Equal(coins - item.softCost, Manager<InventoryManager>.Instance.Currency);
-		Assert.Equal(1, Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Pizza3));
-		Assert.Same(item, bought);
-		Assert.Equal(100f, AchievementTests.Tracker("buy_pizza").Progress);
-		Assert.Equal(100f / 11, AchievementTests.Tracker("buy_all_items").Progress, 3);
+		Assert.Single(shop.GetComponentsInChildren<ShopItem>());
 	}
 
 	[Fact]

@@ -195,8 +195,10 @@ public class CameraManager : Manager<CameraManager>
                 info.initialLoading = true;
                 UIManager.ShowView<SettingsPrompt>(ViewLayers.Prompt, info);
                 // After the picker closes, OnCloseLanguagePopup saves the choice and starts Load
-                // again.
+                // again, so this one stops here.
                 UIManager.OnClosedView += OnCloseLanguagePopup;
+                UIManager.OnViewLoaded += OnViewLoaded;
+                yield break;
             }
         }
         else // English...

@@ -7,12 +7,14 @@ namespace Localization
 {
 	/// <summary>
 	/// The game's texts in one language, from Resources/Localization/LANGUAGE.json: an object of
-	/// bundles, each an object of texts by id. Until a language is loaded, the device's is.
+	/// bundles, each an object of texts by id. Until a language is loaded, the one loaded last
+	/// (kept in PlayerPrefs) is, or else the device's.
 	/// </summary>
 	public static class LocalizationManager
 	{
 		private const string PATH = "Localization/";
 		private const string DEFAULT_LANGUAGE = "en";
+		private const string LANGUAGE_KEY = "Language";
 
 		private static string language;
 		private static Dictionary<string, Dictionary<string, string>> texts;
@@ -41,6 +43,7 @@ namespace Localization
 			}
 
 			LocalizationManager.language = language;
+			PlayerPrefs.SetString(LANGUAGE_KEY, language);
 			texts = file == null ? new Dictionary<string, Dictionary<string, string>>() : JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(file.text);
 
 			if (OnLocalizationLoaded != null)
@@ -92,7 +95,7 @@ namespace Localization
 		{
 			if (texts == null)
 			{
-				Load(GetDeviceLanguage());
+				Load(PlayerPrefs.GetString(LANGUAGE_KEY, GetDeviceLanguage()));
 			}
 		}
 	}

@@ -1,5 +1,6 @@
-// Stand-in for Unity's UnityEngine.Application: the run's folder, language and network state (set by the host), OpenURL and Quit.
+// Stand-in for Unity's UnityEngine.Application: the run's folder and network state (set by the host), the machine's language, OpenURL and Quit.
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -9,8 +10,9 @@ namespace UnityEngine
 		public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		/// <summary>Offline unless the host says otherwise: downloads fail.</summary>
+		/// <summary>The device's language: the machine culture's (LANG=fr_FR.UTF-8 is French), English when Unity names no such language.</summary>
+		public static SystemLanguage systemLanguage { get; set; } = MachineLanguage();
+		/// <summary>Offline unless the host says otherwise.</summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
 		public static int targetFrameRate { get; set; } = -1;
 		public static string version { get; set; } = "1.0";
@@ -23,9 +25,15 @@ namespace UnityEngine
 
 		public static void Quit() { EngineHost.Quit(); }
 
+		static SystemLanguage MachineLanguage()
+		{
+			SystemLanguage language;
+			return Enum.TryParse(CultureInfo.CurrentCulture.EnglishName.Split(' ')[0], out language) ? language : SystemLanguage.English;
+		}
+
 		internal static void Reset()
 		{
-			systemLanguage = SystemLanguage.English;
+			systemLanguage = MachineLanguage();
 			internetReachability = NetworkReachability.NotReachable;
 			targetFrameRate = -1;
 		}

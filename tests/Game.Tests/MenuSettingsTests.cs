@@ -33,9 +33,9 @@ public class MenuSettingsTests
 	}
 
 	[Fact]
-	public void SwitchingTheLanguageChangesTheTextsAndIsSaved()
+	public void SwitchingTheLanguageChangesTheTextsAndIsKeptAfterARestart()
 	{
-		GameStart.ToMenu();
+		string folder = GameStart.ToMenu();
 		SettingsPrompt settings = OpenSettings();
 
 		GameStart.Tap(settings, "flagsButton");
@@ -44,6 +44,9 @@ public class MenuSettingsTests
 		Assert.Equal("fr", Preference.ActiveProfile.GetValue<string>("INITIAL_LOC_SET"));
 		Assert.Equal("fr", Find<UnityEngine.UI.RawImage>(settings, "Flag").texture.name);
 
+		GameStart.Boot(folder);
+		EngineHost.Advance(10f);
+		settings = OpenSettings();
 		GameStart.Tap(settings, "creditsButton");
 		Assert.Equal("Moteur 5.3.4", Find<TextMeshProUGUI>(settings, "UnityVersion").text);
 	}
@@ -125,7 +128,7 @@ public class MenuSettingsTests
 
 	/// <summary>Starts the game as GameStart.Boot does, on a device set to that language before the start.</summary>
 	[Fact]
-	public void TheFirstStartOnAFrenchDeviceAsksForTheLanguageAndTheNextLoadsIt()
+	public void TheFirstStartOnAFrenchDeviceAsksForTheLanguageThenWarnsOnceAndTheNextLoadsIt()
 	{
 		string folder = GameStart.NewFolder();
 		GameStart.Boot(folder, null, SystemLanguage.French);
@@ -134,11 +137,13 @@ public class MenuSettingsTests
 
 		GameStart.Tap(settings, "frButton");
 		GameStart.Tap(settings, "confirmButton");
-		GameStart.WaitFor<InAppWarningPrompt>(10f);
+		GameStart.Tap(GameStart.WaitFor<InAppWarningPrompt>(10f), "okButton");
+		EngineHost.Advance(1f);
+		Assert.Null(UIManager.GetInstance<InAppWarningPrompt>());
 		Assert.Equal("fr", Preference.ActiveProfile.GetValue<string>("INITIAL_LOC_SET"));
 
 		GameStart.Boot(folder, null, SystemLanguage.French);
-		GameStart.WaitFor<InAppWarningPrompt>(10f);
+		GameStart.WaitFor<AgeGatePrompt>(10f);
 		Assert.Null(UIManager.GetInstance<SettingsPrompt>());
 		Assert.Equal("fr", Localization.LocalizationManager.Language);
 	}

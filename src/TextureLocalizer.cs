@@ -42,7 +42,7 @@ public class TextureLocalizer : MonoBehaviour {
         LocalizeTexture();
     }
 
-    private void Destroy() {
+    private void OnDestroy() {
         Localization.LocalizationManager.OnLocalizationLoaded -= OnLocChanged;
 
         Resources.UnloadAsset(defaultTexture);

@@ -9,7 +9,6 @@ public class AllSpecialMovesAchievement : AchievementBase{
     {
         base.Start();
         heroCheckList = new Dictionary<int, bool>();
-        Manager<CharacterManager>.Instance.OnUnlockedHeroesLoaded += OnHeroesLoaded;
         CombatManager.OnCombatStart += BattleStart;
         CombatManager.OnCombatLost += BattleEnd;
         CombatManager.OnCombatWon += BattleEnd;
@@ -17,12 +16,13 @@ public class AllSpecialMovesAchievement : AchievementBase{
 
     void BattleStart()
     {
-        
+        Manager<CombatManager>.Instance.CombatHud.OnSpecialActivated += AddHeroDone;
     }
 
     void BattleEnd()
     {
-        
+        Manager<CombatManager>.Instance.CombatHud.OnSpecialActivated -= AddHeroDone;
+        CheckIfAchieved();
     }
 
     void AddHeroDone(int id)
@@ -31,16 +31,14 @@ public class AllSpecialMovesAchievement : AchievementBase{
     }
 
     /// <summary>
-    /// Reports 100 only when every entry in heroCheckList is true. An empty list also counts as all
-    /// done.
+    /// Reports 100 only when the special of every hero the player owns was used.
     /// </summary>
     void CheckIfAchieved()
     {
         bool allHeroDone = true;
-        // Looks up keys 0 to Count-1, which matches the keys that OnHeroesLoaded adds.
-        for (int i = 0; i < heroCheckList.Count; i++ )
+        foreach (int id in Manager<CharacterManager>.Instance.UnlockedHeroesIdList)
         {
-            if (!heroCheckList[i])
+            if (!heroCheckList.ContainsKey(id))
             {
                 allHeroDone = false;
                 break;
@@ -50,15 +48,5 @@ public class AllSpecialMovesAchievement : AchievementBase{
             Progress = 100;
         else
             Progress = 0;
-    }
-
-    void OnHeroesLoaded()
-    {
-        // Adds one key per unlocked hero, indexed by list position rather than by hero id. Calling
-        // it a second time throws on a duplicate key.
-        for(int i = 0; i < Manager<CharacterManager>.Instance.UnlockedHeroesIdList.Count; i++ )
-        {
-            heroCheckList.Add(i, false);
-        }
     }
 }

@@ -165,4 +165,24 @@ public class AchievementTests
 		Assert.Equal(20f, Tracker("hero1_specials").Progress, 3);
 		Assert.Equal(60f, Tracker("head_games").Progress);
 	}
+
+	[Fact]
+	public void AllSpecialsCompletesOnceTheSpecialOfEveryOwnedHeroWasUsed()
+	{
+		GameStart.ToMenu();
+		List<int> owned = Manager<CharacterManager>.Instance.UnlockedHeroesIdList;
+		foreach (IEnumerable<int> heroes in new[] { owned.Take(1), owned.Skip(1) })
+		{
+			Assert.Equal(0f, Tracker("all_specials").Progress);
+			CombatManager combat = StartFight();
+			foreach (int hero in heroes)
+			{
+				combat.CombatHud.SetSpecialVisual(hero);
+				combat.CombatHud.OnSpecialButtonClicked();
+			}
+			CombatTests.Play(() => !combat.isInCombat, true, true);
+			GameStart.WaitFor<ResultScreen>(3f);
+		}
+		Assert.Equal(100f, Tracker("all_specials").Progress);
+	}
 }

@@ -12,6 +12,8 @@ public class SpecialEventTests
 		if (halloween)
 		{
 			config["halloween"] = "[on]";
+			// One event at a time: both would place their villains in the same cleared level.
+			config["holiday"] = "[off]";
 		}
 		if (holiday != null)
 		{
@@ -89,7 +91,8 @@ public class SpecialEventTests
 
 	/// <summary>
 	/// With no status the holiday event is on, its story listed and locked until its second
-	/// mission; once it is done, its after-event step unlocks the story for good.
+	/// mission, its first mission won in a fight; once it is done, its after-event steps keep the
+	/// story listed and unlock it for good.
 	/// </summary>
 	[Fact]
 	public void TheHolidayEventIsOnWithoutAStatusAndOnceDoneUnlocksItsStory()
@@ -103,9 +106,11 @@ public class SpecialEventTests
 		Transform lab = GameStart.WaitFor<MashLabScreen>(2f).transform;
 		Assert.True(lab.Find("ContainerLeft/HolidayIcon").gameObject.activeSelf);
 		Assert.False(lab.Find("ContainerLeft/HalloweenIcon").gameObject.activeSelf);
+		AchievementTests.Fight(true);
+		Assert.True(Manager<SpecialEventManager>.Instance.GetSpecialEvent<Holiday>().IsMissionCompleted(0));
 
 		ToMenu(false, "[done]");
-		Assert.False(Manager<SpecialEventManager>.Instance.IsEventStoryActive(6));
+		Assert.True(Manager<SpecialEventManager>.Instance.IsEventStoryActive(6));
 		Assert.True(Manager<LevelManager>.Instance.GetStory(6).IsUnlocked());
 	}
 }

@@ -111,10 +111,11 @@ public class LevelNode : Node
 
     /// <summary>
     /// Off gives Default_Idle; on gives Spotlight_Animation when animated, otherwise
-    /// Spotlight_Idle.
+    /// Spotlight_Idle. The spotlight button shows only when on.
     /// </summary>
     public void ToggleSpotlightState(bool toggle, bool animated)
     {
+        spotlightButton.gameObject.SetActive(toggle);
         SpotlightState state = SpotlightState.Default_Idle;
         if(toggle)
         {

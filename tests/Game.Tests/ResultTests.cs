@@ -106,8 +106,8 @@ public class ResultTests
 		LevelManager levels = Manager<LevelManager>.Instance;
 		levels.UnlockAllLevels();
 		HeroStory story = levels.GetStory(1);
-		story.levels[2].CurrentMedal = LevelManager.Medal.None;
-		GameStart.Tap(StoryTests.ToMap(1)[2], "levelButton");
+		story.levels[5].CurrentMedal = LevelManager.Medal.None;
+		GameStart.Tap(StoryTests.ToMap(1)[5], "levelButton");
 		CombatManager combat = Fight(GameStart.WaitFor<ItemLoadoutPrompt>(3f));
 
 		ResultScreen result = KO(combat.enemyHero);

@@ -66,10 +66,12 @@ public class StoryTests
 		LevelScreen map = GameStart.WaitFor<LevelScreen>(5f);
 		EngineHost.Advance(1.5f);
 		LevelNode[] nodes = map.GetComponentsInChildren<LevelNode>();
-		Assert.Equal(3, nodes.Length);
+		Assert.Equal(6, nodes.Length);
 		Assert.Equal(3, map.GetComponentsInChildren<CinematicNode>().Length);
 		Assert.True(Open(nodes[0]));
 		Assert.False(Open(nodes[1]));
+		// The spotlight button shows on the first level only, which the player plays next.
+		Assert.Equal(new[] { true, false, false, false, false, false }, nodes.Select(n => n.transform.Find("spotlightButton").gameObject.activeSelf));
 
 		GameStart.Tap(nodes[0], "levelButton");
 		GameStart.WaitFor<ItemLoadoutPrompt>(3f);

@@ -36,6 +36,7 @@ public static class Program
 			Console.WriteLine("> " + line);
 			try
 			{
+				EngineHost.StartPending();
 				if (!Run(words))
 				{
 					return;

@@ -1,7 +1,8 @@
 using States;
 
 /// <summary>
-/// Knocked out: the machine stays locked until a revive unlocks it.
+/// Knocked out: the machine stays locked until a revive unlocks it. The KO is reported from Update,
+/// after the Hp setter that entered this state has told its listeners of the hit.
 /// </summary>
 public class CharacterKOState : CharacterState
 {
@@ -15,6 +16,10 @@ public class CharacterKOState : CharacterState
 	{
 		machine.Locked = true;
 		character.SetTrigger(Character.AnimatorTrigger.KO);
+	}
+
+	public override void Update()
+	{
 		ReportKO();
 	}
 

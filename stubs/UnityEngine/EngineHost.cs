@@ -122,15 +122,7 @@ namespace UnityEngine
 			}
 			Resume(c => c.wait is WaitForFixedUpdate && Time.frameCount > c.waitFrame);
 			Behaviour[] live = behaviours.FindAll(b => b.createdFrame < Time.frameCount).ToArray();
-			foreach (Behaviour b in live)
-			{
-				MonoBehaviour mb = b as MonoBehaviour;
-				if (mb != null && !mb.started && Runs(mb))
-				{
-					mb.started = true;
-					Messages.Send(mb, "Start");
-				}
-			}
+			Start(live);
 			Run(live, "Update");
 			foreach (Invocation inv in invokes.ToArray())
 			{
@@ -163,6 +155,25 @@ namespace UnityEngine
 				foreach (KeyValuePair<Object, float> d in due)
 				{
 					Object.DestroyImmediate(d.Key);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Start of the behaviours not started yet, as Unity runs them at the beginning of a frame,
+		/// before that frame's input events: the start calls it before it delivers typed input.
+		/// </summary>
+		public static void StartPending() { Start(behaviours.ToArray()); }
+
+		static void Start(Behaviour[] live)
+		{
+			foreach (Behaviour b in live)
+			{
+				MonoBehaviour mb = b as MonoBehaviour;
+				if (mb != null && !mb.started && Runs(mb))
+				{
+					mb.started = true;
+					Messages.Send(mb, "Start");
 				}
 			}
 		}

@@ -61,14 +61,15 @@ public class CombatItemTests
 	}
 
 	[Fact]
-	public void ABoostAndAShieldHoldForTheirTurns()
+	public void ABoostAndAShieldBoughtInTheLoadoutHoldForTheirTurns()
 	{
-		CombatManager combat = CombatTests.StartFight(prepare: delegate
-		{
-			Manager<InventoryManager>.Instance.AddItemAmount(SubItemType.Damage1, false);
-			Manager<InventoryManager>.Instance.AddItemAmount(SubItemType.Shield, false);
-			Manager<InventoryManager>.Instance.SetLoadoutItems(new[] { 101, 104, -1 });
-		});
+		ItemLoadoutPrompt loadout = LoadoutTests.ToLoadout();
+		CombatTests.Set(Manager<LevelManager>.Instance.GetStory(1).levels[0].GetEasySetting(), "baseChanceToStartMashBrawl", 0f);
+		GameStart.Tap(LoadoutTests.Selector(loadout, SubItemType.Damage1), "buyButton");
+		GameStart.Tap(LoadoutTests.Selector(loadout, SubItemType.Shield), "buyButton");
+		GameStart.Tap(loadout, "BtnNext");
+		CombatManager combat = Manager<CombatManager>.Instance;
+		CombatTests.Until(() => combat.CombatHud != null && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
 		Character player = combat.playerHero;
 		CombatTests.Set(combat.enemyHero, "hp", 100000f);
 		CombatTests.Set(combat.enemyHero, "maxHP", 100000f);

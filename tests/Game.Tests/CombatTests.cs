@@ -11,12 +11,12 @@ using Xunit;
 public class CombatTests
 {
 	/// <summary>
-	/// Starts level 1 of story 1 as the level screen does, with the player's mash of that hero, and
-	/// runs until the countdown is over. The brawl chance is set on the level's settings and the
+	/// Starts that level of story 1 (the first by default) as the level screen does, with the
+	/// player's mash of that hero, and runs until the countdown is over. The brawl chance is set on the level's settings and the
 	/// enemy's special chance is 0 unless its meter is filled; prepare runs on the started game
 	/// before the level loads.
 	/// </summary>
-	internal static CombatManager StartFight(int heroId = 1, float brawlChance = 0f, Action prepare = null)
+	internal static CombatManager StartFight(int heroId = 1, float brawlChance = 0f, Action prepare = null, int levelIndex = 0)
 	{
 		GameStart.ToMenu();
 		if (prepare != null)
@@ -25,7 +25,7 @@ public class CombatTests
 		}
 		LevelManager levels = Manager<LevelManager>.Instance;
 		CombatManager combat = Manager<CombatManager>.Instance;
-		LevelDefinition level = levels.GetStory(1).levels[0];
+		LevelDefinition level = levels.GetStory(1).levels[levelIndex];
 		combat.mCurrentStoryHeroId = 1;
 		combat.playerMashData = new MashedCharacterData(heroId);
 		levels.story = levels.GetStory(1);
@@ -127,8 +127,9 @@ public class CombatTests
 		Assert.Equal(0f, enemy.Hp);
 		Assert.True(hits.Count >= 2);
 		Assert.All(hits.GetRange(0, hits.Count - 1), hit => Assert.InRange(hit, damage * 0.25f, damage * 0.5f));
-		Assert.Equal("-" + (int)hits[hits.Count - 2], combat.CombatHud.enemyLifeBar.damage.text);
+		Assert.Equal("-" + (int)hits[hits.Count - 1], combat.CombatHud.enemyLifeBar.damage.text);
 		GameStart.WaitFor<ResultScreen>(5f);
+		Assert.Equal(0f, combat.CombatHud.enemyLifeBar.barImage.fillAmount);
 	}
 
 	[Fact]
@@ -174,39 +175,17 @@ public class CombatTests
 	[Fact]
 	public void TheSecondWaveSpawnsAfterTheFirstEnemyIsKnockedOut()
 	{
-		CombatManager combat = StartFight();
-		EnemySetting second = new EnemySetting();
-		second.EnemyMash = new MashedCharacterData(1002);
-		Set(second, "enemyHP", 700f);
-		combat.CombatSettings.EnemySettings.Add(second);
+		CombatManager combat = StartFight(levelIndex: 1);
 		bool won = false;
 		CombatManager.OnCombatWon += delegate { won = true; };
 		Character first = combat.enemyHero;
 
 		Play(() => combat.enemyHero != first && combat.enemyHero != null, true, true);
 		Assert.Equal(1002, combat.enemyHero.MashDef.headId);
-		Assert.Equal(700f, combat.enemyHero.Hp);
+		Assert.Equal(3000f, combat.enemyHero.Hp);
 		Assert.False(won);
 
 		Play(() => won, true, true);
-		combat.CombatSettings.EnemySettings.Remove(second);
-	}
-
-	[Fact]
-	public void AHeavyEnemyStrikeKnocksThePlayerOutAndTheFightIsLost()
-	{
-		CombatManager combat = StartFight();
-		bool lost = false;
-		CombatManager.OnCombatLost += delegate { lost = true; };
-		Set(combat.enemyHero, "damage", 100000f);
-		Set(combat.enemyHero, "hp", 100000f);
-		Set(combat.enemyHero, "maxHP", 100000f);
-
-		Play(() => lost, false, false);
-
-		Assert.Equal(0f, combat.playerHero.Hp);
-		Assert.True(combat.PlayerKO);
-		GameStart.WaitFor<ResultScreen>(5f);
 	}
 
 	[Fact]

@@ -130,5 +130,9 @@ public class SceneToolsTests
 
 		Assert.Contains(framingGaps, gap => gap <= 0.6f);
 		Assert.Contains(combat.playerAttackCam.position, positions);
+		Assert.Contains(combat.enemyAttackCam.position, positions);
+		Assert.DoesNotContain(Vector3.zero, positions);
+		EngineHost.Advance(1f);
+		Assert.Equal(combat.koCamPlayerWin.position, camera.position);
 	}
 }

@@ -59,6 +59,7 @@ public class SpecialMoveTests
 
 		Assert.Equal(2, hits);
 		Assert.Equal(full * 2f / 3f, damage, 1);
+		Assert.Equal("Excellent", Manager<CombatManager>.Instance.CombatHud.specialInputFeedback.messageText.text);
 	}
 
 	[Fact]

@@ -125,6 +125,10 @@ public class SceneToolsTests
 
 		Assert.True(framed);
 		Assert.Contains(combat.playerAttackCam.position, positions);
+		Assert.Contains(combat.enemyAttackCam.position, positions);
+		Assert.DoesNotContain(Vector3.zero, positions);
+		EngineHost.Advance(1f);
+		Assert.Equal(combat.koCamPlayerWin.position, camera.position);
 	}
 
 	static bool InView(Vector3 p)

@@ -128,7 +128,7 @@ public class SceneToolsTests
 		Assert.Contains(combat.enemyAttackCam.position, positions);
 		Assert.DoesNotContain(Vector3.zero, positions);
 		EngineHost.Advance(1f);
-		Assert.Equal(combat.koCamPlayerWin.position, camera.position);
+		Assert.Equal(combat.koCamPlayerWin.position, camera.transform.position);
 	}
 
 	static bool InView(Vector3 p)

@@ -116,6 +116,11 @@ public static class Program
 				}
 				string tappable = string.Join(" ", Object.FindObjectsOfType<Collider>().Where(c => c.gameObject.activeInHierarchy).Select(c => c.name));
 				Console.WriteLine("objects: " + tappable);
+				// The Mash Lab's parts, to drag one of the previewed hero onto the player's hero.
+				if (UIManager.GetInstance<MashLabScreen>() != null && Manager<MashLabManager>.Instance.Initializated)
+				{
+					Console.WriteLine("parts: preview " + Parts(Manager<MashLabManager>.Instance.GetPreviewHeroGameObject()) + " player " + Parts(Manager<MashLabManager>.Instance.GetPlayerHeroGameObject()));
+				}
 				QTE qte = Object.FindObjectOfType<QTE>();
 				if (qte != null)
 				{
@@ -161,9 +166,19 @@ public static class Program
 		return "";
 	}
 
+	static string Parts(GameObject hero)
+	{
+		return string.Join(" ", hero.GetComponentsInChildren<CapsuleCollider>().Select(c => c.GetComponent<PartInformation>().Part.PartType + " " + At(Manager<CameraManager>.Instance.MainCameraBehaviour.Camera, c.transform.TransformPoint(c.center))).Distinct());
+	}
+
 	static string At(Camera camera, GameObject target)
 	{
-		Vector3 point = camera.WorldToScreenPoint(target.transform.position);
+		return At(camera, target.transform.position);
+	}
+
+	static string At(Camera camera, Vector3 position)
+	{
+		Vector3 point = camera.WorldToScreenPoint(position);
 		return (int)point.x + "," + (int)point.y;
 	}
 

@@ -70,6 +70,11 @@ public class CharacterMeleeAttackState : CharacterAttackState
 			{
 				yield return null;
 			}
+			// The guided turn shows the four targets that the tutorial's hints count.
+			if (qte.InfiniteTimeForAttackQTE)
+			{
+				attackCount = 4;
+			}
 		}
 
 		Manager<CameraManager>.Instance.ChangeContext(character.isPlayer ? combat.playerAttackCam : combat.enemyAttackCam, CharacterMoveState.DASH_TIME);

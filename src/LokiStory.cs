@@ -10,7 +10,12 @@ public class LokiStory : HeroStory
 	{
 		bool unlocked = true;
 
-		// Assumes the Holiday event is registered; a missing one throws here.
+		// Events are not loaded during the main tutorial: a Holiday event that is not loaded leaves
+		// the story locked.
+		if(Manager<SpecialEventManager>.Instance.GetSpecialEvent<Holiday>() == null)
+		{
+			return false;
+		}
 		if((Manager<SpecialEventManager>.Instance.GetSpecialEvent<Holiday>() as Holiday).eventStatus == SpecialEvent.EVENT_STATUS_DONE)
 		{
 			unlocked =  base.IsUnlocked();
@@ -30,6 +35,10 @@ public class LokiStory : HeroStory
 	public override int GetTotalMedalCount()
 	{
 		Holiday holidayEvent = Manager<SpecialEventManager>.Instance.GetSpecialEvent<Holiday>() as Holiday;
+		if(holidayEvent == null)
+		{
+			return 0;
+		}
 		SpecialEventMission mission = holidayEvent.GetMission(1);
 		DefeatVilainsInOldLevels defeateVilains = mission.GetStep(0) as DefeatVilainsInOldLevels;
 		

@@ -40,6 +40,7 @@ public class MashLabManager : Manager<MashLabManager>
 	private List<Character> heroesWithColliders = new List<Character>();
 	private List<AbstractPart.BodyPartsType> lockedParts = new List<AbstractPart.BodyPartsType>();
 	private List<AbstractPart.BodyPartsType> noDoubleClickParts = new List<AbstractPart.BodyPartsType>();
+	private PartInformation draggedPart;
 
 	public Character PlayerHero
 	{
@@ -96,6 +97,7 @@ public class MashLabManager : Manager<MashLabManager>
 			yield return null;
 		}
 
+		Manager<CameraManager>.Instance.ChangeContext(mashLab.cameraContext, 0f);
 		playerHero = SpawnHeroObject(HeroPrefab, mashLab.playerAnchor, true);
 		previewHero = SpawnHeroObject(HeroPrefab, mashLab.previewAnchor, true);
 
@@ -223,6 +225,50 @@ public class MashLabManager : Manager<MashLabManager>
 	}
 
 	/// <summary>
+	/// A drag: a part of the previewed hero, pressed and released over the player's hero, is swapped
+	/// onto it.
+	/// </summary>
+	private void Update()
+	{
+		if (!Initializated)
+		{
+			return;
+		}
+		if (Input.GetMouseButtonDown(0))
+		{
+			draggedPart = PartUnderMouse(previewHero);
+		}
+		else if (Input.GetMouseButtonUp(0) && draggedPart != null)
+		{
+			if (PartUnderMouse(playerHero) != null)
+			{
+				SwapPart(draggedPart.Part.PartType);
+			}
+			draggedPart = null;
+		}
+	}
+
+	/// <summary>
+	/// The hero's part nearest the camera under the mouse, or null.
+	/// </summary>
+	private PartInformation PartUnderMouse(Character hero)
+	{
+		Ray ray = Manager<CameraManager>.Instance.MainCameraBehaviour.Camera.ScreenPointToRay(Input.mousePosition);
+		PartInformation nearest = null;
+		float distance = float.MaxValue;
+		foreach (Collider part in hero.GetComponentsInChildren<Collider>())
+		{
+			RaycastHit hit;
+			if (part.Raycast(ray, out hit, distance))
+			{
+				nearest = part.GetComponent<PartInformation>();
+				distance = hit.distance;
+			}
+		}
+		return nearest;
+	}
+
+	/// <summary>
 	/// A double click on a part of the previewed hero swaps it, unless double clicks are off for it.
 	/// </summary>
 	public void DoubleClickPart(AbstractPart.BodyPartsType part)
@@ -314,6 +360,8 @@ public class MashLabManager : Manager<MashLabManager>
 			GameObject part = hero.PartsList[i];
 			if (part.GetComponent<CapsuleCollider>() == null)
 			{
+				// A part is spawned where its prefab stands: its collider goes where its hero stands.
+				part.transform.localPosition = Vector3.zero;
 				part.GetComponent<PartInformation>().Part.SpawnCollider(part);
 				if (hero == previewHero)
 				{
@@ -331,6 +379,7 @@ public class MashLabManager : Manager<MashLabManager>
 
 	private void PartChanged()
 	{
+		Manager<FuseManager>.Instance.RegisterHeroHasBeenMashed();
 		onPartChanged.Invoke();
 		GameAction.DispatchEvent("OnPartChanged");
 	}

@@ -94,6 +94,7 @@ public class MashLabScreen : View
     void Start()
     {
         instance = this;
+        Manager<FuseManager>.Instance.RegisterMashLabStart();
 
 
         UIManager.OnClosedView += CheckForPrompt;
@@ -115,6 +116,7 @@ public class MashLabScreen : View
     {
         instance = null;
         selected = null;
+        Manager<FuseManager>.Instance.RegisterMashLabEnd();
         UIManager.OnClosedView -= CheckForPrompt;
         UIManager.OnLoadingView -= CheckForPrompt;
         // Clear drops every listener on the shared event, not only the one this screen added.

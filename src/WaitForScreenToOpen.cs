@@ -2,7 +2,8 @@ using System;
 using UI;
 
 /// <summary>
-/// Done once a view of the type is shown, or at once when one is already open.
+/// Done once a view of the type is loading, before its Start (whose init events the next actions
+/// may wait for), or at once when one is already open.
 /// </summary>
 public class WaitForScreenToOpen : GameAction
 {
@@ -22,10 +23,10 @@ public class WaitForScreenToOpen : GameAction
 			return;
 		}
 		waiting = true;
-		UIManager.OnShowedView += OnViewShowed;
+		UIManager.OnLoadingView += OnViewLoading;
 	}
 
-	private void OnViewShowed(IView view, IViewInfo viewInfo)
+	private void OnViewLoading(IView view, IViewInfo viewInfo)
 	{
 		if(waiting && view.GetType() == screenType)
 		{
@@ -37,6 +38,6 @@ public class WaitForScreenToOpen : GameAction
 	public override void Dispose()
 	{
 		waiting = false;
-		UIManager.OnShowedView -= OnViewShowed;
+		UIManager.OnLoadingView -= OnViewLoading;
 	}
 }

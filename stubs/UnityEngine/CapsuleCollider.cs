@@ -59,7 +59,7 @@ namespace UnityEngine
 			{
 				return false;
 			}
-			hitInfo = new RaycastHit { collider = this, distance = distance };
+			hitInfo = new RaycastHit { distance = distance };
 			return true;
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Collider: no physics world, the shape is only held.
+// Stand-in for Unity's UnityEngine.Collider: no physics world; a shape with math here (a capsule) answers a ray.
 namespace UnityEngine
 {
 	public class Collider : Component

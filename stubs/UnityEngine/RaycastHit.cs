@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public struct RaycastHit
 	{
-		public Collider collider { get; set; }
 		public float distance { get; set; }
 	}
 }

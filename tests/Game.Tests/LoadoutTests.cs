@@ -18,7 +18,7 @@ public class LoadoutTests
 		return loadout;
 	}
 
-	static ItemSelector Selector(ItemLoadoutPrompt loadout, SubItemType type)
+	public static ItemSelector Selector(ItemLoadoutPrompt loadout, SubItemType type)
 	{
 		return loadout.GetComponentsInChildren<ItemSelector>().First(s => s.Item.itemType == type);
 	}

@@ -49,10 +49,10 @@ public class MashLabTests
 	{
 		MashLabStart.ToMashLab();
 		MashLabManager lab = Manager<MashLabManager>.Instance;
-		Assert.False(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+		Assert.False(Manager<CharacterManager>.Instance.IsIdUnlocked(7));
 
-		MashLabStart.SelectHero(4);
-		Assert.Equal(4, lab.CurrentPreviewID);
+		MashLabStart.SelectHero(7);
+		Assert.Equal(7, lab.CurrentPreviewID);
 		Assert.True(UIManager.GetInstance<MashLabScreen>().transform.Find("LockedCharacter").gameObject.activeSelf);
 		lab.DoubleClickPart(AbstractPart.BodyPartsType.Head);
 

@@ -77,12 +77,12 @@ public class ShopTests
 		int failed = 0;
 		StoreManager.OnPurchaseFailed += (id, state) => failed++;
 
-		shop.PurchaseProduct(Product("Hero_4"));
+		shop.PurchaseProduct(Product("Hero_7"));
 		AnswerAgeGate("1990");
 
 		Assert.Equal(1, failed);
 		Assert.False(StoreManager.IsProcessingRequest);
-		Assert.False(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+		Assert.False(Manager<CharacterManager>.Instance.IsIdUnlocked(7));
 	}
 
 	[Fact]
@@ -91,14 +91,14 @@ public class ShopTests
 		string folder = Online();
 		GoogleIAB.TestPurchaseSucceeds = true;
 
-		Manager<StoreManager>.Instance.PurchaseProduct(Product("Hero_4"));
+		Manager<StoreManager>.Instance.PurchaseProduct(Product("Hero_7"));
 		AnswerAgeGate("1990");
-		Assert.True(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+		Assert.True(Manager<CharacterManager>.Instance.IsIdUnlocked(7));
 		Assert.Equal(100f, AchievementTests.Tracker("new_hero").Progress);
 
 		GameStart.Boot(folder);
 		EngineHost.Advance(2f);
-		Assert.True(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+		Assert.True(Manager<CharacterManager>.Instance.IsIdUnlocked(7));
 	}
 
 	[Fact]
@@ -109,11 +109,11 @@ public class ShopTests
 		int cancelled = 0;
 		StoreManager.OnPurchaseCancelled += (id, state) => cancelled++;
 
-		Manager<StoreManager>.Instance.PurchaseProduct(Product("Hero_4"));
+		Manager<StoreManager>.Instance.PurchaseProduct(Product("Hero_7"));
 		AnswerAgeGate("2020");
 
 		Assert.Equal(1, cancelled);
-		Assert.False(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+		Assert.False(Manager<CharacterManager>.Instance.IsIdUnlocked(7));
 	}
 
 	[Fact]
@@ -121,12 +121,12 @@ public class ShopTests
 	{
 		Online();
 		GoogleIAB.TestPurchaseSucceeds = true;
-		FuseSDK.SetAdAvailable("zone_PromoOfferZone", new FuseMisc.IAPOfferInfo { ProductId = Product("Hero_4").StoreID });
+		FuseSDK.SetAdAvailable("zone_PromoOfferZone", new FuseMisc.IAPOfferInfo { ProductId = Product("Hero_7").StoreID });
 
 		Manager<FuseManager>.Instance.ShowZone(FuseManager.Zone.PromoOfferZone);
 		AnswerAgeGate("1990");
 
-		Assert.True(Manager<CharacterManager>.Instance.IsIdUnlocked(4));
+		Assert.True(Manager<CharacterManager>.Instance.IsIdUnlocked(7));
 		Assert.Contains(ELVOFEN.Analytics.Events, e => e.Data.ContainsValue("upsell_ad"));
 	}
 }

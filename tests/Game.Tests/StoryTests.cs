@@ -80,6 +80,8 @@ public class StoryTests
 	public void LockedStoriesAndAnotherHeadAnswerAsTheCodeSays()
 	{
 		ToMashLab();
+		// Story 4 is locked behind hero 4, which a new player owns: a player without it.
+		Manager<CharacterManager>.Instance.UnlockedHeroesIdList.Remove(4);
 		StorySelector[] selectors = ToStorySelect();
 		Assert.Equal(new[] { 1, 2, 3, 4, 6 }, selectors.Select(s => s.Story.id));
 

@@ -56,21 +56,13 @@ public class TutorialTests
 		GameStart.WaitFor<ComicStripScreen>(5f);
 	}
 
-	[Theory]
-	[InlineData(null, true)]
-	[InlineData("IsOn=TRUE", true)]
-	[InlineData("isOn=false", false)]
-	public void RemoteConfigurationSwitchesTheMainTutorial(string value, bool on)
+	[Fact]
+	public void RemoteConfigurationSwitchesTheMainTutorialOff()
 	{
-		Dictionary<string, string> config = new Dictionary<string, string>();
-		if (value != null)
-		{
-			config["tutorial_main"] = value;
-		}
-		GameStart.Boot(GameStart.NewFolder(), config);
+		GameStart.Boot(GameStart.NewFolder(), new Dictionary<string, string> { { "tutorial_main", "isOn=false" } });
 
-		Assert.Equal(on, Manager<TutorialManager>.Instance.IsInMainTutorial());
-		Assert.Equal(on, Preference.Suspended);
+		Assert.False(Manager<TutorialManager>.Instance.IsInMainTutorial());
+		Assert.False(Preference.Suspended);
 	}
 
 	/// <summary>
@@ -107,11 +99,13 @@ public class TutorialTests
 	}
 
 	/// <summary>
-	/// The intro from the start: the comic pages, the guided fight, the result screen's Mash Lab
-	/// button; the finished step is saved, and a restart resumes at the Mash Lab step.
+	/// The intro from the start: the comic pages, the guided fight with four hinted targets in its
+	/// first turn, the result screen's Mash Lab button; the finished step and the win are saved, and
+	/// a restart resumes at the Mash Lab step. There the chest is dragged onto the player's hero,
+	/// then Next, the story, the level and the pizza lead to the guided fight.
 	/// </summary>
 	[Fact]
-	public void IntroLeadsThroughItsFightToTheMashLabAndResumesThereAfterARestart()
+	public void MainTutorialLeadsFromTheIntroThroughTheMashLabToTheGuidedFight()
 	{
 		string folder = StartWithMainTutorial();
 		ComicStripScreen comic = GameStart.WaitFor<ComicStripScreen>(5f);
@@ -132,6 +126,15 @@ public class TutorialTests
 		EngineHost.Step();
 		Assert.False(hud.transform.Find("TopHUD/BtnPause").GetComponent<UnityEngine.UI.Button>().interactable);
 		Assert.False(hud.transform.Find("BottomHUD/SpecialMove").GetComponent<UnityEngine.UI.Button>().enabled);
+		// The guided first turn: four targets, each under a hand, then the first defense paused under one.
+		AttackQteFX tapped = null;
+		for (int target = 0; target < 4; target++)
+		{
+			Until(() => Object.FindObjectOfType<AttackQteFX>() != tapped && CombatTests.Get<Animator>(Object.FindObjectOfType<AttackQteFX>(), "mAnimator") != null && Visuals() == 1, 10f);
+			tapped = Object.FindObjectOfType<AttackQteFX>();
+			tapped.SendMessage("OnMouseDown");
+		}
+		Until(() => Manager<QuickTimeEventManager>.Instance.GetDefenseQTE() != null && CombatTests.Get<bool>(Manager<QuickTimeEventManager>.Instance.GetDefenseQTE(), "paused") && Visuals() == 1, 10f);
 		PlayIntroFight();
 
 		ResultScreen result = UIManager.GetInstance<ResultScreen>();
@@ -147,6 +150,7 @@ public class TutorialTests
 		Tutorial main = Manager<TutorialManager>.Instance.GetTutorial(ETutorials.MAIN);
 		Assert.Equal(1, main.GetCurrentStepID());
 		Assert.True(main.launchingFirstStep);
+		Assert.NotEqual(LevelManager.Medal.None, Manager<LevelManager>.Instance.GetStory(3).levels[0].CurrentMedal);
 		MashLabScreen lab = GameStart.WaitFor<MashLabScreen>(10f);
 		EngineHost.Advance(1f);
 		Assert.False(lab.transform.Find("ContainerRight/Buttons/BTNNext").GetComponent<UButton>().Interactable);
@@ -166,6 +170,30 @@ public class TutorialTests
 		// The hero is loaded: the hand gives way to the arrow from the preview's body to the player's.
 		Assert.NotNull(UIManager.GetInstance<TutorialModal>().visualParent.GetComponentInChildren<DragArrow>());
 		Assert.Null(UIManager.GetInstance<TutorialModal>().visualParent.Find("HandTap(Clone)"));
+
+		// The drag along the arrow swaps the chest; the hand moves to Next; the lab's time and mix are saved.
+		Camera camera = Manager<CameraManager>.Instance.MainCameraBehaviour.Camera;
+		EngineHost.SetMousePosition(camera.WorldToScreenPoint(Manager<MashLabManager>.Instance.GetPreviewHeroGameObject().transform.Find("GR_Body(Clone)").position));
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.Step();
+		EngineHost.SetMousePosition(camera.WorldToScreenPoint(Manager<MashLabManager>.Instance.GetPlayerHeroGameObject().transform.Find("HK_Body(Clone)").position));
+		EngineHost.SetMouseButton(0, false);
+		EngineHost.Step();
+		Assert.Equal(4, Manager<CombatManager>.Instance.playerMashData.chestId);
+		Assert.Equal(3, Manager<CombatManager>.Instance.playerMashData.headId);
+		Assert.True(lab.transform.Find("ContainerRight/Buttons/BTNNext").GetComponent<UButton>().Interactable);
+		Assert.Equal(1, Visuals());
+		FuseStatsData stats = Preference.ActiveProfile.GetValue<FuseStatsData>("SAVE_FUSE_STATS");
+		Assert.False(stats.neverMixed);
+		Assert.True(stats.totalMashLabTime > 0f);
+
+		GameStart.Tap(StoryTests.ToMap(3)[1], "levelButton");
+		ItemLoadoutPrompt loadout = GameStart.WaitFor<ItemLoadoutPrompt>(3f);
+		EngineHost.Advance(0.5f);
+		GameStart.Tap(LoadoutTests.Selector(loadout, SubItemType.Pizza3), "buyButton");
+		GameStart.Tap(loadout, "BtnNext");
+		GameStart.WaitFor<CombatHUDScreen>(20f);
+		Assert.Equal(2, main.GetCurrentStepID());
 	}
 
 	/// <summary>

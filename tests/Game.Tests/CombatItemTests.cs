@@ -65,8 +65,12 @@ public class CombatItemTests
 	{
 		ItemLoadoutPrompt loadout = LoadoutTests.ToLoadout();
 		CombatTests.Set(Manager<LevelManager>.Instance.GetStory(1).levels[0].GetEasySetting(), "baseChanceToStartMashBrawl", 0f);
-		GameStart.Tap(LoadoutTests.Selector(loadout, SubItemType.Damage1), "buyButton");
-		GameStart.Tap(LoadoutTests.Selector(loadout, SubItemType.Shield), "buyButton");
+		// The tile itself buys, whatever the daily reward gave.
+		foreach (SubItemType type in new[] { SubItemType.Damage1, SubItemType.Shield })
+		{
+			ItemSelector tile = LoadoutTests.Selector(loadout, type);
+			GameStart.Tap(tile, tile.name);
+		}
 		GameStart.Tap(loadout, "BtnNext");
 		CombatManager combat = Manager<CombatManager>.Instance;
 		CombatTests.Until(() => combat.CombatHud != null && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);

@@ -31,6 +31,8 @@ public static class GameStart
 	{
 		ResetStatics();
 		EngineHost.Reset(folder);
+		// The same draws each run, so a test's fight plays the same way.
+		UnityEngine.Random.InitState(1);
 		Application.systemLanguage = language;
 		FuseSDK.SetGameConfiguration(configuration ?? NoTutorials);
 		SceneManager.LoadScene("Main");

@@ -40,10 +40,7 @@ public class LoadoutTests
 
 		GameStart.Tap(loadout, "BtnNext");
 		CombatManager combat = Manager<CombatManager>.Instance;
-		for (float t = 0; t < 20f && !combat.isInCombat; t += EngineHost.FrameTime)
-		{
-			EngineHost.Step();
-		}
+		CombatTests.Until(() => combat.isInCombat, 20f);
 		Assert.True(combat.isInCombat);
 		Assert.NotNull(Object.FindObjectOfType<AnchorDef>());
 		Assert.NotNull(combat.playerHero);

@@ -17,10 +17,7 @@ public class ResultTests
 	static CombatManager WaitForFight()
 	{
 		CombatManager combat = Manager<CombatManager>.Instance;
-		for (float t = 0; t < 20f && !combat.isInCombat; t += EngineHost.FrameTime)
-		{
-			EngineHost.Step();
-		}
+		CombatTests.Until(() => combat.isInCombat, 20f);
 		Assert.True(combat.isInCombat);
 		return combat;
 	}

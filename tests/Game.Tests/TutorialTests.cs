@@ -25,15 +25,6 @@ public class TutorialTests
 		return folder;
 	}
 
-	static void Until(System.Func<bool> condition, float seconds)
-	{
-		for (float t = 0; !condition(); t += EngineHost.FrameTime)
-		{
-			Assert.True(t < seconds);
-			EngineHost.Step();
-		}
-	}
-
 	static int Visuals()
 	{
 		return UIManager.GetInstance<TutorialModal>().visualParent.childCount;
@@ -75,7 +66,7 @@ public class TutorialTests
 		QuickTimeEventManager qte = Manager<QuickTimeEventManager>.Instance;
 		CombatHUDScreen hud = UIManager.GetInstance<CombatHUDScreen>();
 		AttackQteFX tapped = null;
-		Until(delegate
+		CombatTests.Until(delegate
 		{
 			AttackQteFX target = Object.FindObjectOfType<AttackQteFX>();
 			if (target != null && target != tapped && CombatTests.Get<Animator>(target, "mAnimator") != null)
@@ -116,7 +107,7 @@ public class TutorialTests
 		for (int page = 0; page < 2; page++)
 		{
 			// The page's last cell shows, then the hand points at Next.
-			Until(() => comic.nextButton.activeSelf, 3f);
+			CombatTests.Until(() => comic.nextButton.activeSelf, 3f);
 			Assert.Equal(1, Visuals());
 			GameStart.Tap(comic, "BtnNext");
 			Assert.Equal(0, Visuals());
@@ -130,15 +121,15 @@ public class TutorialTests
 		AttackQteFX tapped = null;
 		for (int target = 0; target < 4; target++)
 		{
-			Until(() => Object.FindObjectOfType<AttackQteFX>() != tapped && CombatTests.Get<Animator>(Object.FindObjectOfType<AttackQteFX>(), "mAnimator") != null && Visuals() == 1, 10f);
+			CombatTests.Until(() => Object.FindObjectOfType<AttackQteFX>() != tapped && CombatTests.Get<Animator>(Object.FindObjectOfType<AttackQteFX>(), "mAnimator") != null && Visuals() == 1, 10f);
 			tapped = Object.FindObjectOfType<AttackQteFX>();
 			tapped.SendMessage("OnMouseDown");
 		}
-		Until(() => Manager<QuickTimeEventManager>.Instance.GetDefenseQTE() != null && CombatTests.Get<bool>(Manager<QuickTimeEventManager>.Instance.GetDefenseQTE(), "paused") && Visuals() == 1, 10f);
+		CombatTests.Until(() => Manager<QuickTimeEventManager>.Instance.GetDefenseQTE() != null && CombatTests.Get<bool>(Manager<QuickTimeEventManager>.Instance.GetDefenseQTE(), "paused") && Visuals() == 1, 10f);
 		PlayIntroFight();
 
 		ResultScreen result = UIManager.GetInstance<ResultScreen>();
-		Until(() => Visuals() == 1, 10f);
+		CombatTests.Until(() => Visuals() == 1, 10f);
 		Assert.False(result.transform.Find("PanelRight/BtnNextWrapper/BtnNext").GetComponent<UnityEngine.UI.Button>().interactable);
 		GameStart.Tap(result, "BtnMixlab");
 		GameStart.WaitFor<MashLabScreen>(10f);
@@ -213,11 +204,11 @@ public class TutorialTests
 		combat.mCurrentStoryHeroId = 3;
 		new SetPlayerMashData(heroId).DoAction();
 		new LoadFight(3, 0, LevelManager.Difficulty.Easy).DoAction();
-		Until(() => combat.CombatHud != null && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
+		CombatTests.Until(() => combat.CombatHud != null && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
 
 		combat.FillSpecialMoveMeter();
 		GameStart.Tap(combat.CombatHud, "SpecialMove");
-		Until(() => Object.FindObjectOfType<QTE>() != null, 5f);
+		CombatTests.Until(() => Object.FindObjectOfType<QTE>() != null, 5f);
 		return Object.FindObjectOfType<QTE>();
 	}
 
@@ -225,7 +216,7 @@ public class TutorialTests
 	public void GrootInputTutorialStopsTimeUntilTheMagnetIsHeldAndIsDoneAfterwards()
 	{
 		FireSpecial("tutorial_groot", 4);
-		Until(() => Visuals() == 1, 5f);
+		CombatTests.Until(() => Visuals() == 1, 5f);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.NotNull(Object.FindObjectOfType<QTEMagnet>());
 		Assert.False(Manager<TutorialManager>.Instance.IsTutorialDone(ETutorials.GROOT_INPUT));
@@ -250,7 +241,7 @@ public class TutorialTests
 		QTESpider spider = (QTESpider)FireSpecial("tutorial_spiderman", 2);
 		for (int drag = 0; drag < 5; drag++)
 		{
-			Until(() => CombatTests.Get<bool>(spider, "waitingForInput") && Visuals() == 1, 5f);
+			CombatTests.Until(() => CombatTests.Get<bool>(spider, "waitingForInput") && Visuals() == 1, 5f);
 			Assert.Equal(6, CombatTests.Get<int>(spider, "webToShoot"));
 			Assert.Equal(drag < 2, spider.waitForGoodInput);
 			Assert.Equal(drag == 2 ? 0.3f : 1f, spider.timeMultiplier);
@@ -258,7 +249,7 @@ public class TutorialTests
 			SpecialMoveTests.SwipeTowardTarget(spider);
 			EngineHost.Step();
 		}
-		Until(() => Manager<TutorialManager>.Instance.IsTutorialDone(ETutorials.SPIDER_MAN_INPUT), 5f);
+		CombatTests.Until(() => Manager<TutorialManager>.Instance.IsTutorialDone(ETutorials.SPIDER_MAN_INPUT), 5f);
 		Assert.Equal(0, Visuals());
 		Assert.False(spider.waitForGoodInput);
 	}
@@ -274,7 +265,7 @@ public class TutorialTests
 		float[] timeScales = { 0f, 0f, 0.3f, 1f, 1f };
 		for (int node = 0; node < 5; node++)
 		{
-			Until(() => Visuals() == 1, 5f);
+			CombatTests.Until(() => Visuals() == 1, 5f);
 			Assert.Equal(timeScales[node], Time.timeScale);
 			Assert.Equal(node < 2, ironMan.allowOnlySuccess);
 			CombatTests.Click();
@@ -294,7 +285,7 @@ public class TutorialTests
 		QTEHulk captain = (QTEHulk)FireSpecial("tutorial_captainamerica", 5);
 		for (int zone = 0; zone < 3; zone++)
 		{
-			Until(() => Visuals() == 1, 5f);
+			CombatTests.Until(() => Visuals() == 1, 5f);
 			Assert.Equal(zone < 2, captain.IsPaused());
 			Assert.Equal(zone == 2, captain.GetTimeMultiplier() < 1f);
 			CombatTests.Click();

@@ -6,4 +6,8 @@ public enum CharacterBone
 	None,
 	RigCharacter_Bone_Head,
 	RigCharacter_Bone_SpineC,
+	RigCharacter_Bone_L_UpperArm,
+	RigCharacter_Bone_R_UpperArm,
+	RigCharacter_Bone_L_Thigh,
+	RigCharacter_Bone_R_Thigh,
 }

@@ -42,6 +42,19 @@ public class MashLabManager : Manager<MashLabManager>
 	private List<AbstractPart.BodyPartsType> noDoubleClickParts = new List<AbstractPart.BodyPartsType>();
 	private PartInformation draggedPart;
 
+	/// <summary>
+	/// The bone each part stands at, in the order of AbstractPart.BodyPartsType.
+	/// </summary>
+	private readonly CharacterBone[] partBones =
+	{
+		CharacterBone.RigCharacter_Bone_Head,
+		CharacterBone.RigCharacter_Bone_SpineC,
+		CharacterBone.RigCharacter_Bone_L_UpperArm,
+		CharacterBone.RigCharacter_Bone_R_UpperArm,
+		CharacterBone.RigCharacter_Bone_L_Thigh,
+		CharacterBone.RigCharacter_Bone_R_Thigh,
+	};
+
 	public Character PlayerHero
 	{
 		get { return playerHero; }
@@ -360,9 +373,10 @@ public class MashLabManager : Manager<MashLabManager>
 			GameObject part = hero.PartsList[i];
 			if (part.GetComponent<CapsuleCollider>() == null)
 			{
-				// A part is spawned where its prefab stands: its collider goes where its hero stands.
-				part.transform.localPosition = Vector3.zero;
-				part.GetComponent<PartInformation>().Part.SpawnCollider(part);
+				// A part is spawned where its prefab stands: it is set at its bone, where its collider is dragged from.
+				AbstractPart data = part.GetComponent<PartInformation>().Part;
+				part.transform.position = hero.transform.FindChild(partBones[(int)data.PartType].ToString()).position;
+				data.SpawnCollider(part);
 				if (hero == previewHero)
 				{
 					part.AddComponent<PartDoubleClick>();

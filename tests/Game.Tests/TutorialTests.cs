@@ -162,18 +162,28 @@ public class TutorialTests
 		Assert.NotNull(UIManager.GetInstance<TutorialModal>().visualParent.GetComponentInChildren<DragArrow>());
 		Assert.Null(UIManager.GetInstance<TutorialModal>().visualParent.Find("HandTap(Clone)"));
 
-		// The drag along the arrow swaps the chest; the hand moves to Next; the lab's time and mix are saved.
+		// A drag from the locked head leaves it; the drag along the arrow swaps the chest; the hand moves
+		// to Next; the head, free again, is dragged too; the lab's time and mix are saved.
 		Camera camera = Manager<CameraManager>.Instance.MainCameraBehaviour.Camera;
-		EngineHost.SetMousePosition(camera.WorldToScreenPoint(Manager<MashLabManager>.Instance.GetPreviewHeroGameObject().transform.Find("GR_Body(Clone)").position));
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.Step();
-		EngineHost.SetMousePosition(camera.WorldToScreenPoint(Manager<MashLabManager>.Instance.GetPlayerHeroGameObject().transform.Find("HK_Body(Clone)").position));
-		EngineHost.SetMouseButton(0, false);
-		EngineHost.Step();
-		Assert.Equal(4, Manager<CombatManager>.Instance.playerMashData.chestId);
-		Assert.Equal(3, Manager<CombatManager>.Instance.playerMashData.headId);
+		MashedCharacterData Drag(string from, string to)
+		{
+			EngineHost.SetMousePosition(camera.WorldToScreenPoint(Manager<MashLabManager>.Instance.GetPreviewHeroGameObject().transform.Find(from).position));
+			EngineHost.SetMouseButton(0, true);
+			EngineHost.Step();
+			EngineHost.SetMousePosition(camera.WorldToScreenPoint(Manager<MashLabManager>.Instance.GetPlayerHeroGameObject().transform.Find(to).position));
+			EngineHost.SetMouseButton(0, false);
+			EngineHost.Step();
+			return Manager<CombatManager>.Instance.playerMashData;
+		}
+		MashedCharacterData mash = Drag("RigCharacter_Bone_Head", "HK_Body(Clone)");
+		Assert.Equal(new[] { 3, 3 }, new[] { mash.headId, mash.chestId });
+		Assert.False(lab.transform.Find("ContainerRight/Buttons/BTNNext").GetComponent<UButton>().Interactable);
+		mash = Drag("GR_Body(Clone)", "HK_Body(Clone)");
+		Assert.Equal(new[] { 3, 4 }, new[] { mash.headId, mash.chestId });
 		Assert.True(lab.transform.Find("ContainerRight/Buttons/BTNNext").GetComponent<UButton>().Interactable);
 		Assert.Equal(1, Visuals());
+		mash = Drag("RigCharacter_Bone_Head", "RigCharacter_Bone_Head");
+		Assert.Equal(new[] { 4, 4, 3 }, new[] { mash.headId, mash.chestId, mash.leftArmId });
 		FuseStatsData stats = Preference.ActiveProfile.GetValue<FuseStatsData>("SAVE_FUSE_STATS");
 		Assert.False(stats.neverMixed);
 		Assert.True(stats.totalMashLabTime > 0f);

@@ -30,7 +30,13 @@ public class StoryTests
 	/// <summary>Selects the story and pages through its intro comic to its level map.</summary>
 	public static LevelNode[] ToMap(int storyId = 1)
 	{
-		GameStart.Tap(ToStorySelect().First(s => s.Story.id == storyId), "playButton");
+		return ToMap(ToStorySelect().First(s => s.Story.id == storyId));
+	}
+
+	/// <summary>Taps the story's card and pages through its intro comic to its level map.</summary>
+	public static LevelNode[] ToMap(StorySelector story)
+	{
+		GameStart.Tap(story, "StorySelector(Clone)");
 		ComicStripScreen comic = GameStart.WaitFor<ComicStripScreen>(3f);
 		EngineHost.Advance(0.5f);
 		while (comic.GetComponentInChildren<ComicStrip>().HasNextPage())
@@ -52,7 +58,7 @@ public class StoryTests
 	public void AStoryPlaysItsIntroComicPageByPageThenShowsItsMap()
 	{
 		ToMashLab();
-		GameStart.Tap(ToStorySelect().First(s => s.Story.id == 1), "playButton");
+		GameStart.Tap(ToStorySelect().First(s => s.Story.id == 1), "StorySelector(Clone)");
 
 		ComicStripScreen comic = GameStart.WaitFor<ComicStripScreen>(3f);
 		EngineHost.Advance(0.5f);
@@ -87,8 +93,9 @@ public class StoryTests
 		StorySelector[] selectors = ToStorySelect();
 		Assert.Equal(new[] { 1, 2, 3, 4, 6 }, selectors.Select(s => s.Story.id));
 
-		// Unlocked only by clearing the story before it: nothing opens.
+		// Unlocked only by clearing the story before it, or by its event's mission: nothing opens.
 		selectors[1].SelectStory();
+		selectors[4].SelectStory();
 		EngineHost.Advance(1f);
 		Assert.Null(UIManager.GetInstance<CharacterBuyPrompt>());
 		Assert.Null(UIManager.GetInstance<ComicStripScreen>());
@@ -103,7 +110,7 @@ public class StoryTests
 
 		// Another head than the story's bonus head: the reminder to equip it.
 		Manager<CombatManager>.Instance.playerMashData = new MashedCharacterData(2);
-		GameStart.Tap(selectors[0], "playButton");
+		GameStart.Tap(selectors[0], "StorySelector(Clone)");
 		GameStart.WaitFor<CharacterBuyPrompt>(3f);
 		Assert.Equal(1, CharacterBuyPrompt.heroID);
 		Assert.Equal(CharacterBuyPrompt.OccurrenceType.EquipHeadForBonus, CharacterBuyPrompt.occurrenceType);

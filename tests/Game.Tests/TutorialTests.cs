@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using UI;
@@ -93,7 +94,7 @@ public class TutorialTests
 	/// The intro from the start: the comic pages, the guided fight with four hinted targets in its
 	/// first turn, the result screen's Mash Lab button; the finished step and the win are saved, and
 	/// a restart resumes at the Mash Lab step. There the chest is dragged onto the player's hero,
-	/// then Next, the story, the level and the pizza lead to the guided fight.
+	/// then Next, the story (no other story's card opens), the level and the pizza lead to the guided fight.
 	/// </summary>
 	[Fact]
 	public void MainTutorialLeadsFromTheIntroThroughTheMashLabToTheGuidedFight()
@@ -178,7 +179,16 @@ public class TutorialTests
 		Assert.False(stats.neverMixed);
 		Assert.True(stats.totalMashLabTime > 0f);
 
-		GameStart.Tap(StoryTests.ToMap(3)[1], "levelButton");
+		// Only the tutorial's story opens: no button of another story's card answers.
+		StorySelector[] stories = StoryTests.ToStorySelect();
+		EngineHost.Advance(1f);
+		foreach (UnityEngine.UI.Button button in stories.Where(s => s.Story.id != 3).SelectMany(s => s.GetComponentsInChildren<UnityEngine.UI.Button>()))
+		{
+			button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+		}
+		EngineHost.Advance(1f);
+		Assert.Null(UIManager.GetInstance<ComicStripScreen>());
+		GameStart.Tap(StoryTests.ToMap(stories.First(s => s.Story.id == 3))[1], "levelButton");
 		ItemLoadoutPrompt loadout = GameStart.WaitFor<ItemLoadoutPrompt>(3f);
 		EngineHost.Advance(0.5f);
 		GameStart.Tap(LoadoutTests.Selector(loadout, SubItemType.Pizza3), "buyButton");

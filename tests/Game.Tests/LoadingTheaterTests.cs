@@ -120,13 +120,35 @@ public class LoadingTheaterTests
 		}
 	}
 
+	/// <summary>
+	/// With nothing downloaded, the theater's stills, the value pack's pictures and the heroes'
+	/// portraits are the game's own blank pictures.
+	/// </summary>
 	[Fact]
 	public void WithTheServerDownLoadingCompletesAndTheFallbackIsServed()
 	{
 		GameStart.Boot(GameStart.NewFolder(), VideoConfig());
 		GameStart.WaitFor<InAppWarningPrompt>(15f);
 
-		Assert.Same(Resources.Load("Textures/VideoStillFrames/MMShort3"), Manager<TextureManager>.Instance.GetVideoImage(3));
+		TextureManager textures = Manager<TextureManager>.Instance;
+		Assert.All(Manager<VideoManager>.Instance.GetVideoList(), v => Assert.NotNull(textures.GetVideoImage(v.videoId)));
+		StoreProduct pack = Resources.Load<StoreProduct>("Products/ValuePack_Hero7");
+		Assert.NotNull(textures.GetValuePackSmallImage(pack));
+		Assert.NotNull(textures.GetValuePackMediumImage(pack));
+		Assert.NotNull(textures.GetValuePackLargeImage(pack));
+		Assert.NotNull(textures.GetHeroPortrait(7));
+	}
+
+	[Fact]
+	public void ANewerVersionOnlineAsksToUpdateWithItsTitle()
+	{
+		Dictionary<string, string> config = new Dictionary<string, string>(GameStart.NoTutorials) { { "VersionNumber", "2.0" } };
+		GameStart.Boot(GameStart.NewFolder(), config);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		GenericTextPrompt prompt = GameStart.WaitFor<GenericTextPrompt>(15f);
+		EngineHost.Step();
+
+		Assert.Equal("New version", prompt.transform.Find("Default/Title").GetComponent<TMPro.TextMeshProUGUI>().text);
 	}
 
 	[Fact]

@@ -2,7 +2,7 @@ using States;
 
 /// <summary>
 /// Knocked out by a special move: the reaction animation goes on, and the KO is reported once the
-/// attacker has finished the special move.
+/// attacker has finished the special move and a hero swapped in for it has been swapped back.
 /// </summary>
 public class CharacterSpecialKOState : CharacterKOState
 {
@@ -17,8 +17,9 @@ public class CharacterSpecialKOState : CharacterKOState
 
 	public override void Update()
 	{
-		Character attacker = Manager<CombatManager>.Instance.specialMoveActor;
-		if (attacker == null || !(attacker.Machine.CurrentState is CharacterSpecialAttackState))
+		CombatManager combat = Manager<CombatManager>.Instance;
+		Character attacker = combat.specialMoveActor;
+		if ((attacker == null || !(attacker.Machine.CurrentState is CharacterSpecialAttackState)) && !combat.CharacterSwitched)
 		{
 			ReportKO();
 		}

@@ -172,6 +172,25 @@ public class SpecialMoveTests
 	}
 
 	[Fact]
+	public void ATagTeamThatKnocksTheEnemyOutIsFollowedByAFightThatPlays()
+	{
+		CombatManager combat = CombatTests.StartFight(prepare: delegate
+		{
+			Manager<InventoryManager>.Instance.AddItemAmount(SubItemType.Switch, false);
+			Manager<InventoryManager>.Instance.SetLoadoutItems(new[] { 105, -1, -1 });
+		});
+		bool won = false;
+		CombatManager.OnCombatWon += delegate { won = true; };
+
+		GameStart.Tap(combat.CombatHud, "item0");
+		CombatTests.Until(() => won, 15f);
+
+		GameStart.WaitFor<ResultScreen>(5f);
+		AchievementTests.StartFight();
+		CombatTests.Until(() => combat.playerHero.Machine.CurrentState is CharacterMeleeAttackState, 5f);
+	}
+
+	[Fact]
 	public void TheEnemysSpecialDoesItsDamageCoefficientWithNoQTE()
 	{
 		CombatManager combat = CombatTests.StartFight();

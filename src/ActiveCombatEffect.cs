@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A combat effect in play, counting its turns.
+/// A combat effect in play, counting the turns begun since it was used: it holds through turnCount
+/// of them and is done when the next one begins.
 /// </summary>
 public class ActiveCombatEffect
 {
@@ -27,6 +28,6 @@ public class ActiveCombatEffect
 
 	public bool IsDone
 	{
-		get { return TurnCount >= effect.turnCount; }
+		get { return TurnCount > effect.turnCount; }
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UI;
 using Xunit;
@@ -79,30 +80,30 @@ public class CombatItemTests
 		CombatTests.Set(combat.enemyHero, "maxHP", 100000f);
 		float damage = player.Damage;
 		float speed = combat.DefenseQTESpeed;
-		int enemyTurns = 0;
-		CharacterState last = null;
+		List<float> speeds = new List<float>();
+		DefenseQTE last = null;
 		Func<int, Func<bool>> afterEnemyTurns = count => delegate
 		{
-			CharacterState state = combat.enemyHero.Machine.CurrentState;
-			if (state is CharacterMeleeAttackState && state != last)
+			DefenseQTE defense = Manager<QuickTimeEventManager>.Instance.GetDefenseQTE();
+			if (defense != null && defense != last)
 			{
-				last = state;
-				enemyTurns++;
+				last = defense;
+				speeds.Add(CombatTests.Get<float>(defense, "speed"));
 			}
-			return enemyTurns == count && player.Machine.CurrentState is CharacterMeleeAttackState;
+			return speeds.Count == count && player.Machine.CurrentState is CharacterMeleeAttackState;
 		};
 
 		GameStart.Tap(combat.CombatHud, "item0");
 		GameStart.Tap(combat.CombatHud, "item1");
 		Assert.Equal(damage * 1.5f, player.Damage);
-		Assert.Equal(speed - 0.3f, combat.DefenseQTESpeed, 3);
 
 		CombatTests.Play(afterEnemyTurns(1), false, false);
 		Assert.Equal(damage * 1.5f, player.Damage);
-		Assert.Equal(speed - 0.3f, combat.DefenseQTESpeed, 3);
 		CombatTests.Play(afterEnemyTurns(2), false, false);
 		Assert.Equal(damage, player.Damage);
-		Assert.Equal(speed, combat.DefenseQTESpeed, 3);
+		// The shield slows the defense of the enemy's next two turns, and no more.
+		CombatTests.Play(afterEnemyTurns(3), false, false);
+		Assert.Equal(new[] { speed - 0.3f, speed - 0.3f, speed }, speeds);
 	}
 
 	[Fact]

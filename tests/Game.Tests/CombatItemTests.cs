@@ -44,7 +44,7 @@ public class CombatItemTests
 		CombatManager combat = CombatTests.StartFight(prepare: delegate
 		{
 			Manager<InventoryManager>.Instance.AddItemAmount(SubItemType.Pizza3, false);
-			Manager<InventoryManager>.Instance.SetLoadoutItems(new[] { 102, -1, -1 });
+			Manager<InventoryManager>.Instance.SetLoadoutItems(new[] { 105, -1, -1 });
 		});
 		int stock = Manager<InventoryManager>.Instance.GetItemAmount(SubItemType.Pizza3);
 		Character player = combat.playerHero;

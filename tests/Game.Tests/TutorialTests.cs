@@ -208,6 +208,31 @@ public class TutorialTests
 	}
 
 	/// <summary>
+	/// A save whose main tutorial resumes at the guided fight, as a quit there leaves it: the start
+	/// loads the fight with the pizza in the loadout; the boost hint's item heals, and the special's
+	/// hint follows.
+	/// </summary>
+	[Fact]
+	public void RestartInTheGuidedFightUsesThePizzaAndReachesTheSpecialHint()
+	{
+		string folder = StartWithMainTutorial();
+		GameStart.WaitFor<ComicStripScreen>(5f);
+		Preference.ActiveProfile.SetValue("Tutorial_MAIN", new TutorialSave { TutorialStepID = 1 });
+		Preference.ActiveProfile.SetValue(ReferenceManager.PLAYER_MASH_CONFIGURATION_KEY, new MashedCharacterData(3));
+		Preference.Save();
+
+		GameStart.Boot(folder, Only("tutorial_main"));
+		CombatHUDScreen hud = GameStart.WaitFor<CombatHUDScreen>(20f);
+		CombatTests.Play(() => Visuals() == 1 && hud.transform.Find("BottomHUD/BoostUser/Boost1/item0").gameObject.activeInHierarchy, true, true);
+		Character player = Manager<CombatManager>.Instance.playerHero;
+		player.Hp = 100f;
+		GameStart.Tap(hud, "item0");
+		Assert.Equal(player.MaxHP, player.Hp);
+		CombatTests.Until(() => Manager<QuickTimeEventManager>.Instance.blockPlayerAttackSequence && Visuals() == 1, 20f);
+		Assert.True(Preference.Suspended);
+	}
+
+	/// <summary>
 	/// A new game with only that input tutorial on, a fight with a mash of the hero, and its special
 	/// fired from the HUD; gives the special's QTE once it is up.
 	/// </summary>

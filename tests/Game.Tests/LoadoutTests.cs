@@ -49,6 +49,29 @@ public class LoadoutTests
 		Assert.Same(Manager<LevelManager>.Instance.GetStory(1).levels[0].GetEasySetting(), combat.CombatSettings);
 	}
 
+	/// <summary>
+	/// Giga Punch is locked behind a hero a new player does not own: its prompt's Cancel closes it,
+	/// its Buy opens the shop's heroes.
+	/// </summary>
+	[Fact]
+	public void AnItemLockedBehindAHeroPromptsItsPurchase()
+	{
+		ItemLoadoutPrompt loadout = ToLoadout();
+		GameStart.Tap(Selector(loadout, SubItemType.Damage3), "buyButton");
+		GameStart.Tap(GameStart.WaitFor<CharacterBuyPrompt>(3f), "continueButton");
+		EngineHost.Advance(1f);
+		Assert.Null(UIManager.GetInstance<CharacterBuyPrompt>());
+
+		GameStart.Tap(Selector(loadout, SubItemType.Damage3), "buyButton");
+		CharacterBuyPrompt prompt = GameStart.WaitFor<CharacterBuyPrompt>(3f);
+		EngineHost.Advance(0.5f);
+		Assert.False(Manager<CharacterManager>.Instance.IsIdUnlocked(CharacterBuyPrompt.heroID));
+		GameStart.Tap(prompt, "actionButton");
+		GameStart.WaitFor<ShopScreen>(3f);
+		Assert.Equal(ShopScreen.ShopCategory.Character, ShopScreen.InitialCategory);
+		Assert.Null(UIManager.GetInstance<CharacterBuyPrompt>());
+	}
+
 	[Fact]
 	public void TooFewCoinsBuyNothing()
 	{

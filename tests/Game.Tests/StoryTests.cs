@@ -88,10 +88,8 @@ public class StoryTests
 	public void LockedStoriesAndAnotherHeadAnswerAsTheCodeSays()
 	{
 		ToMashLab();
-		// Story 4 is locked behind hero 4, which a new player owns: a player without it.
-		Manager<CharacterManager>.Instance.UnlockedHeroesIdList.Remove(4);
 		StorySelector[] selectors = ToStorySelect();
-		Assert.Equal(new[] { 1, 2, 3, 4, 6 }, selectors.Select(s => s.Story.id));
+		Assert.Equal(new[] { 1, 2, 3, 4, 6, 7 }, selectors.Select(s => s.Story.id));
 
 		// Unlocked only by clearing the story before it, or by its event's mission: nothing opens.
 		selectors[1].SelectStory();
@@ -101,9 +99,9 @@ public class StoryTests
 		Assert.Null(UIManager.GetInstance<ComicStripScreen>());
 
 		// Locked behind a hero the player doesn't own: the buy prompt for that hero.
-		GameStart.Tap(selectors[3], "UnlockNowButton");
+		GameStart.Tap(selectors[5], "UnlockNowButton");
 		GameStart.WaitFor<CharacterBuyPrompt>(3f);
-		Assert.Equal(4, CharacterBuyPrompt.heroID);
+		Assert.Equal(7, CharacterBuyPrompt.heroID);
 		Assert.Equal(CharacterBuyPrompt.OccurrenceType.UnlockForStory, CharacterBuyPrompt.occurrenceType);
 		UIManager.CloseAllViewOfLayer(ViewLayers.Prompt);
 		EngineHost.Advance(1f);

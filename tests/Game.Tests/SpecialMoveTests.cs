@@ -177,7 +177,7 @@ public class SpecialMoveTests
 		CombatManager combat = CombatTests.StartFight(prepare: delegate
 		{
 			Manager<InventoryManager>.Instance.AddItemAmount(SubItemType.Switch, false);
-			Manager<InventoryManager>.Instance.SetLoadoutItems(new[] { 105, -1, -1 });
+			Manager<InventoryManager>.Instance.SetLoadoutItems(new[] { 102, -1, -1 });
 		});
 		bool won = false;
 		CombatManager.OnCombatWon += delegate { won = true; };

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UI;
 
 [Inspector.AdvancedInspector]
@@ -130,7 +131,7 @@ public class GameManager : Manager<GameManager>
 				string confn = config[ID_FUSE_COIN_MULTIPLIER];
 				// Drops the first and last character before parsing, so a six-character value like
 				// "x1.25x" becomes "1.25" and gives 1.25.
-				this.coinMultiplier = float.Parse(confn.Substring(1, confn.Length - 2));
+				this.coinMultiplier = float.Parse(confn.Substring(1, confn.Length - 2), CultureInfo.InvariantCulture);
 			}
         }
 	}

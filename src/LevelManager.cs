@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 using Audio;
@@ -191,13 +192,13 @@ public class LevelManager : Manager<LevelManager>
 						        case 0: //easy
 						            // Strips one character from each end of the value before
 						            // parsing, e.g. "'1.5'" becomes 1.5.
-						            stories[ i ].levels[ lId ].EasyCombatSetting.DifficultyModifier = float.Parse( data[ 1 ].Substring( 1, data[ 1 ].Length-2 ) );
+						            stories[ i ].levels[ lId ].EasyCombatSetting.DifficultyModifier = float.Parse( data[ 1 ].Substring( 1, data[ 1 ].Length-2 ), CultureInfo.InvariantCulture );
 						            break;
 						        case 1: //medium
-						            stories[ i ].levels[ lId ].MediumCombatSetting.DifficultyModifier = float.Parse( data[ 1 ].Substring( 1, data[ 1 ].Length-2 ) );
+						            stories[ i ].levels[ lId ].MediumCombatSetting.DifficultyModifier = float.Parse( data[ 1 ].Substring( 1, data[ 1 ].Length-2 ), CultureInfo.InvariantCulture );
 						            break;
 						        case 2: //hard
-						            stories[ i ].levels[ lId ].HardCombatSetting.DifficultyModifier = float.Parse( data[ 1 ].Substring( 1, data[ 1 ].Length-2 ) );
+						            stories[ i ].levels[ lId ].HardCombatSetting.DifficultyModifier = float.Parse( data[ 1 ].Substring( 1, data[ 1 ].Length-2 ), CultureInfo.InvariantCulture );
 						            break;
 						    }
 						}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Inspector;
 using Localization;
 using FX;
@@ -306,9 +307,7 @@ public class StoreProduct : ScriptableObject
                         showRibbon = subValues[1].ToLower().Contains("true");
                         break;
                     case "discountPercentage":
-                        // float.Parse uses the current culture, so a decimal point may be read
-                        // differently on some devices.
-                        discountPercentage = float.Parse(subValues[1].Substring(1, subValues[1].Length - 2));
+                        discountPercentage = float.Parse(subValues[1].Substring(1, subValues[1].Length - 2), CultureInfo.InvariantCulture);
                         break;
                     case "imagePath":
                         // The image path key is accepted but ignored.

@@ -36,20 +36,29 @@ public class AdsAnalyticsTests
 		Assert.Equal(StoreProductType.Item, store.DefaultTab);
 	}
 
+	/// <summary>The configuration's decimal is read the same on a French device.</summary>
 	[Fact]
 	public void WonFightPaysTheRemoteMultiplierIsLoggedAndCounted()
 	{
 		CombatManager combat = CombatTests.StartFight();
-		FuseSDK.SetGameConfiguration(Configuration("Coin_Multiplier", "\"3\""));
+		CombatSettings settings = combat.CombatSettings;
+		settings.moneyMax = settings.moneyMin;
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+		try
+		{
+			FuseSDK.SetGameConfiguration(Configuration("Coin_Multiplier", "\"1.5\""));
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 		int coins = Manager<InventoryManager>.Instance.Currency;
 
 		CombatTests.Play(() => UIManager.GetInstance<ResultScreen>() != null, true, true);
 		EngineHost.Advance(5f);
 
-		int paid = Manager<InventoryManager>.Instance.Currency - coins;
-		CombatSettings settings = combat.CombatSettings;
-		Assert.Equal(0, paid % 3);
-		Assert.InRange(paid, settings.moneyMin * 3, settings.moneyMax * 3);
+		Assert.Equal((int)(settings.moneyMin * 1.5f), Manager<InventoryManager>.Instance.Currency - coins);
 		Assert.True(Logged("page_view", "location", Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage));
 		Assert.True(Logged("game_action", "action", "game_start"));
 		Assert.True(Logged("game_action", "type", "win"));
@@ -62,6 +71,14 @@ public class AdsAnalyticsTests
 		UIManager.GetInstance<ResultScreen>().OnMashLab();
 		Assert.True(Logged("ad_action", "ad_action", "trigger_achieved"));
 		Assert.NotNull(GameStart.WaitFor<MashLabScreen>(5f));
+	}
+
+	[Fact]
+	public void ARemoteDifficultyMultiplierScalesTheEnemyOfTheLevelItNamesOnly()
+	{
+		CombatManager combat = CombatTests.StartFight(prepare: () => FuseSDK.SetGameConfiguration(Configuration("Story1_Bronze", "[Level0='2']")));
+		LevelDefinition other = Manager<LevelManager>.Instance.GetStory(1).levels[2];
+		Assert.Equal(2f * other.GetEasySetting().EnemySettings[0].EnemyHP, combat.enemyHero.MaxHP);
 	}
 
 	[Fact]

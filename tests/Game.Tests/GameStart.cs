@@ -88,7 +88,7 @@ public static class GameStart
 
 	/// <summary>
 	/// Static fields back to their first values, as in a new process: read once, before any game
-	/// code runs; collections start empty again.
+	/// code runs; collections start empty again, arrays keep their first values.
 	/// </summary>
 	static void ResetStatics()
 	{
@@ -117,7 +117,7 @@ public static class GameStart
 		foreach (KeyValuePair<FieldInfo, object> first in firstValues)
 		{
 			object value = first.Value;
-			if (value is System.Collections.IList || value is System.Collections.IDictionary)
+			if (value is System.Collections.IList && !(value is Array) || value is System.Collections.IDictionary)
 			{
 				if (first.Key.IsInitOnly)
 				{

@@ -230,6 +230,8 @@ public class TutorialTests
 		Assert.Equal(player.MaxHP, player.Hp);
 		CombatTests.Until(() => Manager<QuickTimeEventManager>.Instance.blockPlayerAttackSequence && Visuals() == 1, 20f);
 		Assert.True(Preference.Suspended);
+		// No mash brawl can start in the guided fight, whatever the random draws.
+		Assert.Equal(0f, CombatTests.Get<float>(Manager<CombatManager>.Instance, "mashBrawlChances"));
 	}
 
 	/// <summary>

@@ -24,6 +24,7 @@ namespace UI
 		private List<ICarouselItem> views = new List<ICarouselItem>();
 		private List<int> viewEntries = new List<int>();
 		private float lastPosition;
+		private object centeredEntry;
 
 		/// <summary>
 		/// Raised on each drag of the row by the player.
@@ -53,6 +54,10 @@ namespace UI
 		public void AddItem(object entry)
 		{
 			entries.Add(entry);
+			if(centeredEntry != null)
+			{
+				CenterItem(centeredEntry);
+			}
 			UpdateViews();
 		}
 
@@ -68,11 +73,13 @@ namespace UI
 		}
 
 		/// <summary>
-		/// Scrolls so the entry sits in the middle of the row, as far as the row's ends allow; an
-		/// entry the row does not hold leaves it where it is.
+		/// Scrolls so the entry sits in the middle of the row, as far as the row's ends allow, and
+		/// again as AddItem brings more entries; an entry the row does not hold yet is centred when
+		/// AddItem brings it.
 		/// </summary>
 		public void CenterItem(object entry)
 		{
+			centeredEntry = entry;
 			int index = entries.IndexOf(entry);
 			if(index == -1)
 			{

@@ -67,9 +67,15 @@ public class LoadoutTests
 		EngineHost.Advance(0.5f);
 		Assert.False(Manager<CharacterManager>.Instance.IsIdUnlocked(CharacterBuyPrompt.heroID));
 		GameStart.Tap(prompt, "actionButton");
-		GameStart.WaitFor<ShopScreen>(3f);
+		ShopScreen shop = GameStart.WaitFor<ShopScreen>(3f);
 		Assert.Equal(ShopScreen.ShopCategory.Character, ShopScreen.InitialCategory);
 		Assert.Null(UIManager.GetInstance<CharacterBuyPrompt>());
+
+		// The heroes' row is at hero 7 once the shop has added all its heroes.
+		EngineHost.Advance(1f);
+		BufferCarrousel row = CombatTests.Get<BufferCarrousel>(shop, "characterTopRow");
+		RectTransform hero = row.GetComponentsInChildren<ShopCharacter>().Single(c => c.Product.heroID == 7).GetComponent<RectTransform>();
+		Assert.InRange(row.itemContainer.anchoredPosition.x + hero.anchoredPosition.x, 0f, row.GetComponent<RectTransform>().rect.width - hero.rect.width);
 	}
 
 	[Fact]

@@ -45,6 +45,26 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ThePizzaPackIsBoughtThroughTheStore()
+	{
+		Online();
+		GoogleIAB.TestPurchaseSucceeds = true;
+		UIManager.ShowView<ShopScreen>(ViewLayers.Main);
+		ShopScreen shop = GameStart.WaitFor<ShopScreen>(2f);
+		EngineHost.Advance(0.5f);
+		GameStart.Tap(shop, "itemTabButton");
+		InventoryManager inventory = Manager<InventoryManager>.Instance;
+		int coins = inventory.Currency;
+		int pizzas = inventory.GetItemAmount(SubItemType.Pizza3);
+
+		GameStart.Tap(shop.GetComponentInChildren<ShopItem>(), "buyButton");
+		AnswerAgeGate("1990");
+
+		Assert.Equal(coins, inventory.Currency);
+		Assert.Equal(pizzas + 10, inventory.GetItemAmount(SubItemType.Pizza3));
+	}
+
+	[Fact]
 	public void HeroBoughtWithMoneyIsRefusedUnpaid()
 	{
 		Online();

@@ -99,7 +99,7 @@ public class StoryTests
 		Assert.Null(UIManager.GetInstance<ComicStripScreen>());
 
 		// Locked behind a hero the player doesn't own: the buy prompt for that hero.
-		GameStart.Tap(selectors[5], "UnlockNowButton");
+		GameStart.Tap(selectors[5], "StorySelector(Clone)");
 		GameStart.WaitFor<CharacterBuyPrompt>(3f);
 		Assert.Equal(7, CharacterBuyPrompt.heroID);
 		Assert.Equal(CharacterBuyPrompt.OccurrenceType.UnlockForStory, CharacterBuyPrompt.occurrenceType);

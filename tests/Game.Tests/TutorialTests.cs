@@ -198,6 +198,7 @@ public class TutorialTests
 		}
 		EngineHost.Advance(1f);
 		Assert.Null(UIManager.GetInstance<ComicStripScreen>());
+		Assert.Null(UIManager.GetInstance<CharacterBuyPrompt>());
 		GameStart.Tap(StoryTests.ToMap(stories.First(s => s.Story.id == 3))[1], "levelButton");
 		ItemLoadoutPrompt loadout = GameStart.WaitFor<ItemLoadoutPrompt>(3f);
 		EngineHost.Advance(0.5f);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UI;
@@ -43,15 +44,15 @@ public class AdsAnalyticsTests
 		CombatManager combat = CombatTests.StartFight();
 		CombatSettings settings = combat.CombatSettings;
 		settings.moneyMax = settings.moneyMin;
-		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
 		try
 		{
 			FuseSDK.SetGameConfiguration(Configuration("Coin_Multiplier", "\"1.5\""));
 		}
 		finally
 		{
-			System.Globalization.CultureInfo.CurrentCulture = culture;
+			CultureInfo.CurrentCulture = culture;
 		}
 		int coins = Manager<InventoryManager>.Instance.Currency;
 

@@ -20,6 +20,16 @@ public class ShopTests
 		return folder;
 	}
 
+	/// <summary>The shop opened on that online game, once it has started.</summary>
+	static ShopScreen OpenShop()
+	{
+		Online();
+		UIManager.ShowView<ShopScreen>(ViewLayers.Main);
+		ShopScreen shop = GameStart.WaitFor<ShopScreen>(2f);
+		EngineHost.Advance(0.5f);
+		return shop;
+	}
+
 	/// <summary>Answers the age gate that a money purchase opens, then runs the billing answer.</summary>
 	static void AnswerAgeGate(string birthYear)
 	{
@@ -32,10 +42,7 @@ public class ShopTests
 	[Fact]
 	public void ShopBrowsesTheThreeTabs()
 	{
-		Online();
-		UIManager.ShowView<ShopScreen>(ViewLayers.Main);
-		ShopScreen shop = GameStart.WaitFor<ShopScreen>(2f);
-		EngineHost.Advance(0.5f);
+		ShopScreen shop = OpenShop();
 		Assert.Single(shop.GetComponentsInChildren<ShopPack>());
 		GameStart.Tap(shop, "characterTabButton");
 		EngineHost.Advance(0.5f);
@@ -47,11 +54,8 @@ public class ShopTests
 	[Fact]
 	public void ThePizzaPackIsBoughtThroughTheStore()
 	{
-		Online();
+		ShopScreen shop = OpenShop();
 		GoogleIAB.TestPurchaseSucceeds = true;
-		UIManager.ShowView<ShopScreen>(ViewLayers.Main);
-		ShopScreen shop = GameStart.WaitFor<ShopScreen>(2f);
-		EngineHost.Advance(0.5f);
 		GameStart.Tap(shop, "itemTabButton");
 		InventoryManager inventory = Manager<InventoryManager>.Instance;
 		int coins = inventory.Currency;
@@ -67,9 +71,7 @@ public class ShopTests
 	[Fact]
 	public void HeroBoughtWithMoneyIsRefusedUnpaid()
 	{
-		Online();
-		UIManager.ShowView<ShopScreen>(ViewLayers.Main);
-		ShopScreen shop = GameStart.WaitFor<ShopScreen>(2f);
+		ShopScreen shop = OpenShop();
 		int failed = 0;
 		StoreManager.OnPurchaseFailed += (id, state) => failed++;
 

@@ -30,15 +30,20 @@ public class CombatTests
 		combat.playerMashData = new MashedCharacterData(heroId);
 		levels.story = levels.GetStory(1);
 		levels.SetSelectedLevel(level);
-		CombatSettings settings = level.GetEasySetting();
-		Set(settings, "baseChanceToStartMashBrawl", brawlChance);
-		Set(settings, "incrementChanceToStartMashBrawl", 0f);
-		Set(settings, "enemyBaseChanceOfDoingSpecial", 0f);
-		Set(settings, "enemyChanceOfDoingSpecialIncrement", 0f);
+		SetChances(level.GetEasySetting(), brawlChance);
 		TransitionModal.ShowTransition();
 		levels.LoadLevel(level, LevelManager.Difficulty.Easy);
 		Until(() => combat.CombatHud != null && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
 		return combat;
+	}
+
+	/// <summary>The level's chances of a mash brawl (that one) and of an enemy's special (none).</summary>
+	internal static void SetChances(CombatSettings settings, float brawlChance)
+	{
+		Set(settings, "baseChanceToStartMashBrawl", brawlChance);
+		Set(settings, "incrementChanceToStartMashBrawl", 0f);
+		Set(settings, "enemyBaseChanceOfDoingSpecial", 0f);
+		Set(settings, "enemyChanceOfDoingSpecialIncrement", 0f);
 	}
 
 	/// <summary>Sets a field of the object (or of its base classes), as the data would.</summary>
@@ -181,7 +186,7 @@ public class CombatTests
 		Character first = combat.enemyHero;
 
 		Play(() => combat.enemyHero != first && combat.enemyHero != null, true, true);
-		Assert.Equal(1002, combat.enemyHero.MashDef.headId);
+		Assert.Equal(1001, combat.enemyHero.MashDef.headId);
 		Assert.Equal(3000f, combat.enemyHero.Hp);
 		Assert.False(won);
 

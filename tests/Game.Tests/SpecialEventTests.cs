@@ -73,18 +73,43 @@ public class SpecialEventTests
 		Assert.Equal(items, PowerItems());
 	}
 
+	/// <summary>Plays story 1's level of that index to a win, as the level screen starts it, without brawls or enemy specials.</summary>
+	static void WinLevel(int index)
+	{
+		LevelManager levels = Manager<LevelManager>.Instance;
+		CombatManager combat = Manager<CombatManager>.Instance;
+		LevelDefinition level = levels.story.levels[index];
+		CombatTests.SetChances(level.GetEasySetting(), 0f);
+		levels.SetSelectedLevel(level);
+		TransitionModal.ShowTransition();
+		levels.LoadLevel(level, LevelManager.Difficulty.Easy);
+		CombatTests.Until(() => combat.isInCombat && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
+		CombatTests.Play(() => !combat.isInCombat, true, true);
+		ShowResultScreen();
+	}
+
+	/// <summary>
+	/// The second mission counts the event's own villain, whom only the fight it places in a
+	/// cleared level holds: an ordinary win leaves it open, the placed fight completes it.
+	/// </summary>
 	[Fact]
-	public void TheEventStoryUnlocksWhenItsSecondMissionIsDone()
+	public void TheEventStoryUnlocksWhenThePlacedEventFightIsWon()
 	{
 		ToMenu(true);
+		SpecialEventManager events = Manager<SpecialEventManager>.Instance;
+		SpecialEvent halloween = events.GetSpecialEvent<Halloween>();
 		HeroStory story = Manager<LevelManager>.Instance.GetStory(5);
-		Assert.False(story.IsUnlocked());
 
 		AchievementTests.Fight(true);
 		ShowResultScreen();
+		Assert.True(halloween.IsMissionCompleted(0));
+		WinLevel(1);
+		Assert.False(halloween.IsMissionCompleted(1));
 		Assert.False(story.IsUnlocked());
-		AchievementTests.Fight(true);
+		Assert.True(events.DoesLevelContainEvent(1, 0));
 
+		WinLevel(0);
+		Assert.True(halloween.IsMissionCompleted(1));
 		Assert.True(story.IsUnlocked());
 		Assert.Equal(1, story.GetTotalMedalCount());
 	}

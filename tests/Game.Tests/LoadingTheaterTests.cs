@@ -139,6 +139,27 @@ public class LoadingTheaterTests
 		Assert.NotNull(textures.GetHeroPortrait(7));
 	}
 
+	/// <summary>Each loading screen shows a tip under its number, never the tip of the screen before.</summary>
+	[Fact]
+	public void TwoLoadingScreensInARowShowTwoDifferentTips()
+	{
+		GameStart.ToMenu();
+		LoadingScreen screen = UIManager.GetInstance<LoadingScreen>();
+		string previous = Manager<TipManager>.Instance.CurrentTipText;
+		for (int i = 0; i < 6; i++)
+		{
+			UIManager.ShowView<LoadingScreen>(ViewLayers.Main);
+			LoadingScreen before = screen;
+			CombatTests.Until(() => (screen = UIManager.GetInstance<LoadingScreen>()) != before, 1f);
+			EngineHost.Step();
+			string tip = CombatTests.Get<TMPro.TextMeshProUGUI>(screen, "textTip").text;
+			Assert.DoesNotContain("tip_", tip);
+			Assert.NotEqual(previous, tip);
+			Assert.Equal("Tip #" + Manager<TipManager>.Instance.GetCurrentTipIndex(), CombatTests.Get<TMPro.TextMeshProUGUI>(screen, "titleTip").text);
+			previous = tip;
+		}
+	}
+
 	[Fact]
 	public void ANewerVersionOnlineAsksToUpdateWithItsTitle()
 	{

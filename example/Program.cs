@@ -61,11 +61,14 @@ public static class Program
 				Press(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
 				break;
 			case "tap":
-				GameObject target = Object.FindObjectsOfType<Button>().Select(b => b.gameObject).Where(g => g.name == words[1]).Skip(words.Length > 2 ? int.Parse(words[2]) - 1 : 0).FirstOrDefault();
+				int skip = words.Length > 2 ? int.Parse(words[2]) - 1 : 0;
+				// A finger reaches the view on top that holds such a button: the highest layer's, the last shown in it.
+				View top = Object.FindObjectsOfType<View>().Where(v => v.GetComponentsInChildren<Button>().Any(b => b.name == words[1])).OrderBy(v => Layer(v.transform)).LastOrDefault();
+				GameObject target = (top != null ? top.GetComponentsInChildren<Button>() : Object.FindObjectsOfType<Button>()).Select(b => b.gameObject).Where(g => g.name == words[1]).Skip(skip).FirstOrDefault();
 				if (target == null)
 				{
 					// A tap on an object with a collider (an attack target) is Unity's OnMouseDown.
-					target = Object.FindObjectsOfType<Collider>().Select(c => c.gameObject).Where(g => g.name == words[1] || g.name == words[1] + "(Clone)").Skip(words.Length > 2 ? int.Parse(words[2]) - 1 : 0).FirstOrDefault();
+					target = Object.FindObjectsOfType<Collider>().Select(c => c.gameObject).Where(g => g.name == words[1] || g.name == words[1] + "(Clone)").Skip(skip).FirstOrDefault();
 					if (target != null)
 					{
 						target.SendMessage("OnMouseDown");
@@ -165,6 +168,16 @@ public static class Program
 			return ": node lit";
 		}
 		return "";
+	}
+
+	/// <summary>The UI layer a view is shown on: the name of the layer's root above it.</summary>
+	static ViewLayers Layer(Transform view)
+	{
+		ViewLayers layer = ViewLayers.Main;
+		for (Transform t = view.parent; t != null && !Enum.TryParse(t.name, out layer); t = t.parent)
+		{
+		}
+		return layer;
 	}
 
 	static string Parts(GameObject hero)

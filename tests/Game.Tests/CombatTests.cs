@@ -11,10 +11,8 @@ using Xunit;
 public class CombatTests
 {
 	/// <summary>
-	/// Starts that level of story 1 (the first by default) as the level screen does, with the
-	/// player's mash of that hero, and runs until the countdown is over. The brawl chance is set on the level's settings and the
-	/// enemy's special chance is 0 unless its meter is filled; prepare runs on the started game
-	/// before the level loads.
+	/// Starts a new game and that level of story 1 (the first by default) as the level screen
+	/// does, through LoadFight; prepare runs on the started game before the level loads.
 	/// </summary>
 	internal static CombatManager StartFight(int heroId = 1, float brawlChance = 0f, Action prepare = null, int levelIndex = 0)
 	{
@@ -23,6 +21,16 @@ public class CombatTests
 		{
 			prepare();
 		}
+		return LoadFight(heroId, brawlChance, levelIndex);
+	}
+
+	/// <summary>
+	/// Loads that level of story 1 in the running game as the level screen does, with the
+	/// player's mash of that hero, and runs until the countdown is over. The brawl chance is set on the level's settings and the
+	/// enemy's special chance is 0 unless its meter is filled.
+	/// </summary>
+	internal static CombatManager LoadFight(int heroId, float brawlChance, int levelIndex)
+	{
 		LevelManager levels = Manager<LevelManager>.Instance;
 		CombatManager combat = Manager<CombatManager>.Instance;
 		LevelDefinition level = levels.GetStory(1).levels[levelIndex];
@@ -30,20 +38,16 @@ public class CombatTests
 		combat.playerMashData = new MashedCharacterData(heroId);
 		levels.story = levels.GetStory(1);
 		levels.SetSelectedLevel(level);
-		SetChances(level.GetEasySetting(), brawlChance);
-		TransitionModal.ShowTransition();
-		levels.LoadLevel(level, LevelManager.Difficulty.Easy);
-		Until(() => combat.CombatHud != null && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
-		return combat;
-	}
-
-	/// <summary>The level's chances of a mash brawl (that one) and of an enemy's special (none).</summary>
-	internal static void SetChances(CombatSettings settings, float brawlChance)
-	{
+		CombatSettings settings = level.GetEasySetting();
 		Set(settings, "baseChanceToStartMashBrawl", brawlChance);
 		Set(settings, "incrementChanceToStartMashBrawl", 0f);
 		Set(settings, "enemyBaseChanceOfDoingSpecial", 0f);
 		Set(settings, "enemyChanceOfDoingSpecialIncrement", 0f);
+		TransitionModal.ShowTransition();
+		levels.LoadLevel(level, LevelManager.Difficulty.Easy);
+		// In combat too, since the HUD of a fight before stays referenced.
+		Until(() => combat.isInCombat && combat.CombatHud != null && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
+		return combat;
 	}
 
 	/// <summary>Sets a field of the object (or of its base classes), as the data would.</summary>

@@ -76,14 +76,7 @@ public class SpecialEventTests
 	/// <summary>Plays story 1's level of that index to a win, as the level screen starts it, without brawls or enemy specials.</summary>
 	static void WinLevel(int index)
 	{
-		LevelManager levels = Manager<LevelManager>.Instance;
-		CombatManager combat = Manager<CombatManager>.Instance;
-		LevelDefinition level = levels.story.levels[index];
-		CombatTests.SetChances(level.GetEasySetting(), 0f);
-		levels.SetSelectedLevel(level);
-		TransitionModal.ShowTransition();
-		levels.LoadLevel(level, LevelManager.Difficulty.Easy);
-		CombatTests.Until(() => combat.isInCombat && combat.CombatHud.bottomCanvasGroup.alpha == 1f, 20f);
+		CombatManager combat = CombatTests.LoadFight(1, 0f, index);
 		CombatTests.Play(() => !combat.isInCombat, true, true);
 		ShowResultScreen();
 	}

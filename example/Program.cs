@@ -61,6 +61,12 @@ public static class Program
 				Press(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
 				break;
 			case "tap":
+				if (UIManager.GetInstance<TransitionModal>() != null)
+				{
+					// The gate over a screen or scene change holds no button and covers the views under it.
+					Console.WriteLine("! the transition covers " + words[1]);
+					break;
+				}
 				int skip = words.Length > 2 ? int.Parse(words[2]) - 1 : 0;
 				// A finger reaches the view on top that holds such a button: the highest layer's, the last shown in it.
 				View top = Object.FindObjectsOfType<View>().Where(v => v.GetComponentsInChildren<Button>().Any(b => b.name == words[1])).OrderBy(v => Layer(v.transform)).LastOrDefault();

@@ -1006,8 +1006,8 @@ public class CombatManager : Manager<CombatManager>
 		
 		ClearAllCombatEffects();
 		
-		// The index advances on every KO, including the player's. That is why the opponent audio
-		// getters clamp it to the last loaded entry.
+		// The index advances on every KO, including the player's, and a revive steps it back. The
+		// opponent audio getters clamp it to the last loaded entry.
 		mCurrentEnemyIndex++;
 		
         if (character.isPlayer)
@@ -1517,6 +1517,7 @@ public class CombatManager : Manager<CombatManager>
 			dailyTracker.respawnCount++;
 			Preference.ActiveProfile.SetValue("DAILY_RESPAWN_KEY", dailyTracker);
 			
+			mCurrentEnemyIndex--;
 			StartCoroutine(ReviveCharacter(playerHero));
 			// This flag blocks a second video offer in the same fight and adds the revive
 			// analytics event at the end.

@@ -128,6 +128,24 @@ public class CombatItemTests
 	}
 
 	[Fact]
+	public void ARevivedPlayerWhoKnocksOutTheFirstEnemyMeetsTheSecond()
+	{
+		CombatManager combat = KnockOutThePlayer(true, 1);
+		Character first = combat.enemyHero;
+		bool won = false;
+		CombatManager.OnCombatWon += delegate { won = true; };
+		CombatTests.Until(() => first.Machine.CurrentState is CharacterIdleState, 5f);
+
+		GameStart.Tap(GameStart.WaitFor<PostDeathVideoPrompt>(3f), "watchButton");
+		CombatTests.Set(first, "damage", 1f);
+		CombatTests.Set(first, "hp", 1f);
+		CombatTests.Play(() => won || combat.enemyHero != null && combat.enemyHero != first, true, true);
+
+		Assert.False(won);
+		Assert.Equal(1, combat.CurrentEnemyIndex);
+	}
+
+	[Fact]
 	public void WithoutAnAdTheKnockedOutPlayerLoses()
 	{
 		CombatManager combat = KnockOutThePlayer(false);
@@ -138,11 +156,12 @@ public class CombatItemTests
 	}
 
 	/// <summary>
-	/// A fight where the enemy's first strike knocks the player out, with a revive video ready or not.
+	/// A fight of that level of story 1 where the enemy's first strike knocks the player out, with a
+	/// revive video ready or not.
 	/// </summary>
-	static CombatManager KnockOutThePlayer(bool adReady)
+	static CombatManager KnockOutThePlayer(bool adReady, int levelIndex = 0)
 	{
-		CombatManager combat = CombatTests.StartFight();
+		CombatManager combat = CombatTests.StartFight(levelIndex: levelIndex);
 		Manager<LevelManager>.Instance.GetStory(1).unlockMopub = true;
 		if (adReady)
 		{

@@ -283,6 +283,7 @@ public class CombatSettings : ScriptableObject
         newSettings.SpidermanWebToShoot = settings.SpidermanWebToShoot;
 
         newSettings.GrootMagnetStrength = settings.GrootMagnetStrength;
+        newSettings.ThorHammerSpeedMultiplier = settings.ThorHammerSpeedMultiplier;
 
         // A new list is made, but EnemySetting is a class, so both lists hold the same entries.
         // Changing DifficultyModifier on the clone also changes the source's enemies.

@@ -101,7 +101,10 @@ public class SpecialEventTests
 		Assert.False(story.IsUnlocked());
 		Assert.True(events.DoesLevelContainEvent(1, 0));
 
+		// The placed fight plays a copy of the level's settings, their tuning kept.
+		Manager<LevelManager>.Instance.GetStory(1).levels[0].GetEasySetting().ThorHammerSpeedMultiplier = 1.5f;
 		WinLevel(0);
+		Assert.Equal(1.5f, Manager<CombatManager>.Instance.CombatSettings.ThorHammerSpeedMultiplier);
 		Assert.True(halloween.IsMissionCompleted(1));
 		Assert.True(story.IsUnlocked());
 		Assert.Equal(1, story.GetTotalMedalCount());

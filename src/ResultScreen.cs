@@ -125,7 +125,7 @@ public class ResultScreen : View
 		{
 			// Must run before the panel is shown so the image and text are filled in first.
 			SetUpsellPanelBuffer();
-			upsellPartPanelWrapper.SetActive(true);
+			upsellPartPanelWrapper.SetActive(upsellPartList.Count > 0);
 			outcomeTag = "loss";
 		}
 		InitializeButtons();
@@ -419,14 +419,14 @@ public class ResultScreen : View
 	}
 
 	/// <summary>
-	/// The retry action is queued even when showAd is false, and the direct call below does not
-	/// clear it, so it can run again on the next dismissal.
+	/// The retry action is queued on the dismiss event only when an ad may be shown; without one
+	/// it runs at once.
 	/// </summary>
 	public void OnRestart(bool showAd = true)
 	{
-		OnInterstitialDismissed += LaunchRestart;
 		if (showAd)
 		{
+			OnInterstitialDismissed += LaunchRestart;
 			ShowInterstitialAd();
 		}
 		else
@@ -483,8 +483,12 @@ public class ResultScreen : View
 	private void SetUpsellPanelBuffer()
 	{
 		BuildUpsellPartList();
-		// The list is never empty here: the bonus branch adds one head and otherwise each hero id
-		// differs from at least one worn part unless only one hero is playable.
+		// The bonus branch adds one head and otherwise each hero id differs from at least one worn
+		// part, unless only one hero is playable: then there is nothing to suggest.
+		if (upsellPartList.Count == 0)
+		{
+			return;
+		}
 		UpsellPart upsellPart = upsellPartList[UnityEngine.Random.Range(0, upsellPartList.Count)];
 		upsellPartImage.texture = Manager<TextureManager>.Instance.GetUpsellImage(upsellPart.heroId, upsellPart.partName);
 		upsellPartText.text = upsellPartTextIDs[UnityEngine.Random.Range(0, upsellPartTextIDs.Count)];

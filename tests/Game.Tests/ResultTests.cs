@@ -87,13 +87,19 @@ public class ResultTests
 		Assert.False(story.levels[1].IsUnlocked);
 		Assert.False(result.transform.Find("PanelRight/BtnNextWrapper/BtnNext").GetComponent<UButton>().Interactable);
 
-		// Retry: the same level's fight again; then Mash Lab.
+		// Retry: the same level's fight again, then again without the ad; then Mash Lab, and no more fight.
 		GameStart.Tap(result, "BtnRestart");
 		WaitForFight();
 		result = KO(combat.playerHero);
 		Assert.Equal(coins + 20, inventory.Currency);
+		result.OnRestart(false);
+		WaitForFight();
+		result = KO(combat.playerHero);
 		GameStart.Tap(result, "BtnMixlab");
 		GameStart.WaitFor<MashLabScreen>(10f);
+		EngineHost.Advance(5f);
+		Assert.False(combat.isInCombat);
+		Assert.Null(UIManager.GetInstance<CombatHUDScreen>());
 	}
 
 	[Fact]

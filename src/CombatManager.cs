@@ -1210,7 +1210,7 @@ public class CombatManager : Manager<CombatManager>
 		
 		SendWinOrLossGameData();
         // Show the KO Camera 
-        Manager<CameraManager>.Instance.ChangeContext(koCamPlayerWin, 0f);
+        Manager<CameraManager>.Instance.ChangeContext(character.isPlayer ? koCamEnemyWin : koCamPlayerWin, 0f);
 
         // An enemy knocked out by a special is hidden, rather than left on the KO camera.
         if (enemyHero.Machine.CurrentState is CharacterSpecialKOState)
@@ -1283,6 +1283,8 @@ public class CombatManager : Manager<CombatManager>
 		    timeDone += Time.deltaTime;
 			yield return null;
 		}
+		blockerAlpha = target;
+		combatHUD.SetBlockerAlpha(blockerAlpha);
 	}
 	
 	public void StopCombat()

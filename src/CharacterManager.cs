@@ -277,13 +277,17 @@ public class CharacterManager : Manager<CharacterManager> {
     public int GetOtherRandomUnlockedId(int id)
     {
         int lResutlId = -1;
-        if (unlockedHeroesList.Contains(id))
+        int lIndex = unlockedHeroesList.IndexOf(id);
+        if (lIndex != -1)
         {
-            // The id is removed temporarily so it cannot be picked, then added back at the end,
-            // which moves it to the end of the list. With only one unlocked hero the pick throws.
-            unlockedHeroesList.Remove(id);
-            lResutlId = unlockedHeroesList[UnityEngine.Random.Range(0, unlockedHeroesList.Count)];
-             unlockedHeroesList.Add(id);
+            // The id is removed temporarily so it cannot be picked, then put back at its place.
+            // With no other unlocked hero the result stays -1.
+            unlockedHeroesList.RemoveAt(lIndex);
+            if (unlockedHeroesList.Count > 0)
+            {
+                lResutlId = unlockedHeroesList[UnityEngine.Random.Range(0, unlockedHeroesList.Count)];
+            }
+            unlockedHeroesList.Insert(lIndex, id);
         }
         else
         {

@@ -45,6 +45,21 @@ public class MashLabTests
 	}
 
 	[Fact]
+	public void AnotherRandomHeroLeavesTheHeroAskedAboutInItsPlace()
+	{
+		GameStart.ToMenu();
+		CharacterManager heroes = Manager<CharacterManager>.Instance;
+		List<int> unlocked = heroes.UnlockedHeroesIdList;
+		int first = unlocked[0];
+		Assert.NotEqual(first, heroes.GetOtherRandomUnlockedId(first));
+		Assert.Equal(first, unlocked[0]);
+
+		unlocked.RemoveRange(1, unlocked.Count - 1);
+		Assert.Equal(-1, heroes.GetOtherRandomUnlockedId(first));
+		Assert.Equal(new List<int> { first }, unlocked);
+	}
+
+	[Fact]
 	public void ALockedHerosPartCannotBeTaken()
 	{
 		MashLabStart.ToMashLab();

@@ -81,6 +81,8 @@ public class ReturnTomorrowPrompt : View
 
 	public void GiveReward()
 	{
+		// Recording the claim time with the reward marks today's daily reward as taken.
+		Preference.ActiveProfile.SetValue("DAILY_REWARD_KEY", DateTime.Now);
 		Manager<ELVOFENAnalyticsManager>.Instance.LogNavigationEvent(Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage, "REWARD", "mix_lab");
 		if (itemId == -1)
 		{
@@ -97,9 +99,6 @@ public class ReturnTomorrowPrompt : View
 
 	public void GoToMashLab()
 	{
-		DateTime now = DateTime.Now;
-		// Recording the claim time here marks today's daily reward as taken.
-		Preference.ActiveProfile.SetValue("DAILY_REWARD_KEY", now);
 		Manager<LevelManager>.Instance.LoadMenu(typeof(MashLabScreen));
 		Manager<FuseManager>.Instance.ShowZone();
 	}

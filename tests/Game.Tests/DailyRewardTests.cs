@@ -43,6 +43,19 @@ public class DailyRewardTests
 	}
 
 	[Fact]
+	public void QuittingBeforeContinueStillTakesTodaysReward()
+	{
+		string folder = GameStart.ToMenu();
+		DailyRewardPrompt prompt = GameStart.WaitFor<DailyRewardPrompt>(3f);
+		Pick(prompt, Cover(prompt, false));
+		EngineHost.Advance(1f);
+
+		GameStart.Boot(folder);
+		MashLabStart.WaitForLab();
+		Assert.Null(UIManager.GetInstance<DailyRewardPrompt>());
+	}
+
+	[Fact]
 	public void TheItemCoverGivesOneOfItsProduct()
 	{
 		GameStart.ToMenu();

@@ -35,8 +35,11 @@ public class ShopPack : ShopBase
     {
         base.RefreshState();
 
-        bool unlocked = Product.IsUnlocked();
+        if (Product != null)
+        {
+            bool unlocked = Product.IsUnlocked();
 
-        checkmark.SetActive(unlocked);
+            checkmark.SetActive(unlocked);
+        }
     }
 }

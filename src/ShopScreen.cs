@@ -160,6 +160,10 @@ public class ShopScreen : View
 		characterTopRow.onDrag -= OnCharacterTopRowDrag;
 		characterBottomRow.onDrag -= OnCharacterBottomRowDrag;
 
+		StoreManager.OnPurchaseCancelled -= PurchaseCompleted;
+		StoreManager.OnPurchaseCompleted -= PurchaseCompleted;
+		StoreManager.OnPurchaseFailed -= PurchaseCompleted;
+
 		Manager<ELVOFENAnalyticsManager>.Instance.LogNavigationEvent(Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage, "back_button", "mix_lab");
 		ClearAllContainers();
 		instance = null;
@@ -355,7 +359,8 @@ public class ShopScreen : View
 
 	/// <summary>
 	/// Item-type products are not purchased from here. One handler listens to cancel, complete and
-	/// fail alike, then removes itself from all three.
+	/// fail alike, then removes itself from all three; it is removed first here, so a purchase
+	/// started before the last one's result leaves it listening once.
 	/// </summary>
 	public void PurchaseProduct(StoreProduct product)
 	{
@@ -363,6 +368,9 @@ public class ShopScreen : View
 		{
 			Manager<ELVOFENAnalyticsManager>.Instance.LogNavigationEvent(Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage, "purchase_dur_" + product.AnalyticsTag, "age_gate");
 
+			StoreManager.OnPurchaseCancelled -= PurchaseCompleted;
+			StoreManager.OnPurchaseCompleted -= PurchaseCompleted;
+			StoreManager.OnPurchaseFailed -= PurchaseCompleted;
 			StoreManager.OnPurchaseCancelled += PurchaseCompleted;
 			StoreManager.OnPurchaseCompleted += PurchaseCompleted;
 			StoreManager.OnPurchaseFailed += PurchaseCompleted;
@@ -421,7 +429,11 @@ public class ShopScreen : View
 	private void ScrollToHero(int heroID)
 	{
 		StoreProduct product = Manager<StoreManager>.Instance.GetProductByUniqueID(heroID);
-		characterTopRow.CenterItem(product);
+		// Heroes alternate between the rows, even indices on top: the hero's row centres it and the
+		// other row follows, as after a drag of that row.
+		BufferCarrousel row = Array.IndexOf(Manager<StoreManager>.Instance.GetFuseOrderedProducts(StoreProductType.Hero), product) % 2 == 0 ? characterTopRow : characterBottomRow;
+		row.CenterItem(product);
+		lastDrag = row.itemContainer;
 
 		//Reset it for next use so it doesn't go to the same hero if called from elsewhere
 		heroIDToScrollTo = -1;

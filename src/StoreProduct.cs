@@ -180,8 +180,8 @@ public class StoreProduct : ScriptableObject
 				// must exist or the indexer throws.
 				var unlockedProduct=Manager<StoreManager>.Instance.GetProductsBySubType(itemToUnlock)[0];
 
-				// The grant is a fixed 10 each time; unlockAmount is not read here.
-				unlockedProduct.state.amount+= 10;
+				// The grant is the unlockAmount that the shop's tile shows.
+				unlockedProduct.state.amount+= unlockAmount;
 
 				// The new amount only persists once the unlocked product writes its own state.
 				unlockedProduct.SaveItemState();

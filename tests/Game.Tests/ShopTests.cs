@@ -20,10 +20,15 @@ public class ShopTests
 		return folder;
 	}
 
-	/// <summary>The shop opened on that online game, once it has started.</summary>
-	static ShopScreen OpenShop()
+	/// <summary>The shop opened on that online game, once it has started; on its heroes, at that hero, when one is given.</summary>
+	static ShopScreen OpenShop(int hero = -1)
 	{
 		Online();
+		if (hero != -1)
+		{
+			ShopScreen.InitialCategory = ShopScreen.ShopCategory.Character;
+			ShopScreen.heroIDToScrollTo = hero;
+		}
 		UIManager.ShowView<ShopScreen>(ViewLayers.Main);
 		ShopScreen shop = GameStart.WaitFor<ShopScreen>(2f);
 		EngineHost.Advance(0.5f);
@@ -52,10 +57,35 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void APackTileGivenNoProductStaysAsItIs()
+	{
+		ShopPack pack = OpenShop().GetComponentInChildren<ShopPack>();
+		StoreProduct product = pack.Product;
+
+		pack.Product = null;
+		pack.Product = product;
+		Assert.Same(product, pack.Product);
+	}
+
+	/// <summary>Hero 6 stands in the bottom row (even heroes and odd indices): that row brings it into view.</summary>
+	[Fact]
+	public void TheShopScrollsToAHeroOfTheBottomRow()
+	{
+		ShopScreen shop = OpenShop(6);
+		EngineHost.Advance(1f);
+
+		BufferCarrousel row = CombatTests.Get<BufferCarrousel>(shop, "characterBottomRow");
+		RectTransform hero = row.GetComponentsInChildren<ShopCharacter>().Single(c => c.Product.heroID == 6).GetComponent<RectTransform>();
+		Assert.InRange(row.itemContainer.anchoredPosition.x + hero.anchoredPosition.x, 0f, row.GetComponent<RectTransform>().rect.width - hero.rect.width);
+		Assert.Equal(row.itemContainer.anchoredPosition.x, CombatTests.Get<BufferCarrousel>(shop, "characterTopRow").itemContainer.anchoredPosition.x);
+	}
+
+	[Fact]
 	public void ThePizzaPackIsBoughtThroughTheStore()
 	{
 		ShopScreen shop = OpenShop();
 		GoogleIAB.TestPurchaseSucceeds = true;
+		Product("ItemUnlock_Pizza3").unlockAmount = 5;
 		GameStart.Tap(shop, "itemTabButton");
 		InventoryManager inventory = Manager<InventoryManager>.Instance;
 		int coins = inventory.Currency;
@@ -65,7 +95,22 @@ public class ShopTests
 		AnswerAgeGate("1990");
 
 		Assert.Equal(coins, inventory.Currency);
-		Assert.Equal(pizzas + 10, inventory.GetItemAmount(SubItemType.Pizza3));
+		Assert.Equal(pizzas + 5, inventory.GetItemAmount(SubItemType.Pizza3));
+	}
+
+	/// <summary>The shop closed while a purchase waits for its answer no longer hears that answer.</summary>
+	[Fact]
+	public void AShopClosedDuringAPurchaseIsLeftAlone()
+	{
+		ShopScreen shop = OpenShop();
+		GoogleIAB.TestPurchaseSucceeds = true;
+		shop.PurchaseProduct(Product("Hero_7"));
+		UIManager.ForceClose(shop);
+		int seen = ELVOFEN.Analytics.Events.Count;
+		AnswerAgeGate("1990");
+
+		Assert.True(Manager<CharacterManager>.Instance.IsIdUnlocked(7));
+		Assert.DoesNotContain(ELVOFEN.Analytics.Events.Skip(seen), e => e.Name == "page_view" && e.Data.ContainsValue("store_valuepack"));
 	}
 
 	[Fact]

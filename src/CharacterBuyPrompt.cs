@@ -99,7 +99,7 @@ public class CharacterBuyPrompt : View
                 "store"
             );
             Manager<ELVOFENAnalyticsManager>.Instance.LogPageViewEvent(
-                Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage + "_" + storyTag + "_" + playerCharacterTag + "_level_" + product.AnalyticsTag + "_locked_popup"
+                Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage + "_" + storyTag + "_" + playerCharacterTag + "_level_" + currentLevelTag + "_" + product.AnalyticsTag + "_locked_popup"
             );
 
             Debug.Log("Occurence Type: " + (occurrenceType).ToString());

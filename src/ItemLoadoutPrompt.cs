@@ -377,6 +377,7 @@ public class ItemLoadoutPrompt : View
 		hardDifficulty.Select( false );
 		normalDifficulty.Select( false );
 
+		UpdateAnalyticsData();
 		Manager< ELVOFENAnalyticsManager >.Instance.LogNavigationEvent( Manager< ELVOFENAnalyticsManager >.Instance.CurrentPage , Manager< LevelManager >.Instance.selectedLevel.CurrentMedal.ToString().ToLower() + "_selected" , characterStory + "_" + characterHead + "_level_" + levelTag + "_item_select"  );
 
 		// Selection matches the availability rule in InitializeDifficulties; each option is reset

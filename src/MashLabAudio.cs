@@ -86,7 +86,7 @@ public class MashLabAudio : MonoBehaviour
     /// <summary>
     /// Clears and drops the table; GetSoundById then fails until Awake runs again.
     /// </summary>
-    void Destroy()
+    void OnDestroy()
     {
         soundByID.Clear();
         soundByID = null;

@@ -119,6 +119,7 @@ public class MashLabScreen : View
         Manager<FuseManager>.Instance.RegisterMashLabEnd();
         UIManager.OnClosedView -= CheckForPrompt;
         UIManager.OnLoadingView -= CheckForPrompt;
+        MashLabManager.onInitializated -= OnMashLabManagerInitialized;
         // Clear drops every listener on the shared event, not only the one this screen added.
         MashLabManager.onPartChanged.Clear();
     }

@@ -15,9 +15,7 @@ public class PromoPanel : ShopBase
     private void InitializePromo()
     {
         productImage.texture = Manager<TextureManager>.Instance.GetValuePackMediumImage(Product);
-        // discount.text serves as its own format string, so a second call gets text with the
-        // placeholder already filled in.
-        discount.text = string.Format(discount.text, Product.discountPercentage);
+        discount.text = string.Format((string)discountTextId, Product.discountPercentage);
         title.text = Product.title;
     }
 

@@ -68,10 +68,8 @@ public class Lsys : MonoBehaviour
             // under an unrotated, unscaled parent at (5,0,0) ends at (5,1,0).
             Vector3 NewPosition = i.ParentTo.TransformPoint(i.transform.position);
             Quaternion NewRotation = i.ParentTo.rotation * i.transform.rotation;
+            // The target scale is local to ParentTo, whose own scale the hierarchy applies.
             Vector3 newScale = i.transform.localScale;
-            newScale.x *= i.ParentTo.localScale.x;
-            newScale.y *= i.ParentTo.localScale.y;
-            newScale.z *= i.ParentTo.localScale.z;
 
             // Parent first, then write the world values, so the reparent does not alter them.
             i.transform.parent = i.ParentTo;

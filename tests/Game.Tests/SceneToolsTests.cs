@@ -43,6 +43,7 @@ public class SceneToolsTests
 			new LsysTarget { prefabs = leaf, targetPos = Vector3.right, targetScale = Vector3.one },
 		};
 		GameObject seed = new GameObject("Seed");
+		seed.transform.localScale = 2f * Vector3.one;
 		LsysSpawner rule = seed.AddComponent<LsysSpawner>();
 		rule.target = new[]
 		{
@@ -61,6 +62,8 @@ public class SceneToolsTests
 		Assert.Equal(2 + 4, spawned.Length);
 		Assert.All(spawned, s => Assert.NotNull(s.transform.parent));
 		Assert.Equal(2, spawned.Count(s => s.ParentTo == seed.transform));
+		// Each target's scale of one is local: all grow at the seed's scale.
+		Assert.All(spawned, s => Assert.Equal(2f * Vector3.one, s.transform.lossyScale));
 	}
 
 	[Fact]

@@ -95,9 +95,10 @@ public static class MeshCombiner
         List<MeshFilter> listMeshFilters = new List<MeshFilter>();
         for (int i = 0; i < allChildrenMeshRenderers.Length; i++)
         {
-            // Only a renderer's first material is compared. A material found only in later slots
+            // Only renderers with a single material are combined: a renderer with several would
+            // lose its other submeshes once it is disabled. A material found only in such renderers
             // matches nothing and fails the count check.
-            if (allChildrenMeshRenderers[i].sharedMaterial == mat)
+            if (allChildrenMeshRenderers[i].sharedMaterials.Length == 1 && allChildrenMeshRenderers[i].sharedMaterial == mat)
             {
                 listMeshFilters.Add(allChildrenMeshRenderers[i].GetComponent<MeshFilter>());
             }

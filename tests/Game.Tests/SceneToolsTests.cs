@@ -72,7 +72,8 @@ public class SceneToolsTests
 		GameStart.Boot(GameStart.NewFolder());
 		GameObject parent = new GameObject("Props");
 		Material stone = new Material((Shader)null) { name = "Stone" };
-		for (int i = 0; i < 2; i++)
+		Material moss = new Material((Shader)null) { name = "Moss" };
+		for (int i = 0; i < 3; i++)
 		{
 			GameObject child = new GameObject("Rock" + i);
 			child.transform.SetParent(parent.transform);
@@ -81,7 +82,8 @@ public class SceneToolsTests
 			mesh.vertices = new[] { Vector3.zero, Vector3.up, Vector3.right };
 			mesh.triangles = new[] { 0, 1, 2 };
 			child.AddComponent<MeshFilter>().sharedMesh = mesh;
-			child.AddComponent<MeshRenderer>().sharedMaterial = stone;
+			// The third rock also draws a second submesh in moss.
+			child.AddComponent<MeshRenderer>().sharedMaterials = i < 2 ? new[] { stone } : new[] { stone, moss };
 		}
 
 		Transform root = MeshCombiner.CombineChildren(parent.transform);
@@ -91,6 +93,7 @@ public class SceneToolsTests
 		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, combined.sharedMesh.triangles);
 		Assert.Equal(new Vector3(4f, 0f, 0f), combined.sharedMesh.vertices[5]);
 		Assert.False(parent.transform.Find("Rock0").GetComponent<MeshRenderer>().enabled);
+		Assert.True(parent.transform.Find("Rock2").GetComponent<MeshRenderer>().enabled);
 	}
 
 	[Fact]

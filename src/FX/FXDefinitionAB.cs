@@ -6,7 +6,7 @@ namespace FX
 	/// <summary>
 	/// Draws a LineRenderer beam from bone A to bone B. The far end grows from A toward B over
 	/// tweenTime. The per-spawn state lives on the asset, so a second Spawn overwrites the first
-	/// one's transforms, instance and routine.
+	/// one's transforms, instance and routine, and stops that routine.
 	/// </summary>
 	public class FXDefinitionAB : ScriptableObject
 	{
@@ -139,6 +139,10 @@ namespace FX
 				Universe.Instance.StartCoroutine( Unspawn(instance) );
 			}
 			
+			if (updateRoutine != null)
+			{
+				Universe.Instance.StopCoroutine(updateRoutine);
+			}
 			updateRoutine = UpdateRoutine();
 			Universe.Instance.StartCoroutine( updateRoutine );
 		}
@@ -164,12 +168,10 @@ namespace FX
 				posB = this.transformBStartPos + this.worldOffsetB + this.localOffsetB;
 			}
 			
-			// Progress advances every frame. Once the start delay has passed it advances a second
-			// time, so the drift runs at twice the frame time.
+			// Progress advances every frame; the drift starts once the start delay has passed.
 			offsetOverTimeProgress += Time.deltaTime;
 			if (offsetOverTime != Vector3.zero && offsetOverTimeDuration != 0 && offsetOverTimeProgress >= offsetOverTimeStartDelay)
 			{
-				offsetOverTimeProgress += Time.deltaTime;
 				posB += offsetOverTime * ((offsetOverTimeProgress - offsetOverTimeStartDelay) / offsetOverTimeDuration);
 			}
 
@@ -211,8 +213,11 @@ namespace FX
 			yield return new WaitForSeconds(this.lifeTime);
 
 			// Stops the routine before the instance goes away, so UpdateLineRenderer never touches
-			// a destroyed or recycled object.
-			Universe.Instance.StopCoroutine(updateRoutine);
+			// a destroyed or recycled object. A later spawn's routine is left running.
+			if (this.instance == instance)
+			{
+				Universe.Instance.StopCoroutine(updateRoutine);
+			}
 			
 			if (pooled)
 			{

@@ -97,6 +97,35 @@ public class SceneToolsTests
 	}
 
 	[Fact]
+	public void ABeamSpawnedAgainBeforeTheFirstEndsFollowsItsBoneUntilItsOwnEnd()
+	{
+		GameStart.Boot(GameStart.NewFolder());
+		GameObject a = new GameObject("A"), b = new GameObject("B");
+		GameObject beam = new GameObject("Beam");
+		beam.AddComponent<LineRenderer>();
+		FX.FXDefinitionAB fx = ScriptableObject.CreateInstance<FX.FXDefinitionAB>();
+		fx.prefab = beam;
+		fx.lifeTime = 1f;
+		fx.Spawn(a, b);
+		GameObject.Find("Beam(Clone)").name = "First";
+		EngineHost.Advance(0.5f);
+		fx.Spawn(a, b);
+		GameObject second = GameObject.Find("Beam(Clone)");
+
+		// The first beam is gone; the second still follows A.
+		EngineHost.Advance(0.7f);
+		a.transform.position = Vector3.up;
+		EngineHost.Step();
+		Assert.Equal(Vector3.up, second.transform.position);
+
+		// Both are gone: no routine still places the second.
+		EngineHost.Advance(0.5f);
+		a.transform.position = Vector3.right;
+		EngineHost.Step();
+		Assert.Equal(Vector3.up, second.transform.position);
+	}
+
+	[Fact]
 	public void ACameraShakeMovesTheCameraAndReturnsIt()
 	{
 		GameStart.Boot(GameStart.NewFolder());

@@ -174,6 +174,9 @@ public class LevelScreen : View
 			UnityEngine.Object.Destroy(nodeContainer.GetChild(--childCount).gameObject);
 		}
 		nodeContainer.DetachChildren();
+		nodes.Clear();
+		levelNodes.Clear();
+		previousNode = null;
 	}
 
 	private Vector3 ConvertToMapPosition(Vector2 position)
@@ -252,9 +255,8 @@ public class LevelScreen : View
 		SpawnCinematicNode(story.intro.position, story.intro, true);
 		for (int i = 0; i < story.levels.Length; i++)
 		{
-			// The check is i > 1, so no cinematic is placed before the second level even if the
-			// first level has one.
-			if (i > 1 && story.levels[i - 1].cinematic.storyPrefab.Object != null)
+			// Each level's cinematic, the first level's too, is placed before the next level.
+			if (i > 0 && story.levels[i - 1].cinematic.storyPrefab.Object != null)
 			{
 				// The cinematic node sits at the midpoint between the two levels and unlocks along
 				// with the level after it.
@@ -382,9 +384,9 @@ public class LevelScreen : View
 		Vector2 vector = ConvertToMapPosition(start.position);
 		Vector2 vector2 = ConvertToMapPosition(end.position);
 		float num = Vector2.Distance(vector, vector2);
-		// Atan of dy/dx gives an angle within ±90°, so the direction of the link depends on its
-		// pivot at the start node. Equal x values make the division infinite, which gives ±90°.
-		float f = (float)Math.Atan((float)(vector2.y - vector.y) / (vector2.x - vector.x));
+		// Atan2 keeps the quadrant, so the link turns from its pivot at the start node toward the
+		// end node on either side.
+		float f = (float)Math.Atan2(vector2.y - vector.y, vector2.x - vector.x);
 		// This factor converts radians to degrees.
 		f *= 57.29578f;
 		GameObject gameObject = UnityEngine.Object.Instantiate(linkPrefab);

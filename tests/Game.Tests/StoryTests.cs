@@ -85,6 +85,26 @@ public class StoryTests
 	}
 
 	[Fact]
+	public void TheMapShowsTheFirstLevelsCinematicAndLinksEachNodeTowardTheNext()
+	{
+		ToMashLab();
+		HeroStory story = Manager<LevelManager>.Instance.GetStory(1);
+		story.levels[0].cinematic = story.levels[1].cinematic;
+		// The third level lies up and to the left of the second.
+		story.levels[2].position = new Vector2(0.4f, 0.3f);
+		ToMap();
+
+		LevelScreen map = UIManager.GetInstance<LevelScreen>();
+		Assert.Equal(4, map.GetComponentsInChildren<CinematicNode>().Length);
+		Transform links = map.transform.Find("Carrousel/Map/Links"), nodes = map.transform.Find("Carrousel/Map/Nodes");
+		for (int i = 0; i < links.childCount; i++)
+		{
+			Vector2 toNext = ((RectTransform)nodes.GetChild(i + 1)).anchoredPosition - ((RectTransform)nodes.GetChild(i)).anchoredPosition;
+			Assert.True(Vector2.Dot(links.GetChild(i).localRotation * Vector3.right, toNext) > 0f);
+		}
+	}
+
+	[Fact]
 	public void LockedStoriesAndAnotherHeadAnswerAsTheCodeSays()
 	{
 		ToMashLab();

@@ -46,9 +46,14 @@ public class Loft : MonoBehaviour
         if (!Application.isPlaying)
             if (UpdateInEditMode)
             {
+                // The meshes built last frame are destroyed as they are replaced.
+                DestroyImmediate(mf.sharedMesh);
                 mf.sharedMesh = GenerateLoft(segmentsVisual, spline, ParametricRoadProfile(a,b,c,d) , UseCurveOrientation);
                 if (GenerateCollision)
+                {
+                    DestroyImmediate(mc.sharedMesh);
                     mc.sharedMesh = GenerateLoft(segmentsCollider, spline, ParametricRoadProfileCollision(a, b, c, d), UseCurveOrientation);
+                }
             }
 
     }
@@ -79,7 +84,7 @@ public class Loft : MonoBehaviour
 				float fProgress = indexSegments / ((float)segs - 1.0f);
 				//find the position of the spline at that progress point in local space
                 Vector3 _pos = transform.InverseTransformPoint(s.Evaluate(fProgress));
-                Quaternion orientation = s.EvaluateOrientation(fProgress);
+                Quaternion orientation = useCurveOri ? s.EvaluateOrientation(fProgress) : Quaternion.identity;
                 // Undoes the spline transform's rotation so the orientation matches the
                 // local-space positions.
                 orientation = Quaternion.Inverse( spline.transform.rotation) * orientation;

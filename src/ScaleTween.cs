@@ -22,6 +22,7 @@ public class ScaleTween : MonoBehaviour
 			timeLeft+= Time.deltaTime;
 			yield return null;
 		}	
+		transform.localScale = endScale;
 	}
 	
 	void OnDestroy()

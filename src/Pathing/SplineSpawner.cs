@@ -47,8 +47,8 @@ namespace Pathing
 				for(int i=0; i<count; i++)
 				{	
 					// i / (count - 1) runs from 0 to 1 inclusive, e.g. count 5 gives 0, 0.25, 0.5,
-					// 0.75, 1.
-					Vector3 position = spline.Evaluate((float)i / (float)(count-1));
+					// 0.75, 1. A single copy sits at 0.
+					Vector3 position = spline.Evaluate((float)i / (float)Mathf.Max(count-1, 1));
 
 					instances[i] = (GameObject) Instantiate(template, position, Quaternion.identity);
 

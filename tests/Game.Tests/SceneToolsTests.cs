@@ -43,6 +43,7 @@ public class SceneToolsTests
 			new LsysTarget { prefabs = leaf, targetPos = Vector3.right, targetScale = Vector3.one },
 		};
 		GameObject seed = new GameObject("Seed");
+		seed.transform.localScale = 2f * Vector3.one;
 		LsysSpawner rule = seed.AddComponent<LsysSpawner>();
 		rule.target = new[]
 		{
@@ -61,6 +62,8 @@ public class SceneToolsTests
 		Assert.Equal(2 + 4, spawned.Length);
 		Assert.All(spawned, s => Assert.NotNull(s.transform.parent));
 		Assert.Equal(2, spawned.Count(s => s.ParentTo == seed.transform));
+		// Each target's scale of one is local: all grow at the seed's scale.
+		Assert.All(spawned, s => Assert.Equal(2f * Vector3.one, s.transform.lossyScale));
 	}
 
 	[Fact]
@@ -69,7 +72,8 @@ public class SceneToolsTests
 		GameStart.Boot(GameStart.NewFolder());
 		GameObject parent = new GameObject("Props");
 		Material stone = new Material((Shader)null) { name = "Stone" };
-		for (int i = 0; i < 2; i++)
+		Material moss = new Material((Shader)null) { name = "Moss" };
+		for (int i = 0; i < 3; i++)
 		{
 			GameObject child = new GameObject("Rock" + i);
 			child.transform.SetParent(parent.transform);
@@ -78,7 +82,8 @@ public class SceneToolsTests
 			mesh.vertices = new[] { Vector3.zero, Vector3.up, Vector3.right };
 			mesh.triangles = new[] { 0, 1, 2 };
 			child.AddComponent<MeshFilter>().sharedMesh = mesh;
-			child.AddComponent<MeshRenderer>().sharedMaterial = stone;
+			// The third rock also draws a second submesh in moss.
+			child.AddComponent<MeshRenderer>().sharedMaterials = i < 2 ? new[] { stone } : new[] { stone, moss };
 		}
 
 		Transform root = MeshCombiner.CombineChildren(parent.transform);
@@ -88,6 +93,36 @@ public class SceneToolsTests
 		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, combined.sharedMesh.triangles);
 		Assert.Equal(new Vector3(4f, 0f, 0f), combined.sharedMesh.vertices[5]);
 		Assert.False(parent.transform.Find("Rock0").GetComponent<MeshRenderer>().enabled);
+		Assert.True(parent.transform.Find("Rock2").GetComponent<MeshRenderer>().enabled);
+	}
+
+	[Fact]
+	public void ABeamSpawnedAgainBeforeTheFirstEndsFollowsItsBoneUntilItsOwnEnd()
+	{
+		GameStart.Boot(GameStart.NewFolder());
+		GameObject a = new GameObject("A"), b = new GameObject("B");
+		GameObject beam = new GameObject("Beam");
+		beam.AddComponent<LineRenderer>();
+		FX.FXDefinitionAB fx = ScriptableObject.CreateInstance<FX.FXDefinitionAB>();
+		fx.prefab = beam;
+		fx.lifeTime = 1f;
+		fx.Spawn(a, b);
+		GameObject.Find("Beam(Clone)").name = "First";
+		EngineHost.Advance(0.5f);
+		fx.Spawn(a, b);
+		GameObject second = GameObject.Find("Beam(Clone)");
+
+		// The first beam is gone; the second still follows A.
+		EngineHost.Advance(0.7f);
+		a.transform.position = Vector3.up;
+		EngineHost.Step();
+		Assert.Equal(Vector3.up, second.transform.position);
+
+		// Both are gone: no routine still places the second.
+		EngineHost.Advance(0.5f);
+		a.transform.position = Vector3.right;
+		EngineHost.Step();
+		Assert.Equal(Vector3.up, second.transform.position);
 	}
 
 	[Fact]

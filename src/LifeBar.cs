@@ -13,10 +13,10 @@ public class LifeBar : MonoBehaviour
     public Image barImage;
     public TextMeshProUGUI heal;
     public TextMeshProUGUI damage;
-    public Color COLOR_LIFE_BAR_NORMAL = new Color(80f, 199f, 0f);
-    public Color COLOR_LIFE_BAR_MEDIUM = new Color(204f, 0f, 0f);
-    public Color COLOR_LIFE_BAR_CRITICAL = new Color(255f, 204f, 0f);
-    public Color COLOR_LIFE_BAR_FLASH = new Color(255f, 192f, 0f);
+    public Color COLOR_LIFE_BAR_NORMAL = new Color(80f / 255f, 199f / 255f, 0f);
+    public Color COLOR_LIFE_BAR_MEDIUM = new Color(204f / 255f, 0f, 0f);
+    public Color COLOR_LIFE_BAR_CRITICAL = new Color(1f, 204f / 255f, 0f);
+    public Color COLOR_LIFE_BAR_FLASH = new Color(1f, 192f / 255f, 0f);
 
     public float normalLifeThresold = 0.75f;
     public float mediumLifeThresold = 0.5f;
@@ -45,11 +45,11 @@ public class LifeBar : MonoBehaviour
         {
             targetColor = COLOR_LIFE_BAR_MEDIUM;
         }
-        else if (ratio < mediumLifeThresold && ratio > criticalLifeThresold)
+        else if (ratio <= mediumLifeThresold && ratio > criticalLifeThresold)
         {
             targetColor = COLOR_LIFE_BAR_CRITICAL;
         }
-        else if (ratio < criticalLifeThresold)
+        else if (ratio <= criticalLifeThresold)
         {
             targetColor = COLOR_LIFE_BAR_CRITICAL;
             // Flashing runs until the next SetHp stops it.
@@ -88,12 +88,13 @@ public class LifeBar : MonoBehaviour
     }
 
     /// <summary>
-    /// Swings between the flash and critical colours every 0.5 s without end; the first swing
-    /// starts from whatever colour the bar has now. Color.Lerp clamps its factor, so a progress
-    /// past 1 still lands on the end colour.
+    /// Swings between the flash and critical colours every 0.5 s without end, once UpdateColor's
+    /// 0.75 s tween is over; the first swing starts from the colour that tween left. Color.Lerp
+    /// clamps its factor, so a progress past 1 still lands on the end colour.
     /// </summary>
     IEnumerator FlashLifeBar()
     {
+        yield return new WaitForSeconds(0.75f);
         Color startColor = barImage.color;
         Color endColor = COLOR_LIFE_BAR_FLASH;
         while(true)
@@ -124,6 +125,7 @@ public class LifeBar : MonoBehaviour
         heal.transform.localPosition= pos;
         heal.text = "+" + text;
         heal.gameObject.SetActive(true);
+        StopCoroutine("HideHeal");
         StartCoroutine("HideHeal");
     }
 
@@ -138,6 +140,7 @@ public class LifeBar : MonoBehaviour
         damage.transform.localPosition = pos;
         damage.text = "-" + text;
         damage.gameObject.SetActive(true);
+        StopCoroutine("HideDamage");
         StartCoroutine("HideDamage");
     }
 

@@ -198,6 +198,37 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void TheLifeBarIsGreenAtFullHealthAndChangesColourAtHalf()
+	{
+		CombatManager combat = StartFight();
+		LifeBar bar = combat.CombatHud.playerLifeBar;
+		Assert.Equal("RGBA(0.314, 0.780, 0.000, 1.000)", bar.barImage.color.ToString());
+
+		combat.playerHero.Hp = combat.playerHero.MaxHP * 0.5f;
+		EngineHost.Advance(1f);
+		Assert.Equal("RGBA(1.000, 0.800, 0.000, 1.000)", bar.barImage.color.ToString());
+	}
+
+	[Fact]
+	public void TwoHitsAndHealsHalfASecondApartShowTheLastNumbersForTheirWholeFade()
+	{
+		CombatManager combat = StartFight();
+		Character player = combat.playerHero;
+		LifeBar bar = combat.CombatHud.playerLifeBar;
+		for (int i = 0; i < 2; i++)
+		{
+			player.Hp -= 200f;
+			player.Hp += 100f;
+			EngineHost.Advance(0.5f);
+		}
+
+		// A number fades over 50 frames: the first ones are over by now, the last ones are not.
+		EngineHost.Advance(0.9f);
+		Assert.True(bar.damage.gameObject.activeSelf);
+		Assert.True(bar.heal.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void PauseStopsTimeAndLeavingReturnsToTheMap()
 	{
 		CombatManager combat = StartFight();

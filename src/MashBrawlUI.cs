@@ -109,6 +109,7 @@ public class MashBrawlUI : MonoBehaviour
             mashBrawlButton.localScale = new Vector3(1, 1, 1);
             if(mashBrawlSuccessPercentage == 0)
             {
+                StopAllCoroutines();
                 OnMashBrawlEnd();
             }
         }     

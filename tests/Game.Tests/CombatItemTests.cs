@@ -39,6 +39,29 @@ public class CombatItemTests
 	}
 
 	[Fact]
+	public void ABrawlMashedToZeroInItsLastHalfSecondIsDoneOnce()
+	{
+		CombatManager combat = CombatTests.StartFight(1, 1f);
+		MashBrawlUI brawl = combat.CombatHud.mashBrawlUI;
+		int done = 0;
+		brawl.onMashBrawlDone += delegate { done++; };
+
+		// Mashed to hold the gauge near 20 until 4.6 s of the 5, then down to zero.
+		CombatTests.Until(delegate
+		{
+			float floor = CombatTests.Get<float>(brawl, "timeDone") < 4.6f ? 20f : 0f;
+			if (brawl.gameObject.activeSelf && CombatTests.Get<float>(brawl, "mashBrawlSuccessPercentage") > floor)
+			{
+				GameStart.Tap(combat.CombatHud, "mashButton");
+			}
+			return done > 0;
+		}, 10f);
+		EngineHost.Advance(1f);
+
+		Assert.Equal(1, done);
+	}
+
+	[Fact]
 	public void AHealItemRestoresHPAndIsTakenFromTheStockWhenTheFightIsLeft()
 	{
 		CombatManager combat = CombatTests.StartFight(prepare: delegate

@@ -242,6 +242,7 @@ public class QTESpider : QTE
     private IEnumerator WaitAndShowNextTarget()
     {
         waitingForInput = false;
+        StopCoroutine("RunInputTimer");
         yield return new WaitForSeconds(0.75f);
         ShowNextTarget();
     }

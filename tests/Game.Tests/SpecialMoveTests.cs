@@ -126,6 +126,38 @@ public class SpecialMoveTests
 	}
 
 	[Fact]
+	public void AWebSwipedJustBeforeItsTimeRunsOutIsNotAlsoTooLate()
+	{
+		GameObject first = null;
+		float shownAt = 0f;
+		float hitAt = -1f;
+		bool tooLate = false;
+		float full;
+		Special(2, delegate(QTE qte)
+		{
+			CombatManager combat = Manager<CombatManager>.Instance;
+			GameObject target = Manager<QuickTimeEventManager>.Instance.GetSpiderManCurrentTarget();
+			if (first == null && target != null)
+			{
+				first = target;
+				shownAt = Time.time;
+			}
+			else if (first != null && hitAt < 0f && Time.time - shownAt > combat.CombatSettings.SpiderManMaxInputTime - 0.3f)
+			{
+				SwipeTowardTarget(qte);
+				hitAt = Time.time;
+			}
+			else if (hitAt >= 0f && Time.time - hitAt < 0.7f)
+			{
+				tooLate |= CombatTests.Get<List<ComboFeedback>>(combat.CombatHud, "feedbackList")[0].gameObject.activeSelf;
+			}
+		}, out full);
+
+		Assert.True(hitAt > 0f);
+		Assert.False(tooLate);
+	}
+
+	[Fact]
 	public void MagnetHeldAtTheCentreDoesTheShareOfTargetsCollected()
 	{
 		QTE magnet = null;

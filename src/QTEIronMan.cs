@@ -238,7 +238,8 @@ public class QTEIronMan : QTE
         yield return new WaitForSeconds(1);
 
         //you did x/5
-        callback((SuccessCount / (double)INPUT_COUNT));
+        if (callback != null)
+            callback((SuccessCount / (double)INPUT_COUNT));
 
         Destroy(Parent);
     }

@@ -175,7 +175,7 @@ public class QTEMagnet : QTE
     {
         GameObject fx = Instantiate(mTargetCollectFX);
         fx.transform.position = pos;
-        transform.parent = transform;
+        fx.transform.parent = transform;
         collectFXList.Add(fx);
         // Each effect lives one second, then removes itself from the list before being destroyed.
         yield return new WaitForSeconds(1.0f);

@@ -36,10 +36,11 @@ public class DefeatVilainsInOldLevels : SpecialEventStep
 	private void OnCombatWon()
 	{
 		CombatSettings settings = Manager<CombatManager>.Instance.CombatSettings;
-		// Each matching enemy in the fight counts, so a fight with two of the villain adds 2.
+		// Each matching enemy in the fight counts, up to the goal, so a fight with two of the villain
+		// adds 2 when two are still needed.
 		for(int i = 0; i < settings.EnemySettings.Count; i++)
 		{
-			if(settings.EnemySettings[i].EnemyMash.headId == vilainIdToDefeat)
+			if(settings.EnemySettings[i].EnemyMash.headId == vilainIdToDefeat && quantityDefeated < quantityToDefeat)
 			{
 				quantityDefeated ++;
 				Preference.ActiveProfile.SetValue(vilainDefeatedSaveKey,quantityDefeated);
@@ -54,8 +55,7 @@ public class DefeatVilainsInOldLevels : SpecialEventStep
 		}
 		GameAction.DispatchEvent("UpdateQuantityDefeated");
 
-		// Event fights are cleared once the count exactly equals the goal, which a fight with
-		// several matches can step past.
+		// Event fights are cleared once the count reaches the goal.
 		if(quantityDefeated == quantityToDefeat)
 		{
 			Manager<SpecialEventManager>.Instance.ClearLevelSpecialEvents();

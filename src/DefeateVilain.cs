@@ -30,10 +30,10 @@ public class DefeateVilain : SpecialEventStep
 	private void OnCombatWon()
 	{
 		CombatSettings settings = Manager<CombatManager>.Instance.CombatSettings;
-		// Every matching enemy adds one and the tally is saved on each increment.
+		// Every matching enemy adds one, up to the goal, and the tally is saved on each increment.
 		for(int i = 0; i < settings.EnemySettings.Count; i++)
 		{
-			if(settings.EnemySettings[i].EnemyMash.headId == vilainIdToDefeat)
+			if(settings.EnemySettings[i].EnemyMash.headId == vilainIdToDefeat && quantityDefeated < quantityToDefeat)
 			{
 				quantityDefeated ++;
 				Preference.ActiveProfile.SetValue(vilainDefeatedSaveKey,quantityDefeated);

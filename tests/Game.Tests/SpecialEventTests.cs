@@ -108,6 +108,27 @@ public class SpecialEventTests
 	}
 
 	/// <summary>
+	/// A won fight with more of the villain than a mission still needs completes it: two thugs for
+	/// the first mission's one, then two of the event's villain in the placed fight for the second's.
+	/// </summary>
+	[Fact]
+	public void AFightWithMoreOfTheVillainThanNeededCompletesTheMission()
+	{
+		ToMenu(true);
+		SpecialEventManager events = Manager<SpecialEventManager>.Instance;
+		SpecialEvent halloween = events.GetSpecialEvent<Halloween>();
+		List<EnemySetting> placed = ((DefeatVilainsInOldLevels)halloween.GetMission(1).GetStep(0)).easyCombatSettings[0].EnemySettings;
+		placed.Add(placed[0]);
+
+		WinLevel(1);
+		Assert.True(halloween.IsMissionCompleted(0));
+		Assert.True(events.DoesLevelContainEvent(1, 1));
+		WinLevel(1);
+		Assert.True(halloween.IsMissionCompleted(1));
+		Assert.False(events.DoesStoryContainEvent(1));
+	}
+
+	/// <summary>
 	/// With no status the holiday event is on, its story listed and locked until its second
 	/// mission, its first mission won in a fight; once it is done, its after-event steps keep the
 	/// story listed and unlock it for good.

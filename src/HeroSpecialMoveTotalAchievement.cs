@@ -1,5 +1,6 @@
 using Social;
 using Inspector;
+using UnityEngine;
 
 public class HeroSpecialMoveTotalAchievement : AchievementBase
 {
@@ -13,9 +14,9 @@ public class HeroSpecialMoveTotalAchievement : AchievementBase
 
     public override void Start()
     {
-        // Rebuilds the count from saved Progress and truncates. For example, 33.3% of 3 gives
-        // 0.99, which becomes 0.
-        specialCount = (int)(((float)Progress / 100f) * numberOfSpecialMoves);
+        // Rebuilds the count from saved Progress and rounds. For example, 33.3% of 3 gives 0.99,
+        // which becomes 1.
+        specialCount = Mathf.RoundToInt(((float)Progress / 100f) * numberOfSpecialMoves);
         CombatManager.OnCombatStart += BattleStart;
         CombatManager.OnCombatLost += OnBattleEnd;
         CombatManager.OnCombatWon += OnBattleEnd;

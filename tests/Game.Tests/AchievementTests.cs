@@ -114,6 +114,10 @@ public class AchievementTests
 		Assert.Equal(100f / 3, Tracker("win_with_hero1").Progress, 3);
 		Assert.Null(Reported("first_victory"));
 		Assert.Null(UIManager.GetInstance<AchievementSuccessPrompt>());
+
+		// The wins counted before the restart go on adding up.
+		Fight(true);
+		Assert.Equal(200f / 3, Tracker("defeat_thug").Progress, 3);
 	}
 
 	[Fact]

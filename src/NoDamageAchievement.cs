@@ -11,7 +11,8 @@ public class NoDamageAchievement : AchievementBase {
 
     public void BattleStart()
     {
-        // wasHit is cleared only on a win with a hit. After a loss it keeps its old value.
+        // Each battle starts unhit, also after a loss.
+        wasHit = false;
         Manager<CombatManager>.Instance.playerHero.OnReceiveHit += Hit;
     }
 

@@ -121,6 +121,18 @@ public class AchievementTests
 	}
 
 	[Fact]
+	public void AWinWithoutAHitCompletesUntouchableAfterALostFight()
+	{
+		GameStart.ToMenu();
+		Fight(false);
+		CombatManager combat = StartFight();
+		// The first attack knocks the enemy out, before it strikes.
+		CombatTests.Set(combat.enemyHero, "hp", 1f);
+		CombatTests.Play(() => !combat.isInCombat, true, true);
+		Assert.Equal(100f, Tracker("untouchable").Progress);
+	}
+
+	[Fact]
 	public void WinsCountOnlyInAnUnbrokenStreakAndWithTheRightHero()
 	{
 		GameStart.ToMenu();

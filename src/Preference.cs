@@ -73,10 +73,10 @@ public static class Preference {
 	static void Changed() {
 		if(activeProfile.GetValue<bool>(AUTOSAVE)) {
 			// Changes are merged while a save is pending, so twenty changes in one frame give one
-			// write 0.6 s later. Changes made while suspended are not queued.
-			if(saveRequested || suspended) return;
+			// write 0.6 s later. Changes made while suspended are written when suspension ends.
+			if(saveRequested) return;
 			saveRequested = true;
-			if(Universe.Instance != null) Universe.Instance.StartCoroutine(SaveDelay());
+			if(!suspended && Universe.Instance != null) Universe.Instance.StartCoroutine(SaveDelay());
 		}
 	}
 	static IEnumerator SaveDelay() {

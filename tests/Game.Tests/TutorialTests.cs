@@ -57,6 +57,19 @@ public class TutorialTests
 		Assert.False(Preference.Suspended);
 	}
 
+	/// <summary>A change made while the tutorials hold saving is written once saving resumes.</summary>
+	[Fact]
+	public void AChangeWhileSavingIsSuspendedIsSavedWhenItResumes()
+	{
+		string folder = GameStart.ToMenu();
+		Preference.Suspended = true;
+		Preference.ActiveProfile.SetValue(ReferenceManager.PLAYER_MASH_CONFIGURATION_KEY, new MashedCharacterData(3));
+		Preference.Suspended = false;
+
+		GameStart.Boot(folder);
+		Assert.Equal(3, Preference.ActiveProfile.GetValue<MashedCharacterData>(ReferenceManager.PLAYER_MASH_CONFIGURATION_KEY).headId);
+	}
+
 	/// <summary>
 	/// Plays the guided fight as a player following the hands: taps each attack target, answers the
 	/// paused defense and rhythm inputs, taps the special button when it is pointed at, and goes on

@@ -114,6 +114,22 @@ public class AchievementTests
 		Assert.Equal(100f / 3, Tracker("win_with_hero1").Progress, 3);
 		Assert.Null(Reported("first_victory"));
 		Assert.Null(UIManager.GetInstance<AchievementSuccessPrompt>());
+
+		// The wins counted before the restart go on adding up.
+		Fight(true);
+		Assert.Equal(200f / 3, Tracker("defeat_thug").Progress, 3);
+	}
+
+	[Fact]
+	public void AWinWithoutAHitCompletesUntouchableAfterALostFight()
+	{
+		GameStart.ToMenu();
+		Fight(false);
+		CombatManager combat = StartFight();
+		// The first attack knocks the enemy out, before it strikes.
+		CombatTests.Set(combat.enemyHero, "hp", 1f);
+		CombatTests.Play(() => !combat.isInCombat, true, true);
+		Assert.Equal(100f, Tracker("untouchable").Progress);
 	}
 
 	[Fact]

@@ -133,8 +133,8 @@ public class AgeGatePrompt : View
             }
             else
             {
-                // int.Parse throws FormatException on non-digits, which is caught below as
-                // invalid; overflow is not caught.
+                // int.Parse throws FormatException on non-digits and OverflowException on a number
+                // past an int, both caught below as invalid.
                 yearNum = yearField.CurrentText == string.Empty ? 0 : int.Parse(yearField.CurrentText);
 
                 // Years below 1900 are rejected; future years still pass this check.
@@ -156,6 +156,10 @@ public class AgeGatePrompt : View
         {
             valid = false;
         }
+        catch (OverflowException)
+        {
+            valid = false;
+        }
 
         return valid;
     }
@@ -173,12 +177,13 @@ public class AgeGatePrompt : View
         currentDate = currentDate.AddYears(-(DateTime.Now.Year - birthYear));
         var dateDifference = (DateTime.Now - currentDate).Days;
 
-        // Days divided by 365.25 gives years; for example 4748 days is about 13.0 years.
+        // Days divided by 365.25 gives years; for example 4748 days is about 13.0 years. The gap is
+        // a whole number of years, so the rounding drops what the leap days in it add or take.
         decimal ageInDaysFromYears = (decimal)dateDifference / decimal.Divide(36525, 100);
 
         // Only the year is entered, so anyone born in the year that is minimumAge years ago
         // passes.
-        if (ageInDaysFromYears < minimumAge)
+        if (decimal.Round(ageInDaysFromYears) < minimumAge)
         {
             isOver13 = false;
         }

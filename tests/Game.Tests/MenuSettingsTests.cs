@@ -81,7 +81,8 @@ public class MenuSettingsTests
 
 		GameStart.Tap(OpenMenu(), "moreButton");
 		gate = GameStart.WaitFor<AgeGatePrompt>(3f);
-		gate.GetComponentInChildren<UInputField>().text = "1980";
+		// Born in the year that turns 13 this year, whatever leap days the 13 years hold.
+		gate.GetComponentInChildren<UInputField>().text = (DateTime.Now.Year - 13).ToString();
 		gate.Submit();
 		GameStart.Tap(GameStart.WaitFor<MorePrompt>(3f), "privacyButton");
 		GameStart.Tap(GameStart.WaitFor<LeavingAppPrompt>(3f), "leaveButton");

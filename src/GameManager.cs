@@ -123,10 +123,11 @@ public class GameManager : Manager<GameManager>
 	}
     void OnFuseGameConfigReceived(Dictionary<string, string> config)
 	{
-        // A null config or a missing key leaves the current multiplier unchanged.
+        // A null config, a missing key or a value under two characters leaves the current
+        // multiplier unchanged.
         if (null != config)
 		{
-			if (config.ContainsKey(ID_FUSE_COIN_MULTIPLIER))
+			if (config.ContainsKey(ID_FUSE_COIN_MULTIPLIER) && config[ID_FUSE_COIN_MULTIPLIER].Length > 1)
 			{
 				string confn = config[ID_FUSE_COIN_MULTIPLIER];
 				// Drops the first and last character before parsing, so a six-character value like

@@ -30,11 +30,13 @@ public class AdsAnalyticsTests
 		StoreManager store = Manager<StoreManager>.Instance;
 		Assert.Equal(StoreProductType.ValuePack, store.DefaultTab);
 
-		FuseSDK.SetGameConfiguration(Configuration("Store_Order", "\"Hero4, Hero2\"", "Store_Default_Tab", "\"Items\""));
+		// An empty coin multiplier leaves the multiplier as it was.
+		FuseSDK.SetGameConfiguration(Configuration("Store_Order", "\"Hero4, Hero2\"", "Store_Default_Tab", "\"Items\"", "Coin_Multiplier", ""));
 
 		StoreProduct[] heroes = store.GetFuseOrderedProducts(StoreProductType.Hero);
 		Assert.Equal(new[] { 4, 2 }, heroes.Take(2).Select(p => p.heroID));
 		Assert.Equal(StoreProductType.Item, store.DefaultTab);
+		Assert.Equal(1f, Manager<GameManager>.Instance.CoinMultiplier);
 	}
 
 	/// <summary>The configuration's decimal is read the same on a French device.</summary>

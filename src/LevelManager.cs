@@ -241,8 +241,8 @@ public class LevelManager : Manager<LevelManager>
 	}
 
 	/// <summary>
-	/// Index is not range-checked once the list is non-empty. URLs are appended on every config
-	/// load, so ads and promo entries repeat.
+	/// Index is not range-checked once the list is non-empty. The list is refilled on every config
+	/// load: the ads' URL, then the promo's.
 	/// </summary>
 	public string GetBannersURLs(int index)
 	{
@@ -438,6 +438,7 @@ public class LevelManager : Manager<LevelManager>
 			bannerAdsInfos = fuseConfig[ adKey ];
 			bannerPromoInfos = fuseConfig[ promoKey ];
 			
+			bannersURL.Clear();
 			SplitBannerConfig(bannerAdsInfos, 1);
 			SplitBannerConfig(bannerPromoInfos, 2);		
 		}

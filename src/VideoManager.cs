@@ -155,10 +155,10 @@ public class VideoManager : Manager<VideoManager>
                     string[] videoValues = videoData.Substring(1, videoData.Length - 2).Split(new string[] { ", ", "; " }, System.StringSplitOptions.RemoveEmptyEntries);
 
                     // Takes the text after the first '=' and drops its first and last character.
-                    // For example, url="a.mp4" gives a.mp4. A missing '=' or a value shorter than
-                    // 2 characters throws.
-                    string videoUrl = videoValues[0].Split('=')[1].Substring(1, videoValues[0].Split('=')[1].Length - 2);
-                    string videoImageUrl = videoValues[1].Split('=')[1].Substring(1, videoValues[1].Split('=')[1].Length - 2);
+                    // For example, url="a.mp4" gives a.mp4, and url="a.mp4?v=2" gives a.mp4?v=2. A
+                    // missing '=' or a value shorter than 2 characters throws.
+                    string videoUrl = videoValues[0].Split(new char[] { '=' }, 2)[1].Substring(1, videoValues[0].Split(new char[] { '=' }, 2)[1].Length - 2);
+                    string videoImageUrl = videoValues[1].Split(new char[] { '=' }, 2)[1].Substring(1, videoValues[1].Split(new char[] { '=' }, 2)[1].Length - 2);
 
 
                     string videoDescription = videoValues[2].Split('=')[1].Substring(1, videoValues[2].Split('=')[1].Length - 2);

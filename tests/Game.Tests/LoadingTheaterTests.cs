@@ -139,6 +139,17 @@ public class LoadingTheaterTests
 		Assert.NotNull(textures.GetHeroPortrait(7));
 	}
 
+	[Fact]
+	public void AVideosAddressesKeepTheirQuery()
+	{
+		Dictionary<string, string> config = VideoConfig();
+		config["Video_Short3"] = "{url=\"http://127.0.0.1/short3.mp4?v=2\", image=\"http://127.0.0.1/short3.png?v=2\", description=\"VIDEO_3\"}";
+		GameStart.Boot(GameStart.NewFolder(), config);
+
+		Assert.Equal(new[] { "http://127.0.0.1/short3.mp4?v=2" }, Manager<VideoManager>.Instance.GetVideosURLs());
+		Assert.Equal(new[] { "http://127.0.0.1/short3.png?v=2" }, Manager<VideoManager>.Instance.GetVideoImageURLs());
+	}
+
 	/// <summary>Each loading screen shows a tip under its number, never the tip of the screen before.</summary>
 	[Fact]
 	public void TwoLoadingScreensInARowShowTwoDifferentTips()

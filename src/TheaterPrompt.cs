@@ -18,8 +18,7 @@ public class TheaterPrompt : View
 	private bool openSettingsOnClose = true;
 
 	/// <summary>
-	/// The setter ignores the value and always stores false, so any assignment disables reopening
-	/// the menu.
+	/// Whether closing the theater opens the menu again.
 	/// </summary>
 	public bool OpenSettingsOnClose
 	{
@@ -29,7 +28,7 @@ public class TheaterPrompt : View
 		}
 		set
 		{
-			openSettingsOnClose = false;
+			openSettingsOnClose = value;
 		}
 	}
 

@@ -200,5 +200,9 @@ public class LoadingTheaterTests
 		EngineHost.Advance(1f);
 		Assert.Equal("MMShort1.mp4", EngineHost.LastMovie);
 		Assert.Contains(ELVOFEN.Analytics.Events, e => e.Data.ContainsValue("MMShort1.mp4") && e.Data.Values.Any(v => v.Contains("end")));
+
+		theater.OpenSettingsOnClose = true;
+		theater.Close();
+		Assert.NotNull(GameStart.WaitFor<MenuPrompt>(3f));
 	}
 }

@@ -17,11 +17,16 @@ namespace Twitter {
 
         public static string GetMediaID(string uploadResponse) {
             int pos = uploadResponse.IndexOf("\"media_id\":", 0);
+            // An answer without the id, an error for instance, gives null.
+            if (pos < 0) {
+                return null;
+            }
             // 11 is the length of "media_id" with its quotes and colon.
             pos += 11;
 
-            // The id must be followed by a comma, e.g. {"media_id":123,...} gives "123".
-            int endpos = uploadResponse.IndexOf(',', pos);
+            // The id ends at the next comma, or at the closing brace when it is the last field, e.g.
+            // {"media_id":123,...} and {...,"media_id":123} give "123".
+            int endpos = uploadResponse.IndexOfAny(new char[] { ',', '}' }, pos);
 
             string str = uploadResponse.Substring(pos, endpos - pos);
             return str;

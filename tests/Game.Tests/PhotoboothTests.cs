@@ -55,4 +55,12 @@ public class PhotoboothTests
 		hero.SwitchHead("surprised");
 		Assert.Equal("HeadSurprised(Clone)", hero.HeadRef.name);
 	}
+
+	/// <summary>The id of a shared picture's upload, wherever the answer holds it, and none in an error.</summary>
+	[Fact]
+	public void TheUploadsMediaIdIsReadAsLastFieldAndMissingFromAnError()
+	{
+		Assert.Equal("123", Twitter.TwitterHelper.GetMediaID("{\"size\":4,\"media_id\":123}"));
+		Assert.Null(Twitter.TwitterHelper.GetMediaID("{\"errors\":[{\"code\":32}]}"));
+	}
 }

@@ -36,8 +36,12 @@ public class StripPage : MonoBehaviour
             };
         }
         // Throws if the list is empty; only the first cell is activated directly and the rest
-        // follow through the chain.
+        // follow through the chain. A page of one cell reaches its end with it.
         cells[0].gameObject.SetActive(true);
+        if (cells.Count == 1)
+        {
+            GameAction.DispatchEvent("PageEndReached");
+        }
     }
 
     /// <summary>

@@ -49,6 +49,24 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void AComicPageOfOneCellReachesItsEnd()
+	{
+		GameStart.Boot(GameStart.NewFolder());
+		bool ended = false;
+		WaitForEvent pageEnd = new WaitForEvent("PageEndReached");
+		pageEnd.OnActionDone += () => ended = true;
+		pageEnd.DoAction();
+		GameObject cell = new GameObject("Cell");
+		cell.SetActive(false);
+		StripPage page = new GameObject("Page").AddComponent<StripPage>();
+		typeof(StripPage).GetField("cells", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(page, new List<StripCell> { cell.AddComponent<StripCell>() });
+		EngineHost.Step();
+
+		Assert.True(cell.activeSelf);
+		Assert.True(ended);
+	}
+
+	[Fact]
 	public void RemoteConfigurationSwitchesTheMainTutorialOff()
 	{
 		GameStart.Boot(GameStart.NewFolder(), new Dictionary<string, string> { { "tutorial_main", "isOn=false" } });

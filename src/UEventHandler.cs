@@ -31,12 +31,14 @@ public class UEventHandler
     /// </summary>
     public void Clear()
     {
-        // Removing each tracked handler and then nulling the event leaves no subscribers behind.
+        // Removing each tracked handler, emptying the list and nulling the event leaves no
+        // subscribers behind.
         for (int i = 0; i < subscribers.Count; ++i)
         {
             onTrigger -= subscribers[i];
         }
 
+        subscribers.Clear();
         onTrigger = null;
     }
 
@@ -162,6 +164,7 @@ public class UEventHandler<T1>
             onTrigger -= subscribers[i];
         }
 
+        subscribers.Clear();
         onTrigger = null;
     }
 
@@ -282,6 +285,7 @@ public class UEventHandler<T1, T2>
             onTrigger -= subscribers[i];
         }
 
+        subscribers.Clear();
         onTrigger = null;
     }
 

@@ -1,5 +1,6 @@
 using Social;
 using Inspector;
+using UnityEngine;
 
 public class WinWithHeroAchievement : AchievementBase{
 
@@ -13,6 +14,8 @@ public class WinWithHeroAchievement : AchievementBase{
 
     public override void Start()
     {
+        // Restores the wins from saved Progress. For example, 33.3% of 3 gives 1.
+        win = Mathf.RoundToInt(Progress / 100f * battleToWin);
         CombatManager.OnCombatWon += OnCombatWon;
     }
 

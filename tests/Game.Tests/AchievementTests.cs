@@ -118,6 +118,7 @@ public class AchievementTests
 		// The wins counted before the restart go on adding up.
 		Fight(true);
 		Assert.Equal(200f / 3, Tracker("defeat_thug").Progress, 3);
+		Assert.Equal(200f / 3, Tracker("win_with_hero1").Progress, 3);
 	}
 
 	[Fact]

@@ -111,7 +111,8 @@ public class Downloader
 		Debug.Log("DOWNLOADING " + url);
 		while(n<contentLength)
 		{
-			if(!client.Connected)
+			// A socket the server has closed polls readable with nothing left to read.
+			if(!client.Connected || client.Poll(0, SelectMode.SelectRead) && !networkStream.DataAvailable)
 			{
 				Disconnected();
 				yield break;

@@ -336,9 +336,7 @@ public class LoadingScreen : UI.View
             {
                 if (url != string.Empty)
                 {
-                    // The video URL is recorded before the download runs. OnDownloadDone records
-                    // it again with the path reported by the downloader.
-                    urlByFilePath[currentPath] = url;
+                    // The video URL is recorded by OnDownloadDone once the download succeeds.
                     Downloader downloader = new Downloader();
                     downloader.Init(url, Application.persistentDataPath + "/Videos", "MMShort" + (m + i) + ".mp4");
                     toDownload.Add(downloader);

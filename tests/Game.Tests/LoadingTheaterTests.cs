@@ -27,9 +27,9 @@ public class LoadingTheaterTests
 
 	/// <summary>
 	/// A plain HTTP server on 127.0.0.1:80 (the port Downloader asks) for the two files; a body
-	/// waits for the gate after its first half when one is given.
+	/// waits for the gate after its first half when one is given, or ends there when cut.
 	/// </summary>
-	static TcpListener Serve(ManualResetEventSlim gate = null)
+	static TcpListener Serve(ManualResetEventSlim gate = null, bool cut = false)
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 80);
 		listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
@@ -41,7 +41,7 @@ public class LoadingTheaterTests
 				while (true)
 				{
 					TcpClient client = listener.AcceptTcpClient();
-					new Thread(() => Answer(client, gate)) { IsBackground = true }.Start();
+					new Thread(() => Answer(client, gate, cut)) { IsBackground = true }.Start();
 				}
 			}
 			catch (SocketException)
@@ -51,7 +51,7 @@ public class LoadingTheaterTests
 		return listener;
 	}
 
-	static void Answer(TcpClient client, ManualResetEventSlim gate)
+	static void Answer(TcpClient client, ManualResetEventSlim gate, bool cut)
 	{
 		using (client)
 		{
@@ -69,6 +69,10 @@ public class LoadingTheaterTests
 			byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
 			stream.Write(head, 0, head.Length);
 			stream.Write(body, 0, body.Length / 2);
+			if (cut)
+			{
+				return;
+			}
 			if (gate != null)
 			{
 				gate.Wait(30000);
@@ -77,12 +81,9 @@ public class LoadingTheaterTests
 		}
 	}
 
-	[Fact]
-	public void LoadingSavesTheServedFilesAndTexturesComeFromThem()
+	/// <summary>Starts the game on the folder until the loading screen has finished, then stops the server.</summary>
+	static void LoadServed(string folder, TcpListener server)
 	{
-		string folder = GameStart.NewFolder();
-		Requests.Clear();
-		TcpListener server = Serve();
 		try
 		{
 			GameStart.Boot(folder, VideoConfig());
@@ -92,6 +93,14 @@ public class LoadingTheaterTests
 		{
 			server.Stop();
 		}
+	}
+
+	[Fact]
+	public void LoadingSavesTheServedFilesAndTexturesComeFromThem()
+	{
+		string folder = GameStart.NewFolder();
+		Requests.Clear();
+		LoadServed(folder, Serve());
 
 		Assert.Equal(new[] { "/short3.mp4", "/short3.png" }, Requests);
 		Assert.Equal(Movie, File.ReadAllBytes(Path.Combine(folder, "Videos", "MMShort3.mp4")));
@@ -118,6 +127,17 @@ public class LoadingTheaterTests
 		{
 			server.Stop();
 		}
+	}
+
+	/// <summary>A download the server cuts short ends the loading, and the next start fetches it again.</summary>
+	[Fact]
+	public void ADownloadCutShortIsFetchedAgainAtTheNextStart()
+	{
+		string folder = GameStart.NewFolder();
+		LoadServed(folder, Serve(cut: true));
+		Requests.Clear();
+		LoadServed(folder, Serve());
+		Assert.Equal(new[] { "/short3.mp4", "/short3.png" }, Requests);
 	}
 
 	/// <summary>

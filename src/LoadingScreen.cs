@@ -250,6 +250,11 @@ public class LoadingScreen : UI.View
         LoadFuseGameConfig(Manager<FuseManager>.Instance.GameConfiguration);
     }
 
+    void OnDestroy()
+    {
+        FuseManager.OnFuseConfigurationUpdated -= LoadFuseGameConfig;
+    }
+
     bool IsCurrentVersionHigherOrEqual(string currentV, string onlineV)
     {
         // System.Version compares numerically per component: "1.10.0" is higher than "1.9.0". It
@@ -280,8 +285,10 @@ public class LoadingScreen : UI.View
             }
             else
             {
-                // These are static events, so the handlers are added on every call and are never
-                // removed here.
+                // These are static events. Pop below closes the prompt that an earlier check's
+                // handlers were added for, so those are cleared first: each check leaves one of each.
+                GenericTextPrompt.OnClosePressed.Clear();
+                GenericTextPrompt.OnContinuePressed.Clear();
                 GenericTextPrompt.OnClosePressed += () =>
                 {
                     if (OnLoadingScreenComplete != null)

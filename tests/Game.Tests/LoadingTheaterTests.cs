@@ -192,6 +192,31 @@ public class LoadingTheaterTests
 		Assert.Equal("New version", prompt.transform.Find("Default/Title").GetComponent<TMPro.TextMeshProUGUI>().text);
 	}
 
+	/// <summary>
+	/// The update prompt's Close completes loading once, however often the configuration arrives
+	/// while it is shown; once the screen is closed, a new configuration completes nothing.
+	/// </summary>
+	[Fact]
+	public void ANewerVersionCompletesLoadingOnceWhateverTheConfigurationUpdates()
+	{
+		Dictionary<string, string> config = new Dictionary<string, string>(GameStart.NoTutorials) { { "VersionNumber", "2.0" } };
+		GameStart.Boot(GameStart.NewFolder(), config);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		GameStart.WaitFor<GenericTextPrompt>(15f);
+		LoadingScreen screen = UIManager.GetInstance<LoadingScreen>();
+		int completions = 0;
+		screen.OnLoadingScreenComplete += (sender, args) => completions++;
+		FuseSDK.SetGameConfiguration(config);
+		EngineHost.Advance(1f);
+		UIManager.GetInstance<GenericTextPrompt>().PressedClose();
+		Assert.Equal(1, completions);
+
+		UIManager.CloseView(screen);
+		EngineHost.Advance(1f);
+		FuseSDK.SetGameConfiguration(GameStart.NoTutorials);
+		Assert.Equal(1, completions);
+	}
+
 	[Fact]
 	public void TheTheaterListsTheVideosAndPlaysOne()
 	{

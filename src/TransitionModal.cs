@@ -129,10 +129,10 @@ public class TransitionModal : View
 	// --------------------------------------------------------- INTERNAL
 	private IEnumerator LoadScreen()
 	{
-		UIManager.ShowView(screenToGo, ViewLayers.Main);
+		UIManager.ShowView(ScreenToGo, ViewLayers.Main);
 
 		// Waits until the view instance exists, then 1 s more before lifting the gate.
-		while(UIManager.GetInstance(screenToGo) == null)
+		while(UIManager.GetInstance(ScreenToGo) == null)
 		{
 			yield return null;
 		}
@@ -158,7 +158,7 @@ public class TransitionModal : View
 
 		UIManager.ShowView(ScreenToGo, ViewLayers.Main);
 
-		while (UIManager.GetInstance(screenToGo) == null)
+		while (UIManager.GetInstance(ScreenToGo) == null)
 		{
 			yield return null;
 		}

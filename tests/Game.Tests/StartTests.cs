@@ -23,6 +23,21 @@ public class StartTests
 		}
 		Assert.NotNull(UIManager.GetInstance<MashLabScreen>());
 	}
+
+	/// <summary>A change of screen, or of scene, that names no screen opens the Mash Lab and lifts the gate.</summary>
+	[Fact]
+	public void ATransitionWithNoScreenOpensTheMashLabAndLiftsTheGate()
+	{
+		MashLabStart.ToMashLab();
+		TransitionModal.TransitionTo((Type)null);
+		GameStart.WaitFor<TransitionModal>(3f);
+		CombatTests.Until(() => UIManager.GetInstance<TransitionModal>() == null, 10f);
+
+		TransitionModal.TransitionTo("MashLab", null);
+		GameStart.WaitFor<TransitionModal>(3f);
+		CombatTests.Until(() => UIManager.GetInstance<TransitionModal>() == null, 10f);
+		Assert.NotNull(UIManager.GetInstance<MashLabScreen>());
+	}
 }
 
 /// <summary>

@@ -77,15 +77,17 @@ public class CameraManager : Manager<CameraManager>
     private LayerMask savedMask;
 
     /// <summary>
-    /// Start by spawning an instance of the main camera.
+    /// Start by spawning an instance of the main camera and one of the background.
     /// HACK: plays intro animation
     /// </summary>
     private void Start()
     {
-        // The camera is cloned and kept across scene loads. The methods below all act on this
-        // clone, not on the serialized prefab.
+        // The camera and the background are cloned and kept across scene loads. The methods below
+        // all act on these clones, not on the serialized prefabs.
         mainCameraInstance = ((GameObject)GameObject.Instantiate(mainCamera.gameObject)).GetComponent<CameraBehaviour>();
         DontDestroyOnLoad(mainCameraInstance.gameObject);
+        backgroundInstance = ((GameObject)GameObject.Instantiate(background)).GetComponent<MeshRenderer>();
+        DontDestroyOnLoad(backgroundInstance.gameObject);
 
         PlayIntro();
     }

@@ -192,7 +192,6 @@ public class FuseManager : Manager<FuseManager> {
             }
         }
     
-        configSet = true;
         ConfigStatus = string.Format("{0}: Fuse Configuration Received", System.DateTime.Now.ToString());
     }
     void FuseSDK_IAPOfferAcceptedWithObject(IAPOfferInfo offer) 

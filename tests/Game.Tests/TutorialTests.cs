@@ -59,7 +59,7 @@ public class TutorialTests
 		GameObject cell = new GameObject("Cell");
 		cell.SetActive(false);
 		StripPage page = new GameObject("Page").AddComponent<StripPage>();
-		typeof(StripPage).GetField("cells", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(page, new List<StripCell> { cell.AddComponent<StripCell>() });
+		CombatTests.Set(page, "cells", new List<StripCell> { cell.AddComponent<StripCell>() });
 		EngineHost.Step();
 
 		Assert.True(cell.activeSelf);

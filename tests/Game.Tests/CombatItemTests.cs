@@ -5,7 +5,7 @@ using UI;
 using Xunit;
 
 /// <summary>
-/// Issue 10: the mash brawl, the player's items and their effects, the revive by video.
+/// The mash brawl, the player's items and their effects, the revive by video.
 /// </summary>
 public class CombatItemTests
 {

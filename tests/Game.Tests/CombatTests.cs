@@ -6,7 +6,7 @@ using UI;
 using Xunit;
 
 /// <summary>
-/// Issue 8: the fight's turns, the attack and defense QTEs, the waves, the KO, the pause.
+/// The fight's turns, the attack and defense QTEs, the waves, the KO, the pause.
 /// </summary>
 public class CombatTests
 {

@@ -4,7 +4,7 @@ using UI;
 using Xunit;
 
 /// <summary>
-/// Issue 7: the loadout (difficulty, items bought with coins, the basket) and loading the fight.
+/// The loadout (difficulty, items bought with coins, the basket) and loading the fight.
 /// </summary>
 public class LoadoutTests
 {

@@ -3,7 +3,7 @@ using UI;
 using Xunit;
 
 /// <summary>
-/// Issue 11: the result screen's rewards, level progression and where Next, Retry and Mash Lab go.
+/// The result screen's rewards, level progression and where Next, Retry and Mash Lab go.
 /// </summary>
 public class ResultTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 9: specials fired from the HUD's special button, each hero's QTE scaling the damage, and
+/// Specials fired from the HUD's special button, each hero's QTE scaling the damage, and
 /// the enemy's special.
 /// </summary>
 public class SpecialMoveTests

@@ -4,7 +4,7 @@ using UI;
 using Xunit;
 
 /// <summary>
-/// Issue 6: story select, the intro comic, the level map and the locked cases.
+/// Story select, the intro comic, the level map and the locked cases.
 /// </summary>
 public class StoryTests
 {

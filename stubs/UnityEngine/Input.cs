@@ -26,7 +26,7 @@ namespace UnityEngine
 		/// <summary>Unity's key name of a KeyCode: "a", "1", "escape", "space", "return".</summary>
 		static string Name(KeyCode key)
 		{
-			return key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9 ? ((int)(key - KeyCode.Alpha0)).ToString() : key.ToString().ToLowerInvariant();
+			return key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9 ? (key - KeyCode.Alpha0).ToString() : key.ToString().ToLowerInvariant();
 		}
 
 		static string Normalize(string name)

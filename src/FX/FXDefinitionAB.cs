@@ -235,9 +235,9 @@ namespace FX
 		/// </summary>
 		private Transform FindChild(string name, Transform transform)
 		{
-			for (int num = 0; num < transform.childCount; num++)
+			for (int i = 0; i < transform.childCount; i++)
 			{
-				Transform t = transform.GetChild(num);
+				Transform t = transform.GetChild(i);
 				if (t.name == name)
 				{
 					return t;

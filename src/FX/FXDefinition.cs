@@ -31,7 +31,7 @@ namespace FX
 				return null;
 			}
 
-			GameObject instance = pooled ? ObjectPoolController.Instantiate(prefab) : (GameObject)Instantiate(prefab);
+			GameObject instance = pooled ? ObjectPoolController.Instantiate(prefab) : Instantiate(prefab);
 			instance.transform.position = target.transform.position;
 			return instance;
 		}

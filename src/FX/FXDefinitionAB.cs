@@ -112,7 +112,7 @@ namespace FX
 			}
 			else
 			{
-				instance = Instantiate(prefab) as GameObject;
+				instance = Instantiate(prefab);
 			}
 
 			this.lineRenderer = instance.GetComponent<LineRenderer>();

@@ -50,7 +50,7 @@ namespace Pathing
 					// 0.75, 1. A single copy sits at 0.
 					Vector3 position = spline.Evaluate((float)i / (float)Mathf.Max(count-1, 1));
 
-					instances[i] = (GameObject) Instantiate(template, position, Quaternion.identity);
+					instances[i] = Instantiate(template, position, Quaternion.identity);
 
 					yield return null;
 				}	
@@ -62,7 +62,7 @@ namespace Pathing
 				{	
 					Vector3 position = spline.GetPosition(i*distance);
 
-					instances[i] = (GameObject) Instantiate(template, position, Quaternion.identity);
+					instances[i] = Instantiate(template, position, Quaternion.identity);
 
 					yield return null;
 				}	

@@ -101,7 +101,7 @@ namespace UI
 			yield return null;
 			loadingViews--;
 
-			GameObject instance = (GameObject)Instantiate(Resources.Load<GameObject>(VIEW_PATH + viewType.Name));
+			GameObject instance = Instantiate(Resources.Load<GameObject>(VIEW_PATH + viewType.Name));
 			instance.transform.SetParent(layerRoots[layer], false);
 			View view = (View)instance.GetComponent(viewType);
 

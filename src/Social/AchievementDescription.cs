@@ -32,11 +32,11 @@ namespace Social{
 		private TextID _unachievedDescription = new TextID();
 
 		/// <summary>
-		/// Reading casts the TextID to a string. Writing only sets its temporary field, so the same
+		/// Reading converts the TextID to a string. Writing only sets its temporary field, so the same
 		/// TextID instance stays in place.
 		/// </summary>
 		public string title {
-			get {return (string)_title;}
+			get {return _title;}
 			set{_title.temporary = value;}
 		}
 		
@@ -54,7 +54,7 @@ namespace Social{
 		/// </summary>
 		/// <value>The achieved description.</value>
 		public string achievedDescription{
-			get{return (string)_achievedDescription;}
+			get{return _achievedDescription;}
 			set{_achievedDescription.temporary = value;}
 		}
 		
@@ -63,7 +63,7 @@ namespace Social{
 		/// </summary>
 		/// <value>The unachieved description.</value>
 		public string unachievedDescription{
-			get{return (string)_unachievedDescription;}
+			get{return _unachievedDescription;}
 			set{_unachievedDescription.temporary = value;}
 		}
 		

@@ -28,8 +28,7 @@ namespace Twitter {
             // {"media_id":123,...} and {...,"media_id":123} give "123".
             int endpos = uploadResponse.IndexOfAny(new char[] { ',', '}' }, pos);
 
-            string str = uploadResponse.Substring(pos, endpos - pos);
-            return str;
+            return uploadResponse.Substring(pos, endpos - pos);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace UI
             }
         }
 
-        public override void UpdateItem(RectTransform item, float position)
+        public override void UpdateItem(RectTransform item, float offset)
         {
             // Only items registered by the last RefreshItems call are changed; all others are
             // ignored.
@@ -47,9 +47,9 @@ namespace UI
             }
 
             // Items on either side of the centre fade equally.
-            position = Mathf.Abs(position);
+            offset = Mathf.Abs(offset);
             // With power 2, multiply 1 and offset 0.5, alpha is 1 - 0.25 = 0.75.
-            groups[item].alpha = 1f - Mathf.Pow(position, power)*multiply;
+            groups[item].alpha = 1f - Mathf.Pow(offset, power)*multiply;
         }
     }
 }

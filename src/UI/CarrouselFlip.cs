@@ -16,11 +16,11 @@ namespace UI
         [Inspect]
         private float power = 1f;
 
-        public override void UpdateItem(RectTransform item, float position)
+        public override void UpdateItem(RectTransform item, float offset)
         {
             // Tilts about the X axis; with multiply 1, power 1 and offset 0.5, the item turns 45
             // degrees.
-            item.localRotation = Quaternion.Euler(Mathf.Pow(position*multiply, power)*90f, 0f, 0f);
+            item.localRotation = Quaternion.Euler(Mathf.Pow(offset*multiply, power)*90f, 0f, 0f);
         }
     }
 }

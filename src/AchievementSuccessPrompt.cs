@@ -46,7 +46,7 @@ public class AchievementSuccessPrompt : View
 	{
 		if(achievement != null)
 		{
-			icon.texture = (Texture2D)achievement.Icon;
+			icon.texture = achievement.Icon;
 			
 			title.text = achievement.Description.title;
 		}

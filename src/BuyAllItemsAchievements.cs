@@ -29,7 +29,7 @@ public class BuyAllItemsAchievements : AchievementBase {
         }
 
         //check if enough progress
-        Progress = (itemBought.Count / 11f) * 100;
+        Progress = (itemBought.Count / (float)SubItemType.Count) * 100;
         
         // Unsubscribes once complete. Any further purchase would leave Progress at 100 anyway.
         if(Progress == 100)

@@ -183,13 +183,13 @@ public class Character : MonoBehaviour
       {
         return;
       }
-      float oldHP = specialMoveEnergy;
+      float oldEnergy = specialMoveEnergy;
       // The setter compares the raw value before clamping, so setting a value above the maximum
       // while already full still clamps and raises OnSpecialChanged with a delta of 0.
       specialMoveEnergy = Mathf.Clamp(value, 0, maxSpecialMoveEnergy);
       if (OnSpecialChanged != null)
       {
-        OnSpecialChanged(this, specialMoveEnergy - oldHP);
+        OnSpecialChanged(this, specialMoveEnergy - oldEnergy);
       }
     }
   }

@@ -116,7 +116,7 @@ public class AgeGatePrompt : View
 
         var inputDate = new DateTime();
 
-        var monthNum = DateTime.Now.Year;
+        var currentYear = DateTime.Now.Year;
 
         var dayNum = 31;
 

@@ -167,7 +167,7 @@ public class AgeGatePrompt : View
     public Result ValidateAge()
     {
         //Determine if the person is at least the minimum age
-        bool isOver13 = true;
+        bool isOldEnough = true;
 
         //Get the difference between the year they were born in and the current year
         var currentDate = DateTime.Now;
@@ -185,10 +185,10 @@ public class AgeGatePrompt : View
         // passes.
         if (decimal.Round(ageInDaysFromYears) < minimumAge)
         {
-            isOver13 = false;
+            isOldEnough = false;
         }
 
-        if(isOver13)
+        if(isOldEnough)
         {
             Manager<ELVOFENAnalyticsManager>.Instance.LogGameActionEvent("age_gate", "success", string.Empty, string.Empty);
         }
@@ -198,7 +198,7 @@ public class AgeGatePrompt : View
 
         }
 
-        return isOver13 ? Result.SUCCESS : Result.FAIL;
+        return isOldEnough ? Result.SUCCESS : Result.FAIL;
     }
 
 }

@@ -84,15 +84,15 @@ public class AgeGatePrompt : View
         CloseScreen(Result.CANCELED);
     }
 
-    private void CloseScreen(Result Result = Result.CANCELED)
+    private void CloseScreen(Result result = Result.CANCELED)
     {
         //Would mean someone's going back to the parent screen
-        if (Result != Result.SUCCESS)
+        if (result != Result.SUCCESS)
         {
             Manager<ELVOFENAnalyticsManager>.Instance.LogNavigationEvent(Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage, string.Empty, fromPage);
             Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage = fromPage;
         }
-        onAgeGate.Invoke(this, Result);
+        onAgeGate.Invoke(this, result);
         // Listeners are cleared after each invoke, so subscribers must register again for every
         // gate.
         onAgeGate.Clear();

@@ -25,10 +25,10 @@ public class ComicStripScreen : View
 			AudioManager.PlayMusic(Manager<MashLabManager>.Instance.music);
 		}
 
-		GameObject comicStripContainer = Instantiate(cinematic.storyPrefab.Object);
-		comicStripContainer.GetComponent<RectTransform>().SetParent(this.comicStripContainer, false);
+		GameObject comicStripObject = Instantiate(cinematic.storyPrefab.Object);
+		comicStripObject.GetComponent<RectTransform>().SetParent(this.comicStripContainer, false);
 
-		comicStrip = comicStripContainer.GetComponent<ComicStrip>();
+		comicStrip = comicStripObject.GetComponent<ComicStrip>();
 	}
 
 	private void OnDestroy()

@@ -8,8 +8,8 @@ public class CharacterManager : Manager<CharacterManager> {
     [Inspect]
     public CharacterDefinition[] defaultHeroes = new CharacterDefinition[0];
     public static bool RandomMash = false;
-    private const string PATH = "CharacterDefinitions/Heroes";
-    private const string PATH_2 = "CharacterDefinitions/Villains";
+    private const string HEROES_PATH = "CharacterDefinitions/Heroes";
+    private const string VILLAINS_PATH = "CharacterDefinitions/Villains";
     public const string unlockedHeroesKey= "UnlockedHeroes";
     public const string playerConfigurationsKey = "PlayerConfigurations";
     public const string lastHeroUsedKey = "LastHeroUsed";
@@ -140,8 +140,8 @@ public class CharacterManager : Manager<CharacterManager> {
     {
         // Heroes load before villains, and only the first definition per id is kept, so a villain
         // sharing a hero's id is ignored.
-        var lConfigs = Resources.LoadAll<CharacterDefinition>(PATH).ToList();
-        lConfigs.AddRange(Resources.LoadAll<CharacterDefinition>(PATH_2).ToList());
+        var lConfigs = Resources.LoadAll<CharacterDefinition>(HEROES_PATH).ToList();
+        lConfigs.AddRange(Resources.LoadAll<CharacterDefinition>(VILLAINS_PATH).ToList());
 
         for (int i = 0; i < lConfigs.Count; i++)
         {

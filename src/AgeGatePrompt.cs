@@ -84,15 +84,15 @@ public class AgeGatePrompt : View
         CloseScreen(Result.CANCELED);
     }
 
-    private void CloseScreen(Result Result = Result.CANCELED)
+    private void CloseScreen(Result result = Result.CANCELED)
     {
         //Would mean someone's going back to the parent screen
-        if (Result != Result.SUCCESS)
+        if (result != Result.SUCCESS)
         {
             Manager<ELVOFENAnalyticsManager>.Instance.LogNavigationEvent(Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage, string.Empty, fromPage);
             Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage = fromPage;
         }
-        onAgeGate.Invoke(this, Result);
+        onAgeGate.Invoke(this, result);
         // Listeners are cleared after each invoke, so subscribers must register again for every
         // gate.
         onAgeGate.Clear();
@@ -116,7 +116,7 @@ public class AgeGatePrompt : View
 
         var inputDate = new DateTime();
 
-        var monthNum = DateTime.Now.Year;
+        var currentYear = DateTime.Now.Year;
 
         var dayNum = 31;
 
@@ -167,7 +167,7 @@ public class AgeGatePrompt : View
     public Result ValidateAge()
     {
         //Determine if the person is at least the minimum age
-        bool isOver13 = true;
+        bool isOldEnough = true;
 
         //Get the difference between the year they were born in and the current year
         var currentDate = DateTime.Now;
@@ -185,10 +185,10 @@ public class AgeGatePrompt : View
         // passes.
         if (decimal.Round(ageInDaysFromYears) < minimumAge)
         {
-            isOver13 = false;
+            isOldEnough = false;
         }
 
-        if(isOver13)
+        if(isOldEnough)
         {
             Manager<ELVOFENAnalyticsManager>.Instance.LogGameActionEvent("age_gate", "success", string.Empty, string.Empty);
         }
@@ -198,7 +198,7 @@ public class AgeGatePrompt : View
 
         }
 
-        return isOver13 ? Result.SUCCESS : Result.FAIL;
+        return isOldEnough ? Result.SUCCESS : Result.FAIL;
     }
 
 }

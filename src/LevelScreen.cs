@@ -183,7 +183,7 @@ public class LevelScreen : View
 	{
 		// Normalised map coordinates become pixels from the top left, with y pointing down. For
 		// example, (0.5, 0.25) becomes (1152, -128).
-		return new Vector3(position.x * 2304f, position.y * -512f, 1f);
+		return new Vector3(position.x * MAP_WIDTH, position.y * -MAP_HEIGHT, 1f);
 	}
 
 	public void DisableAllNodesExceptOne(int nodeIndex)
@@ -438,7 +438,7 @@ public class LevelScreen : View
 		// The node is placed 150 pixels from the left edge of the viewport. The clamp keeps the
 		// view from scrolling past either end of the map. For example, a node at x 1000 gives a
 		// scroll of 850 when the view is wide enough to allow it.
-		float num3 = Mathf.Clamp(ConvertToMapPosition(node.position).x - 150f, num, num2);
+		float num3 = Mathf.Clamp(ConvertToMapPosition(node.position).x - NODE_SCROLL_OFFSET, num, num2);
 		mapTransform.anchoredPosition = new Vector2(0f - num3, mapTransform.anchoredPosition.y);
 	}
 

@@ -133,10 +133,10 @@ public class LevelScreen : View
 		{
 			UIManager.ShowView<RateGamePrompt>(ViewLayers.Prompt);
 		}
-		string analyticsTag = Manager<LevelManager>.Instance.GetStory(Manager<CombatManager>.Instance.mCurrentStoryHeroId).AnalyticsTag;
-		string analyticsTag2 = Manager<CharacterManager>.Instance.GetCharacterDefinitionById(Manager<CombatManager>.Instance.playerMashData.headId).AnalyticsTag;
+		string storyTag = Manager<LevelManager>.Instance.GetStory(Manager<CombatManager>.Instance.mCurrentStoryHeroId).AnalyticsTag;
+		string headTag = Manager<CharacterManager>.Instance.GetCharacterDefinitionById(Manager<CombatManager>.Instance.playerMashData.headId).AnalyticsTag;
 		Manager<ELVOFENAnalyticsManager>.Instance.LogTimingEvent(string.Empty);
-		Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage = analyticsTag + "_" + analyticsTag2 + "_smash_map";
+		Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage = storyTag + "_" + headTag + "_smash_map";
 		Manager<ELVOFENAnalyticsManager>.Instance.LogPageViewEvent(Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage);
 		GameAction.DispatchEvent("LevelScreenInitDone");
 	}
@@ -224,15 +224,15 @@ public class LevelScreen : View
 
 	private void FindActiveNode()
 	{
-		int num = -1;
+		int firstUncleared = -1;
 		for (int i = 0; i < story.levels.Length; i++)
 		{
-			if (!story.levels[i].IsCleared && num == -1)
+			if (!story.levels[i].IsCleared && firstUncleared == -1)
 			{
-				num = i;
+				firstUncleared = i;
 			}
 		}
-		activeNodeIndex = num;
+		activeNodeIndex = firstUncleared;
 	}
 
 	public void InitializeBanner()
@@ -291,22 +291,22 @@ public class LevelScreen : View
 
 	public void DoBannerAction(int id)
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string action = string.Empty;
+		string url = string.Empty;
 		switch (id)
 		{
 		case 1:
-			text = Manager<LevelManager>.Instance.bannerAdsAction;
-			text2 = Manager<LevelManager>.Instance.bannerAdsUrl;
+			action = Manager<LevelManager>.Instance.bannerAdsAction;
+			url = Manager<LevelManager>.Instance.bannerAdsUrl;
 			break;
 		case 2:
-			text = Manager<LevelManager>.Instance.bannerPromoAction;
-			text2 = Manager<LevelManager>.Instance.bannerPromoUrl;
+			action = Manager<LevelManager>.Instance.bannerPromoAction;
+			url = Manager<LevelManager>.Instance.bannerPromoUrl;
 			break;
 		}
-		// An unknown action, and "appstore", do nothing. An id other than 1 or 2 leaves text empty
+		// An unknown action, and "appstore", do nothing. An id other than 1 or 2 leaves action empty
 		// and so also does nothing.
-		switch (text)
+		switch (action)
 		{
 		case "shop_featured":
 			Manager<StoreManager>.Instance.DefaultTab = StoreProductType.ValuePack;
@@ -321,7 +321,7 @@ public class LevelScreen : View
 			Manager<FuseManager>.Instance.ShowZone(FuseManager.Zone.PromoOfferZone);
 			break;
 		case "web":
-			bannerURL = text2;
+			bannerURL = url;
 			// The handler removes itself on the first result, so each tap gets exactly one answer.
 			AgeGatePrompt.onAgeGate += OnAgeGateBannerResult;
 			UIManager.ShowView<AgeGatePrompt>(ViewLayers.Prompt, new AgeGateInfo(13));
@@ -381,24 +381,24 @@ public class LevelScreen : View
 
 	private void LinkNodes(Node start, Node end)
 	{
-		Vector2 vector = ConvertToMapPosition(start.position);
-		Vector2 vector2 = ConvertToMapPosition(end.position);
-		float num = Vector2.Distance(vector, vector2);
+		Vector2 startPosition = ConvertToMapPosition(start.position);
+		Vector2 endPosition = ConvertToMapPosition(end.position);
+		float length = Vector2.Distance(startPosition, endPosition);
 		// Atan2 keeps the quadrant, so the link turns from its pivot at the start node toward the
 		// end node on either side.
-		float f = (float)Math.Atan2(vector2.y - vector.y, vector2.x - vector.x);
+		float angle = (float)Math.Atan2(endPosition.y - startPosition.y, endPosition.x - startPosition.x);
 		// This factor converts radians to degrees.
-		f *= 57.29578f;
-		GameObject gameObject = UnityEngine.Object.Instantiate(linkPrefab);
-		RectTransform component = gameObject.GetComponent<RectTransform>();
-		component.SetParent(linkContainer, false);
-		component.pivot = new Vector2(0f, 0.5f);
-		component.anchorMax = new Vector2(0f, 1f);
-		component.anchorMin = new Vector2(0f, 1f);
-		component.anchoredPosition = vector;
-		component.localEulerAngles = new Vector3(0f, 0f, f);
-		component.localScale = new Vector3(1f, 1f, 1f);
-		component.sizeDelta = new Vector2(num, component.sizeDelta.y);
+		angle *= 57.29578f;
+		GameObject link = UnityEngine.Object.Instantiate(linkPrefab);
+		RectTransform linkTransform = link.GetComponent<RectTransform>();
+		linkTransform.SetParent(linkContainer, false);
+		linkTransform.pivot = new Vector2(0f, 0.5f);
+		linkTransform.anchorMax = new Vector2(0f, 1f);
+		linkTransform.anchorMin = new Vector2(0f, 1f);
+		linkTransform.anchoredPosition = startPosition;
+		linkTransform.localEulerAngles = new Vector3(0f, 0f, angle);
+		linkTransform.localScale = new Vector3(1f, 1f, 1f);
+		linkTransform.sizeDelta = new Vector2(length, linkTransform.sizeDelta.y);
 	}
 
 	private void OnLoadingView(IView screen, IViewInfo viewInfo)
@@ -433,48 +433,48 @@ public class LevelScreen : View
 
 	private void ScrollToNode(Node node)
 	{
-		float num = 0f;
-		float num2 = mapTransform.rect.width - carrousel.GetComponent<RectTransform>().rect.width;
+		float minScroll = 0f;
+		float maxScroll = mapTransform.rect.width - carrousel.GetComponent<RectTransform>().rect.width;
 		// The node is placed 150 pixels from the left edge of the viewport. The clamp keeps the
 		// view from scrolling past either end of the map. For example, a node at x 1000 gives a
 		// scroll of 850 when the view is wide enough to allow it.
-		float num3 = Mathf.Clamp(ConvertToMapPosition(node.position).x - NODE_SCROLL_OFFSET, num, num2);
-		mapTransform.anchoredPosition = new Vector2(0f - num3, mapTransform.anchoredPosition.y);
+		float scroll = Mathf.Clamp(ConvertToMapPosition(node.position).x - NODE_SCROLL_OFFSET, minScroll, maxScroll);
+		mapTransform.anchoredPosition = new Vector2(0f - scroll, mapTransform.anchoredPosition.y);
 	}
 
 	private void SpawnCinematicNode(Vector2 point, Cinematic cinematic, bool isUnlocked)
 	{
-		GameObject gameObject = null;
-		gameObject = UnityEngine.Object.Instantiate(nodeCinematicPrefab);
-		nodes.Add(gameObject);
-		CinematicNode component = gameObject.GetComponent<CinematicNode>();
-		component.cinematic = cinematic;
-		component.position = point;
-		component.type = NodeType.Cinematic;
-		component.IsUnlocked = isUnlocked;
-		SpawnNode(component);
+		GameObject nodeObject = null;
+		nodeObject = UnityEngine.Object.Instantiate(nodeCinematicPrefab);
+		nodes.Add(nodeObject);
+		CinematicNode node = nodeObject.GetComponent<CinematicNode>();
+		node.cinematic = cinematic;
+		node.position = point;
+		node.type = NodeType.Cinematic;
+		node.IsUnlocked = isUnlocked;
+		SpawnNode(node);
 	}
 
 	private void SpawnLevelNode(Vector2 point, LevelDefinition level, int number, bool isUnlocked, bool isSpotlight)
 	{
-		GameObject gameObject = null;
-		gameObject = UnityEngine.Object.Instantiate(nodeLevelPrefab);
-		nodes.Add(gameObject);
-		levelNodes.Add(gameObject);
-		LevelNode component = gameObject.GetComponent<LevelNode>();
-		component.level = level;
-		component.SetNumber(number);
-		component.position = point;
-		component.type = NodeType.Level;
-		component.IsUnlocked = isUnlocked;
-		component.ToggleSpotlightState(isSpotlight, story.spotlightNextNode);
-		SpawnNode(component);
+		GameObject nodeObject = null;
+		nodeObject = UnityEngine.Object.Instantiate(nodeLevelPrefab);
+		nodes.Add(nodeObject);
+		levelNodes.Add(nodeObject);
+		LevelNode node = nodeObject.GetComponent<LevelNode>();
+		node.level = level;
+		node.SetNumber(number);
+		node.position = point;
+		node.type = NodeType.Level;
+		node.IsUnlocked = isUnlocked;
+		node.ToggleSpotlightState(isSpotlight, story.spotlightNextNode);
+		SpawnNode(node);
 	}
 
 	private void SpawnNode(Node node)
 	{
-		GameObject gameObject = node.gameObject;
-		if (gameObject != null)
+		GameObject nodeObject = node.gameObject;
+		if (nodeObject != null)
 		{
 			if (previousNode != null)
 			{
@@ -485,12 +485,12 @@ public class LevelScreen : View
 				node.previousNode = previousNode;
 			}
 			previousNode = node;
-			RectTransform component = gameObject.GetComponent<RectTransform>();
-			component.SetParent(nodeContainer, false);
-			component.anchorMax = new Vector2(0f, 1f);
-			component.anchorMin = new Vector2(0f, 1f);
-			component.anchoredPosition = ConvertToMapPosition(node.position);
-			component.localScale = new Vector3(1f, 1f, 1f);
+			RectTransform nodeTransform = nodeObject.GetComponent<RectTransform>();
+			nodeTransform.SetParent(nodeContainer, false);
+			nodeTransform.anchorMax = new Vector2(0f, 1f);
+			nodeTransform.anchorMin = new Vector2(0f, 1f);
+			nodeTransform.anchoredPosition = ConvertToMapPosition(node.position);
+			nodeTransform.localScale = new Vector3(1f, 1f, 1f);
 		}
 	}
 

@@ -13,7 +13,7 @@ public class DamageDoneAchievement : AchievementBase {
     public override void Start()
     {
         // Rebuilds the running total from saved Progress. For example, 40% of 1000 gives 400.
-        damageDone = damageToDo * (float)Progress / 100;
+        damageDone = damageToDo * Progress / 100;
         CombatManager.OnCombatStart += BattleStart;
         CombatManager.OnCombatLost += BattleEnd;
         CombatManager.OnCombatWon += BattleEnd;

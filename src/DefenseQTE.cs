@@ -84,12 +84,12 @@ public class DefenseQTE : MonoBehaviour
 		Results.Add(new AttackQteFXResult { success = success });
 		if (success)
 		{
-			combat.CombatHud.PlayFeedback(2, (string)combat.perfect);
+			combat.CombatHud.PlayFeedback(2, combat.perfect);
 			GameAction.DispatchEvent("OnInputSuccess");
 		}
 		else
 		{
-			combat.CombatHud.PlayFeedback(late ? 1 : 0, (string)(late ? combat.tooLate : combat.tooSoon));
+			combat.CombatHud.PlayFeedback(late ? 1 : 0, late ? combat.tooLate : combat.tooSoon);
 		}
 
 		if (Results.Count == inputPositions.Count)

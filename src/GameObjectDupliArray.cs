@@ -63,7 +63,7 @@ public class GameObjectDupliArray : MonoBehaviour
                     position = (position + OffSet);
 
 
-                    GameObject _go = (GameObject)Instantiate(InputGameObjects[v], position, look);
+                    GameObject _go = Instantiate(InputGameObjects[v], position, look);
                     // Copies on the negative side are turned 180 degrees about their own Y.
                     if (OffSetBinormal < 0)
                     {
@@ -86,7 +86,7 @@ public class GameObjectDupliArray : MonoBehaviour
                 Vector3 position = (i* Direction);
                 // Without a spline, copy i sits at i * OffSet, e.g. OffSet (2,0,0) puts copy 3 at
                 // (6,0,0).
-                GameObject _go = (GameObject)Instantiate(InputGameObjects[v], position , Quaternion.identity);
+                GameObject _go = Instantiate(InputGameObjects[v], position , Quaternion.identity);
 
                 if (OffSetBinormal < 0)
                 {

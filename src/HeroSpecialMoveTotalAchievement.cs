@@ -16,7 +16,7 @@ public class HeroSpecialMoveTotalAchievement : AchievementBase
     {
         // Rebuilds the count from saved Progress and rounds. For example, 33.3% of 3 gives 0.99,
         // which becomes 1.
-        specialCount = Mathf.RoundToInt(((float)Progress / 100f) * numberOfSpecialMoves);
+        specialCount = Mathf.RoundToInt((Progress / 100f) * numberOfSpecialMoves);
         CombatManager.OnCombatStart += BattleStart;
         CombatManager.OnCombatLost += OnBattleEnd;
         CombatManager.OnCombatWon += OnBattleEnd;

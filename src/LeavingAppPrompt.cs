@@ -31,7 +31,7 @@ public class LeavingAppPrompt : View
 
 	private void Start()
 	{
-		description.text = (string)(!string.IsNullOrEmpty(url) ? linkDescription : quitDescription);
+		description.text = !string.IsNullOrEmpty(url) ? linkDescription : quitDescription;
 		// The link from LinkManager gets its own page names and cancel destination in analytics;
 		// every other url, empty included, shares the generic ones.
 		if (url == Manager<LinkManager>.Instance.belriVexLink)

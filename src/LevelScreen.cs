@@ -237,17 +237,17 @@ public class LevelScreen : View
 
 	public void InitializeBanner()
 	{
-		storyBanner.background.texture = (Texture2D)story.bannerBackground;
-		storyBanner.heroIcon.texture = (Texture2D)story.bannerIcon;
-		storyBanner.title.text = (string)story.storyName;
+		storyBanner.background.texture = story.bannerBackground;
+		storyBanner.heroIcon.texture = story.bannerIcon;
+		storyBanner.title.text = story.storyName;
 		storyBanner.ToggleBonus(Manager<CombatManager>.Instance.playerMashData.headId == story.BonusHeadId);
 	}
 
 	private void InitializeMap()
 	{
-		mapLeft.texture = (Texture2D)story.backgrounds[0];
-		mapMiddle.texture = (Texture2D)story.backgrounds[1];
-		mapRight.texture = (Texture2D)story.backgrounds[2];
+		mapLeft.texture = story.backgrounds[0];
+		mapMiddle.texture = story.backgrounds[1];
+		mapRight.texture = story.backgrounds[2];
 	}
 
 	private void InitializeNodes()

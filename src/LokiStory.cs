@@ -16,7 +16,7 @@ public class LokiStory : HeroStory
 		{
 			return false;
 		}
-		if((Manager<SpecialEventManager>.Instance.GetSpecialEvent<Holiday>() as Holiday).eventStatus == SpecialEvent.EVENT_STATUS_DONE)
+		if(Manager<SpecialEventManager>.Instance.GetSpecialEvent<Holiday>().eventStatus == SpecialEvent.EVENT_STATUS_DONE)
 		{
 			unlocked =  base.IsUnlocked();
 		}

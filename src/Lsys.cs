@@ -110,7 +110,7 @@ public class LsysSpawner : MonoBehaviour
         List<LsysSpawner> newx = new List<LsysSpawner>();
         for (int i = 0; i < target.Length; i++)
         {
-            GameObject _go = (GameObject)Instantiate(target[i].prefabs, this.transform.position + (target[i].targetPos), this.transform.rotation);
+            GameObject _go = Instantiate(target[i].prefabs, this.transform.position + (target[i].targetPos), this.transform.rotation);
             LsysSpawned _LsysSpawned = _go.AddComponent<LsysSpawned>();
             _LsysSpawned.ParentTo = this.transform;
 

@@ -165,8 +165,8 @@ public class LevelDefinition
 		bool mustOverride = false;
 		if(overrideSettingsAfterEvent && specialEvent != null)
 		{
-			SpecialEvent level = Manager<SpecialEventManager>.Instance.GetSpecialEvent(specialEvent.GetType());
-			if(level != null && level.eventStatus == "done")
+			SpecialEvent liveEvent = Manager<SpecialEventManager>.Instance.GetSpecialEvent(specialEvent.GetType());
+			if(liveEvent != null && liveEvent.eventStatus == "done")
 				mustOverride = true;
 		}
 

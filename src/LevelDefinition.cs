@@ -166,7 +166,7 @@ public class LevelDefinition
 		if(overrideSettingsAfterEvent && specialEvent != null)
 		{
 			SpecialEvent liveEvent = Manager<SpecialEventManager>.Instance.GetSpecialEvent(specialEvent.GetType());
-			if(liveEvent != null && liveEvent.eventStatus == "done")
+			if(liveEvent != null && liveEvent.eventStatus == SpecialEvent.EVENT_STATUS_DONE)
 				mustOverride = true;
 		}
 

@@ -41,9 +41,8 @@ public class GameObjectDupliArray : MonoBehaviour
                     Quaternion orientation = spline.GetOrientation((float)i * Spacing);
 
 
-                    Vector3 _offSetBinormal = spline.GetTangeant((float)i * Spacing);
+                    Vector3 tangeant = spline.GetTangeant((float)i * Spacing);
                     Vector3 Normal = orientation.RotationMatrix().GetColumn(0);
-                    Vector3 tangeant = _offSetBinormal;
                     Vector3 Binormal = Vector3.Cross(tangeant, Normal);
                     Matrix4x4 TBN = new Matrix4x4();
                     TBN.SetColumn(0, position.ToVector4(1));

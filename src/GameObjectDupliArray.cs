@@ -29,7 +29,7 @@ public class GameObjectDupliArray : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             //pick a random prefab
-            int v = (int) Mathf.Round(ProceduralMathf.SeededRandom(0, InputGameObjects.Length -1, i));
+            int prefabIndex = (int) Mathf.Round(ProceduralMathf.SeededRandom(0, InputGameObjects.Length -1, i));
             
             if (spline != null)
             {
@@ -62,7 +62,7 @@ public class GameObjectDupliArray : MonoBehaviour
                     position = (position + OffSet);
 
 
-                    GameObject _go = Instantiate(InputGameObjects[v], position, look);
+                    GameObject _go = Instantiate(InputGameObjects[prefabIndex], position, look);
                     // Copies on the negative side are turned 180 degrees about their own Y.
                     if (OffSetBinormal < 0)
                     {
@@ -85,7 +85,7 @@ public class GameObjectDupliArray : MonoBehaviour
                 Vector3 position = (i* Direction);
                 // Without a spline, copy i sits at i * OffSet, e.g. OffSet (2,0,0) puts copy 3 at
                 // (6,0,0).
-                GameObject _go = Instantiate(InputGameObjects[v], position , Quaternion.identity);
+                GameObject _go = Instantiate(InputGameObjects[prefabIndex], position , Quaternion.identity);
 
                 if (OffSetBinormal < 0)
                 {

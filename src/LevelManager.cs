@@ -377,7 +377,7 @@ public class LevelManager : Manager<LevelManager>
 			if (!story.outroPlayed)
 			{
 				cinematicToPlay = story.outro;
-				string s = string.Empty;
+				string chapterTag = string.Empty;
 				
 				for (int i = 0; i < stories.Count; i++)
 				{
@@ -387,16 +387,16 @@ public class LevelManager : Manager<LevelManager>
 						// list.
 						if (i < stories.Count -1)
 						{
-							s = story.AnalyticsTag;
+							chapterTag = story.AnalyticsTag;
 
 
-							string s1 = Manager<LevelManager>.Instance.GetStory(Manager<CombatManager>.Instance.mCurrentStoryHeroId).AnalyticsTag;
-							string s2 = Manager<CharacterManager>.Instance.GetCharacterDefinitionById(Manager<CombatManager>.Instance.playerMashData.headId).AnalyticsTag;
-							string s3 = Manager<LevelManager>.Instance.selectedLevel.AnalyticsTag;
+							string storyTag = Manager<LevelManager>.Instance.GetStory(Manager<CombatManager>.Instance.mCurrentStoryHeroId).AnalyticsTag;
+							string headTag = Manager<CharacterManager>.Instance.GetCharacterDefinitionById(Manager<CombatManager>.Instance.playerMashData.headId).AnalyticsTag;
+							string levelTag = Manager<LevelManager>.Instance.selectedLevel.AnalyticsTag;
 							
-							string t = s1 + "_" + s2 + "_" + "level" + "_" + s3 + "_" + "win";
+							string context = storyTag + "_" + headTag + "_" + "level" + "_" + levelTag + "_" + "win";
 
-							Manager<ELVOFENAnalyticsManager>.Instance.LogGameActionEvent(t, "chapter_unlocked", s,string.Empty);
+							Manager<ELVOFENAnalyticsManager>.Instance.LogGameActionEvent(context, "chapter_unlocked", chapterTag,string.Empty);
 						}
 					}
 				}
@@ -822,7 +822,7 @@ public class LevelManager : Manager<LevelManager>
 	public bool HasCompletedEveryLevel()
 	{
 
-		bool a = true;
+		bool allCompleted = true;
 		int totalLevel = 0;
 
 		for (int i = 0; i < stories.Count; i++)
@@ -833,7 +833,7 @@ public class LevelManager : Manager<LevelManager>
 			{
 				if ( s.levels[j].CurrentMedal == Medal.None )
 				{
-					a = false;
+					allCompleted = false;
 					break;
 				}
 				else
@@ -843,7 +843,7 @@ public class LevelManager : Manager<LevelManager>
 			}
 		}
 		
-		return a;
+		return allCompleted;
 	}
 
 #endregion

@@ -280,15 +280,15 @@ public class ItemLoadoutPrompt : View
 	{
 		UpdateAnalyticsData();
 		
-		string event_2 = string.Empty;
+		string mashAction = string.Empty;
 		
 		if( CharacterManager.RandomMash )
 		{
-			event_2 = "mash_finished_automix";
+			mashAction = "mash_finished_automix";
 		}
 		else
 		{
-			event_2 = "mash_finished_custom";
+			mashAction = "mash_finished_custom";
 		}
 
 		string combatTag = string.Empty;
@@ -302,7 +302,7 @@ public class ItemLoadoutPrompt : View
 
 		Manager< ELVOFENAnalyticsManager >.Instance.LogNavigationEvent( Manager< ELVOFENAnalyticsManager >.Instance.CurrentPage , "ok_button" , characterStory + "_" + characterHead + "_level_" + levelTag + "_combat" );
 
-		Manager< ELVOFENAnalyticsManager >.Instance.LogGameActionEvent( characterStory + "_" + characterHead + "_level_" + levelTag + "_combat" , event_2 , combatTag , string.Empty );
+		Manager< ELVOFENAnalyticsManager >.Instance.LogGameActionEvent( characterStory + "_" + characterHead + "_level_" + levelTag + "_combat" , mashAction , combatTag , string.Empty );
 
 		// Empty slots are stored as -1 to keep slot positions.
 		int[] loadout = basketItems.Select( i => i.Item == null ? -1 : i.Item.productID  ).ToArray();

@@ -331,10 +331,10 @@ public class LoadingScreen : UI.View
 
         // Video file numbering starts at 3: the first URL is saved as MMShort3.mp4 with its
         // preview image MMShort3.png.
-        int m = 3;
+        int firstVideoNumber = 3;
         for (int i = 0; i < videosURL.Count; i++)
         {
-            string currentPath = (Application.persistentDataPath + "/Videos/" + "MMShort" + (m + i) + ".mp4");
+            string currentPath = (Application.persistentDataPath + "/Videos/" + "MMShort" + (firstVideoNumber + i) + ".mp4");
             string url = videosURL[i];
             string imageurl = videosImageURL[i];
             // The preview image is only fetched when the video's path needs updating. The image
@@ -345,14 +345,14 @@ public class LoadingScreen : UI.View
                 {
                     // The video URL is recorded by OnDownloadDone once the download succeeds.
                     Downloader downloader = new Downloader();
-                    downloader.Init(url, Application.persistentDataPath + "/Videos", "MMShort" + (m + i) + ".mp4");
+                    downloader.Init(url, Application.persistentDataPath + "/Videos", "MMShort" + (firstVideoNumber + i) + ".mp4");
                     toDownload.Add(downloader);
                 }
 
                 if (imageurl != string.Empty)
                 {
                     Downloader downloader = new Downloader();
-                    downloader.Init(imageurl, Application.persistentDataPath + "/Videos", "MMShort" + (m + i) + ".png");
+                    downloader.Init(imageurl, Application.persistentDataPath + "/Videos", "MMShort" + (firstVideoNumber + i) + ".png");
                     toDownload.Add(downloader);
                 }
             }

@@ -48,10 +48,10 @@ public class Lsys : MonoBehaviour
     void Spawn()
     {
         List<LsysSpawner> newLast = new List<LsysSpawner>();
-        foreach (LsysSpawner a in LastSpawned)
+        foreach (LsysSpawner spawner in LastSpawned)
         {
             // Only spawned objects that carry an LsysSpawner join the next generation.
-            newLast.AddRange(a.Spawn(ref LsysSpawnedList));
+            newLast.AddRange(spawner.Spawn(ref LsysSpawnedList));
         }
         LastSpawned = newLast;
         // Iteration 3 gives three frames of spawning, with parenting in the fourth.
@@ -62,21 +62,21 @@ public class Lsys : MonoBehaviour
     {
         //all parenting is deferred until spawning is done
 
-        foreach (LsysSpawned i in LsysSpawnedList)
+        foreach (LsysSpawned spawned in LsysSpawnedList)
         {
             // Reads the world position set at spawn as local to ParentTo, e.g. targetPos (0,1,0)
             // under an unrotated, unscaled parent at (5,0,0) ends at (5,1,0).
-            Vector3 NewPosition = i.ParentTo.TransformPoint(i.transform.position);
-            Quaternion NewRotation = i.ParentTo.rotation * i.transform.rotation;
+            Vector3 NewPosition = spawned.ParentTo.TransformPoint(spawned.transform.position);
+            Quaternion NewRotation = spawned.ParentTo.rotation * spawned.transform.rotation;
             // The target scale is local to ParentTo, whose own scale the hierarchy applies.
-            Vector3 newScale = i.transform.localScale;
+            Vector3 newScale = spawned.transform.localScale;
 
             // Parent first, then write the world values, so the reparent does not alter them.
-            i.transform.parent = i.ParentTo;
+            spawned.transform.parent = spawned.ParentTo;
 
-            i.transform.position = NewPosition;
-            i.transform.rotation = NewRotation;
-            i.transform.localScale = newScale;
+            spawned.transform.position = NewPosition;
+            spawned.transform.rotation = NewRotation;
+            spawned.transform.localScale = newScale;
 
 
         }
@@ -107,7 +107,7 @@ public class LsysSpawner : MonoBehaviour
 
     public List<LsysSpawner> Spawn(ref List<LsysSpawned> LsysSpawnedList)
     {
-        List<LsysSpawner> newx = new List<LsysSpawner>();
+        List<LsysSpawner> nextSpawners = new List<LsysSpawner>();
         for (int i = 0; i < target.Length; i++)
         {
             GameObject _go = Instantiate(target[i].prefabs, this.transform.position + (target[i].targetPos), this.transform.rotation);
@@ -121,16 +121,16 @@ public class LsysSpawner : MonoBehaviour
             _go.transform.position = target[i].targetPos;
             _go.transform.localRotation = Quaternion.Euler(target[i].targetRot);
             _go.transform.localScale = target[i].targetScale;
-            LsysSpawner x = _go.GetComponent<LsysSpawner>();
-            if (x != null)
+            LsysSpawner spawner = _go.GetComponent<LsysSpawner>();
+            if (spawner != null)
             {
-                newx.Add(x);
+                nextSpawners.Add(spawner);
             }
 
             
 
         }
-        return (newx);
+        return (nextSpawners);
     }
 
     void OnDrawGizmosSelected()

@@ -10,7 +10,7 @@ public class Downloader
 {
 	string url,savePath,fileName,completePath;
 	uint contentLength;
-	int n,read;
+	int received,read;
 	
 	NetworkStream networkStream;
 	System.IO.FileStream fileStream;
@@ -109,7 +109,7 @@ public class Downloader
 	IEnumerator DownloadAndSaveFile()
 	{
 		Debug.Log("DOWNLOADING " + url);
-		while(n<contentLength)
+		while(received<contentLength)
 		{
 			// A socket the server has closed polls readable with nothing left to read.
 			if(!client.Connected || client.Poll(0, SelectMode.SelectRead) && !networkStream.DataAvailable)
@@ -122,11 +122,11 @@ public class Downloader
 			if(networkStream.DataAvailable)
 			{
 				read = networkStream.Read(buffer, 0, buffer.Length);
-				n += read;
+				received += read;
 				fileStream.Write(buffer, 0, read);
 			}
 			if(OnProgress!=null)
-				OnProgress(n/(float)contentLength);
+				OnProgress(received/(float)contentLength);
 			yield return null;
 		}
 		Debug.Log("DOWNLOAD DONE " + url);

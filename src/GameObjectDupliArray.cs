@@ -29,7 +29,7 @@ public class GameObjectDupliArray : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             //pick a random prefab
-            int v = (int) Mathf.Round(ProceduralMathf.SeededRandom(0, InputGameObjects.Length -1, i));
+            int prefabIndex = (int) Mathf.Round(ProceduralMathf.SeededRandom(0, InputGameObjects.Length -1, i));
             
             if (spline != null)
             {
@@ -41,9 +41,8 @@ public class GameObjectDupliArray : MonoBehaviour
                     Quaternion orientation = spline.GetOrientation((float)i * Spacing);
 
 
-                    Vector3 _offSetBinormal = spline.GetTangeant((float)i * Spacing);
+                    Vector3 tangeant = spline.GetTangeant((float)i * Spacing);
                     Vector3 Normal = orientation.RotationMatrix().GetColumn(0);
-                    Vector3 tangeant = _offSetBinormal;
                     Vector3 Binormal = Vector3.Cross(tangeant, Normal);
                     Matrix4x4 TBN = new Matrix4x4();
                     TBN.SetColumn(0, position.ToVector4(1));
@@ -63,7 +62,7 @@ public class GameObjectDupliArray : MonoBehaviour
                     position = (position + OffSet);
 
 
-                    GameObject _go = (GameObject)Instantiate(InputGameObjects[v], position, look);
+                    GameObject _go = Instantiate(InputGameObjects[prefabIndex], position, look);
                     // Copies on the negative side are turned 180 degrees about their own Y.
                     if (OffSetBinormal < 0)
                     {
@@ -86,7 +85,7 @@ public class GameObjectDupliArray : MonoBehaviour
                 Vector3 position = (i* Direction);
                 // Without a spline, copy i sits at i * OffSet, e.g. OffSet (2,0,0) puts copy 3 at
                 // (6,0,0).
-                GameObject _go = (GameObject)Instantiate(InputGameObjects[v], position , Quaternion.identity);
+                GameObject _go = Instantiate(InputGameObjects[prefabIndex], position , Quaternion.identity);
 
                 if (OffSetBinormal < 0)
                 {

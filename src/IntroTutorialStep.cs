@@ -200,7 +200,6 @@ public class IntroTutorialStep : TutorialStep
 	{
 		// The Leave button is disabled each time the pause prompt opens, keeping the player in the
 		// tutorial fight.
-		DisableButton dictionaryButton = new DisableButton(typeof(PausePrompt),new string[]{"Popup/Content/BTN_Leave"},true);
-		dictionaryButton.DoAction();
+		new DisableButton(typeof(PausePrompt),new string[]{"Popup/Content/BTN_Leave"},true).DoAction();
 	}
 }

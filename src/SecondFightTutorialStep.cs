@@ -139,7 +139,6 @@ public class SecondFightTutorialStep : TutorialStep
 
 	private void DisableButtons()
 	{
-		DisableButton popupVisibility = new DisableButton( typeof(PausePrompt), new []{"Popup/Content/BTN_Leave"}, true );
-		popupVisibility.DoAction();
+		new DisableButton( typeof(PausePrompt), new []{"Popup/Content/BTN_Leave"}, true ).DoAction();
 	}
 }

@@ -17,15 +17,15 @@ public class SpecialInputFeedback : MonoBehaviour {
         GetComponent<Animator>().SetTrigger("In");
     }
 
-    protected string GetResultText(int __Result) {
+    protected string GetResultText(int result) {
         string resultText = string.Empty;
         // Bands: 33 or less (negatives too) is ok, 34–65 good, 66–99 excellent, 100 and above
         // epic.
-        if(__Result <= 33) {
+        if(result <= 33) {
             resultText = (string)Manager<CombatManager>.Instance.ok;
-        } else if(__Result<66) {
+        } else if(result<66) {
             resultText = (string)Manager<CombatManager>.Instance.good;
-        } else if(__Result < 100) {
+        } else if(result < 100) {
             resultText = (string)Manager<CombatManager>.Instance.excellent;
         } else {
             resultText = (string)Manager<CombatManager>.Instance.epic;

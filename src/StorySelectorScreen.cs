@@ -143,9 +143,9 @@ public class StorySelectorScreen : View
 			
 			GameObject instance = (GameObject)Instantiate(storySelectorPrefab);
 			instance.GetComponent<RectTransform>().SetParent(storySelectorContainer, false);
-			StorySelector story = instance.GetComponent<StorySelector>();
-			story.Story = stories[i];
-			storySelectors.Add(story);
+			StorySelector storySelector = instance.GetComponent<StorySelector>();
+			storySelector.Story = stories[i];
+			storySelectors.Add(storySelector);
 		}
 	}
 }

@@ -67,11 +67,11 @@ public class TutorialModal : View
 		}
 	}
 		
-	public void AddVisualOnUI(string clipPath, Type screenType, GameObjectRef visual, int visualID)
+	public void AddVisualOnUI(string path, Type screenType, GameObjectRef visual, int visualID)
 	{
 		View screen = UIManager.GetInstance(screenType) as View;
-		// clipPath is a child path under the screen's root; the screen must already be open.
-		Transform uiToAddOn = screen.transform.FindChild(clipPath);
+		// path is a child path under the screen's root; the screen must already be open.
+		Transform uiToAddOn = screen.transform.FindChild(path);
 		RectTransform rectTr = uiToAddOn.GetComponent<RectTransform>();
 
 		Vector3 screenPos = RectTransformUtility.WorldToScreenPoint (UIManager.CameraBehaviour.Camera, rectTr.position);

@@ -26,10 +26,9 @@ public class StripPage : MonoBehaviour
         // The last cell gets no handler because it has no successor.
         for (int i = 0; i < cells.Count - 1; i++)
         {
-            int j = 0;
             // Copied per iteration so each lambda keeps its own index rather than the shared loop
             // variable.
-            j = i;
+            int j = i;
             cells[i].OnCellAnimationEnded += () => 
             {
                 StartCoroutine(ActivateCellCoroutine(cells[j+1], DELAY_BETWEEN_CELLS));

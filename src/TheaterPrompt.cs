@@ -116,9 +116,8 @@ public class TheaterPrompt : View
     private IEnumerator PlayVideoCoroutine(string videoPath)
     {
 		Manager<ELVOFENAnalyticsManager>.Instance.LogNavigationEvent("theater", "movie_start_" + videoPath, "watch_" + videoPath);
-        bool canceled = false;
         // Its return value is treated as a cancel flag for the "tap_movie" event.
-        canceled = Handheld.PlayFullScreenMovie(videoPath, Color.black, FullScreenMovieControlMode.Full);
+        bool canceled = Handheld.PlayFullScreenMovie(videoPath, Color.black, FullScreenMovieControlMode.Full);
 		// Started on the analytics manager so tracking outlives this prompt if it closes.
 		Manager<ELVOFENAnalyticsManager>.Instance.StartCoroutine(Manager<ELVOFENAnalyticsManager>.Instance.TrackVideoEnding(videoPath));
         yield return new WaitForSeconds(0.5f);

@@ -11,7 +11,7 @@ public class SpecialMoveTotalAchievement : AchievementBase
     public override void Start()
     {
         // Rebuilds the count from saved Progress. The cast to int floors it.
-        specialCount = (int)(((float)Progress / 100f) * numberOfSpecialMoves);
+        specialCount = (int)((Progress / 100f) * numberOfSpecialMoves);
         CombatManager.OnCombatStart += BattleStart;
         CombatManager.OnCombatLost += OnBattleEnd;
         CombatManager.OnCombatWon += OnBattleEnd;

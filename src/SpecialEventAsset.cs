@@ -8,7 +8,7 @@ public class SpecialEventAsset : MonoBehaviour {
         if(specialEvent != null) {            
             // Looks up the running event by the asset's type, not the asset itself.
             SpecialEvent actualSpecialEvent = Manager<SpecialEventManager>.Instance.GetSpecialEvent(specialEvent.GetType());
-            if(actualSpecialEvent != null && actualSpecialEvent.eventStatus == "on") {
+            if(actualSpecialEvent != null && actualSpecialEvent.eventStatus == SpecialEvent.EVENT_STATUS_ON) {
                 showIcon = true;
             }
         }

@@ -104,7 +104,7 @@ public class SpecialEventManager : Manager<SpecialEventManager> {
         for (int i = 0; i < specialEvents.Count; i++) {
             // Status is compared as a raw string; any value other than exactly "on" counts as not
             // running.
-            if(specialEvents[i].eventStatus == "on"){
+            if(specialEvents[i].eventStatus == SpecialEvent.EVENT_STATUS_ON){
                 return true;
             }
         }
@@ -137,7 +137,7 @@ public class SpecialEventManager : Manager<SpecialEventManager> {
         SpecialEvent[] seArray = UnityEngine.Resources.LoadAll<SpecialEvent>("SpecialEvents");
         for (int i = seArray.Length - 1; i >= 0; i--) {
             SpecialEvent se = UnityEngine.Object.Instantiate<SpecialEvent>(seArray[i]);
-            se.eventStatus = "off";
+            se.eventStatus = SpecialEvent.EVENT_STATUS_OFF;
             specialEvents.Add(se);
         }
 
@@ -182,9 +182,9 @@ public class SpecialEventManager : Manager<SpecialEventManager> {
                         // With neither a remote nor a saved status, Holiday events start on and
                         // every other event starts off.
                         if(specialEvents[i] is Holiday){
-                            specialEvents[i].eventStatus = "on";
+                            specialEvents[i].eventStatus = SpecialEvent.EVENT_STATUS_ON;
                         }else{
-                            specialEvents[i].eventStatus = "off";
+                            specialEvents[i].eventStatus = SpecialEvent.EVENT_STATUS_OFF;
                         }
                         specialEvents[i].InitEvent();
                     }
@@ -203,9 +203,9 @@ public class SpecialEventManager : Manager<SpecialEventManager> {
                     specialEvents[i].InitEvent();
                 } else {
                     if(specialEvents[i] is Holiday){
-                        specialEvents[i].eventStatus = "on";
+                        specialEvents[i].eventStatus = SpecialEvent.EVENT_STATUS_ON;
                     }else{
-                        specialEvents[i].eventStatus = "off";
+                        specialEvents[i].eventStatus = SpecialEvent.EVENT_STATUS_OFF;
                     }
                     specialEvents[i].InitEvent();
                 }

@@ -340,9 +340,7 @@ public class ShopScreen : View
 			return;
 		}
 
-		StoreProduct product = products[0];
-
-		promoPanel.Product = product;
+		promoPanel.Product = products[0];
 		promoPanelObject.SetActive(true);
 	}
 

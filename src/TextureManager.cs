@@ -168,9 +168,7 @@ public class TextureManager : Manager<TextureManager>
     {
         // Loads only from Resources, never from the download folder; returns null when no asset
         // matches.
-        Texture2D texture = Resources.Load(FALLBACK_UPSELL_IMAGE_PATH + heroId + "_" + partName) as Texture2D;
-
-        return texture;
+        return Resources.Load(FALLBACK_UPSELL_IMAGE_PATH + heroId + "_" + partName) as Texture2D;
     }
 
     /// <summary>

@@ -163,26 +163,26 @@ public class ResultScreen : View
 		// the only suggestion is that story's head.
 		if (!Manager<LevelManager>.Instance.story.HasHeadBonus || Manager<LevelManager>.Instance.story.id == playerMashData.headId || !(UnityEngine.Random.value < 0.8f))
 		{
-			// Hero ids here run from 1 to the playable count, so index num maps to id num + 1;
+			// Hero ids here run from 1 to the playable count, so index maps to id index + 1;
 			// parts the player already wears are skipped.
-			for (int num = playableHeroIds.Count - 1; num >= 0; num--)
+			for (int index = playableHeroIds.Count - 1; index >= 0; index--)
 			{
-				int num2 = num + 1;
-				if (playerMashData.chestId != num2)
+				int heroId = index + 1;
+				if (playerMashData.chestId != heroId)
 				{
-					AddUpsellPart(num2, AbstractPart.BodyPartsType.Chest);
+					AddUpsellPart(heroId, AbstractPart.BodyPartsType.Chest);
 				}
-				if (playerMashData.headId != num2)
+				if (playerMashData.headId != heroId)
 				{
-					AddUpsellPart(num2, AbstractPart.BodyPartsType.Head);
+					AddUpsellPart(heroId, AbstractPart.BodyPartsType.Head);
 				}
-				if (playerMashData.leftArmId != num2)
+				if (playerMashData.leftArmId != heroId)
 				{
-					AddUpsellPart(num2, AbstractPart.BodyPartsType.LeftArm);
+					AddUpsellPart(heroId, AbstractPart.BodyPartsType.LeftArm);
 				}
-				if (playerMashData.rightArmId != num2)
+				if (playerMashData.rightArmId != heroId)
 				{
-					AddUpsellPart(num2, AbstractPart.BodyPartsType.RightArm);
+					AddUpsellPart(heroId, AbstractPart.BodyPartsType.RightArm);
 				}
 			}
 		}

@@ -247,12 +247,12 @@ public class ResultScreen : View
 		}
 		int moneyMin = Manager<CombatManager>.Instance.CombatSettings.moneyMin;
 		int moneyMax = Manager<CombatManager>.Instance.CombatSettings.moneyMax;
-		int num = moneyMax - moneyMin;
-		// Example: min 100, max 200 gives 20 steps, so num2 is 100 plus a multiple of 5 below 200;
+		int steps = moneyMax - moneyMin;
+		// Example: min 100, max 200 gives 20 steps, so amount is 100 plus a multiple of 5 below 200;
 		// moneyMax itself is never reached.
-		num /= 5;
-		int num2 = moneyMin + (int)((float)num * UnityEngine.Random.value) * 5;
-		return (int)((float)num2 * Manager<GameManager>.Instance.CoinMultiplier);
+		steps /= 5;
+		int amount = moneyMin + (int)((float)steps * UnityEngine.Random.value) * 5;
+		return (int)((float)amount * Manager<GameManager>.Instance.CoinMultiplier);
 	}
 
 	private void InitializeButtons()

@@ -261,10 +261,10 @@ public class ResultScreen : View
 		{
 			// Retry and Mash Lab are disabled while a cinematic is queued, so the player goes
 			// through Next to see it.
-			bool flag = LevelManager.CinematicToPlay != null;
+			bool cinematicQueued = LevelManager.CinematicToPlay != null;
 			nextLevelButton.Interactable = !Manager<CombatManager>.Instance.PlayerKO;
-			retryButton.Interactable = !flag;
-			mashLabButton.Interactable = !flag;
+			retryButton.Interactable = !cinematicQueued;
+			mashLabButton.Interactable = !cinematicQueued;
 		}
 	}
 
@@ -497,7 +497,7 @@ public class ResultScreen : View
 
 	public void ShowInterstitialAd()
 	{
-		bool flag = false;
+		bool adReady = false;
 		// HasInterstitialAd is evaluated only when MoPub is enabled, so victories are counted only
 		// then.
 		if (Manager<MoPubAdManager>.Instance.MoPubEnabled && HasInterstitialAd())
@@ -505,11 +505,11 @@ public class ResultScreen : View
 			Manager<ELVOFENAnalyticsManager>.Instance.LogAdActionEvent(MoPubHelper.GetAdvertisingId(), "interstitial_static_ad", "initial_or_second_victory_interstitial", float.NaN, "trigger_achieved", string.Empty, string.Empty, string.Empty, string.Empty);
 			if (Manager<MoPubAdManager>.Instance.IsPostGameAdReady())
 			{
-				flag = true;
+				adReady = true;
 			}
 		}
 		// Any path without a ready ad still runs the queued actions straight away.
-		if (flag && !CheatManager.skipMoPubAds)
+		if (adReady && !CheatManager.skipMoPubAds)
 		{
 			MoPubAdManager.interstitialDismissEvent += OnInterstitialCheck;
 			Manager<MoPubAdManager>.Instance.ShowPostgame();

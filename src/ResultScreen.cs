@@ -455,27 +455,27 @@ public class ResultScreen : View
 	{
 		Manager<InventoryManager>.Instance.addCurrency(amount);
 		Manager<ELVOFENAnalyticsManager>.Instance.LogInAppAction("coins", amount.ToString(), Manager<CombatManager>.Instance.playerMashData.headId.ToString(), "coins", amount.ToString(), "coins", "consumable", Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage, Manager<InventoryManager>.Instance.Currency.ToString(), Manager<LevelManager>.Instance.selectedLevel.AnalyticsTag);
-		GameObject gameObject = UnityEngine.Object.Instantiate(coinRewardPrefab);
-		gameObject.GetComponent<RectTransform>().SetParent(rewardContainer, false);
-		ResultScreenReward component = gameObject.GetComponent<ResultScreenReward>();
-		component.label.text = "+" + amount;
+		GameObject rewardObject = UnityEngine.Object.Instantiate(coinRewardPrefab);
+		rewardObject.GetComponent<RectTransform>().SetParent(rewardContainer, false);
+		ResultScreenReward reward = rewardObject.GetComponent<ResultScreenReward>();
+		reward.label.text = "+" + amount;
 	}
 
 	private void RewardMedal(LevelManager.Difficulty difficulty)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(medalRewardPrefab);
-		gameObject.GetComponent<RectTransform>().SetParent(rewardContainer, false);
-		ResultScreenReward component = gameObject.GetComponent<ResultScreenReward>();
+		GameObject rewardObject = UnityEngine.Object.Instantiate(medalRewardPrefab);
+		rewardObject.GetComponent<RectTransform>().SetParent(rewardContainer, false);
+		ResultScreenReward reward = rewardObject.GetComponent<ResultScreenReward>();
 		switch (difficulty)
 		{
 		case LevelManager.Difficulty.Easy:
-			component.image.texture = Manager<ReferenceManager>.Instance.medalBronze;
+			reward.image.texture = Manager<ReferenceManager>.Instance.medalBronze;
 			break;
 		case LevelManager.Difficulty.Normal:
-			component.image.texture = Manager<ReferenceManager>.Instance.medalSilver;
+			reward.image.texture = Manager<ReferenceManager>.Instance.medalSilver;
 			break;
 		case LevelManager.Difficulty.Hard:
-			component.image.texture = Manager<ReferenceManager>.Instance.medalGold;
+			reward.image.texture = Manager<ReferenceManager>.Instance.medalGold;
 			break;
 		}
 	}

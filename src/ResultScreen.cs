@@ -146,12 +146,10 @@ public class ResultScreen : View
 
 	private void AddUpsellPart(int heroId, AbstractPart.BodyPartsType bodyPartsType)
 	{
-		string value = Enum.GetName(typeof(AbstractPart.BodyPartsType), bodyPartsType);
 		UpsellPart upsellPart = new UpsellPart();
 		upsellPart.heroId = heroId;
-		upsellPart.partName = value;
-		UpsellPart item = upsellPart;
-		upsellPartList.Add(item);
+		upsellPart.partName = Enum.GetName(typeof(AbstractPart.BodyPartsType), bodyPartsType);
+		upsellPartList.Add(upsellPart);
 	}
 
 	private void BuildUpsellPartList()

@@ -93,11 +93,11 @@ public class MeshModifierArray : MonoBehaviour
                 if (spline != null)
                 {
                     // Copies are only moved to follow the spline, never rotated.
-                    allVerts.Add(CachedVertices[i] + spline.GetPosition((float)s * Spacing));
+                    allVerts.Add(CachedVertices[i] + spline.GetPosition(s * Spacing));
                 }
                 else
                 {
-                    allVerts.Add(CachedVertices[i] + Direction * (float)s);
+                    allVerts.Add(CachedVertices[i] + Direction * s);
                 }
                 allUvs.Add(CachedUvs[i]);
                 allNormals.Add(CachedNormals[i]);

@@ -14,7 +14,7 @@ public class PerfectBlockAchievement : AchievementBase
     public override void Start()
     {
         // Restores the count from saved Progress. For example, 40% of 50 gives 20.
-        perfectBlockCount = (Mathf.RoundToInt(((float)perfectBlockToPerform * ((float)Progress / (float)100))));
+        perfectBlockCount = Mathf.RoundToInt(perfectBlockToPerform * (Progress / 100));
     }
 
     public override void Update()

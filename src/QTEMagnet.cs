@@ -117,7 +117,7 @@ public class QTEMagnet : QTE
 
         CombatHUDScreen combatHud = Manager<CombatManager>.Instance.CombatHud;
         // The HUD shows Collected over TotalSpawn, e.g. 13 of 20 gives 65, and the callback 0.65.
-        var result = Mathf.RoundToInt(100.0f * (float) Collected  / (float) TotalSpawn);
+        var result = Mathf.RoundToInt(100.0f * Collected / TotalSpawn);
         combatHud.PlaySpecialInputResult(result, new Vector2(0.5f, 0.5f));
         Audio.AudioManager.Stop(grootLoop);
 

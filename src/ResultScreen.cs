@@ -237,11 +237,11 @@ public class ResultScreen : View
 	{
 		if (Manager<CombatManager>.Instance.PlayerKO)
 		{
-			return (int)((float)Manager<CombatManager>.Instance.CombatSettings.moneyGameLost * Manager<GameManager>.Instance.CoinMultiplier);
+			return (int)(Manager<CombatManager>.Instance.CombatSettings.moneyGameLost * Manager<GameManager>.Instance.CoinMultiplier);
 		}
 		if (Manager<CombatManager>.Instance.OverrideCashReward)
 		{
-			return (int)((float)Manager<CombatManager>.Instance.OverridedCashReward * Manager<GameManager>.Instance.CoinMultiplier);
+			return (int)(Manager<CombatManager>.Instance.OverridedCashReward * Manager<GameManager>.Instance.CoinMultiplier);
 		}
 		int moneyMin = Manager<CombatManager>.Instance.CombatSettings.moneyMin;
 		int moneyMax = Manager<CombatManager>.Instance.CombatSettings.moneyMax;
@@ -249,8 +249,8 @@ public class ResultScreen : View
 		// Example: min 100, max 200 gives 20 steps, so amount is 100 plus a multiple of 5 below 200;
 		// moneyMax itself is never reached.
 		steps /= 5;
-		int amount = moneyMin + (int)((float)steps * UnityEngine.Random.value) * 5;
-		return (int)((float)amount * Manager<GameManager>.Instance.CoinMultiplier);
+		int amount = moneyMin + (int)(steps * UnityEngine.Random.value) * 5;
+		return (int)(amount * Manager<GameManager>.Instance.CoinMultiplier);
 	}
 
 	private void InitializeButtons()

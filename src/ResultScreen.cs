@@ -112,7 +112,7 @@ public class ResultScreen : View
 		instance = this;
 		// Checked only until the key exists, so showEndGame is set from level completion just that
 		// many times.
-		if (!Preference.ActiveProfile.HasKey("END_GAME_SHOWN"))
+		if (!Preference.ActiveProfile.HasKey(ReferenceManager.END_GAME_SHOWN_KEY))
 		{
 			Manager<LevelManager>.Instance.showEndGame = Manager<LevelManager>.Instance.HasCompletedEveryLevel();
 		}
@@ -203,9 +203,9 @@ public class ResultScreen : View
 		bool result = false;
 		// With no stored value the day starts fresh: not shown, zero victories.
 		DailyInterstitial value = new DailyInterstitial(DateTime.Now, false, 0);
-		if (Preference.ActiveProfile.HasKey("DAILY_INTERSTITIAL_KEY"))
+		if (Preference.ActiveProfile.HasKey(ReferenceManager.DAILY_INTERSTITIAL_KEY))
 		{
-			value = (DailyInterstitial)Preference.ActiveProfile.GetValue("DAILY_INTERSTITIAL_KEY");
+			value = (DailyInterstitial)Preference.ActiveProfile.GetValue(ReferenceManager.DAILY_INTERSTITIAL_KEY);
 			if (GameManager.HasDayChanged(value.date))
 			{
 				value.date = DateTime.Now;
@@ -225,7 +225,7 @@ public class ResultScreen : View
 		{
 			value.shown = true;
 		}
-		Preference.ActiveProfile.SetValue("DAILY_INTERSTITIAL_KEY", value);
+		Preference.ActiveProfile.SetValue(ReferenceManager.DAILY_INTERSTITIAL_KEY, value);
 		return result;
 	}
 

@@ -82,7 +82,7 @@ public class ReturnTomorrowPrompt : View
 	public void GiveReward()
 	{
 		// Recording the claim time with the reward marks today's daily reward as taken.
-		Preference.ActiveProfile.SetValue("DAILY_REWARD_KEY", DateTime.Now);
+		Preference.ActiveProfile.SetValue(ReferenceManager.DAILY_REWARD_KEY, DateTime.Now);
 		Manager<ELVOFENAnalyticsManager>.Instance.LogNavigationEvent(Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage, "REWARD", "mix_lab");
 		if (itemId == -1)
 		{
@@ -107,15 +107,15 @@ public class ReturnTomorrowPrompt : View
 	{
 		bool result = false;
 		// A stale key from an earlier day is deleted, so the offer comes back each new day.
-		if (Preference.ActiveProfile.HasKey("DAILY_DOUBLE_REWARD_KEY"))
+		if (Preference.ActiveProfile.HasKey(ReferenceManager.DAILY_DOUBLE_REWARD_KEY))
 		{
-			DateTime value = (DateTime)Preference.ActiveProfile.GetValue("DAILY_DOUBLE_REWARD_KEY");
+			DateTime value = (DateTime)Preference.ActiveProfile.GetValue(ReferenceManager.DAILY_DOUBLE_REWARD_KEY);
 			if (GameManager.HasDayChanged(value))
 			{
-				Preference.ActiveProfile.DeleteKey("DAILY_DOUBLE_REWARD_KEY");
+				Preference.ActiveProfile.DeleteKey(ReferenceManager.DAILY_DOUBLE_REWARD_KEY);
 			}
 		}
-		if (!Preference.ActiveProfile.HasKey("DAILY_DOUBLE_REWARD_KEY"))
+		if (!Preference.ActiveProfile.HasKey(ReferenceManager.DAILY_DOUBLE_REWARD_KEY))
 		{
 			result = true;
 		}
@@ -159,7 +159,7 @@ public class ReturnTomorrowPrompt : View
 	{
 		Manager<ELVOFENAnalyticsManager>.Instance.LogAdActionEvent(MoPubHelper.GetAdvertisingId(), "rewarded_video", "daily_reward_video_offer", float.NaN, "reward_received", string.Empty, string.Empty, string.Empty, string.Empty);
 		// Set even when success is false, so the offer is not repeated today either way.
-		Preference.ActiveProfile.SetValue("DAILY_DOUBLE_REWARD_KEY", DateTime.Now);
+		Preference.ActiveProfile.SetValue(ReferenceManager.DAILY_DOUBLE_REWARD_KEY, DateTime.Now);
 		MoPubAdManager.rewardedVideoAdRewardEvent -= WatchedVideo;
 		UIManager.ShowView<DailyRewardPrompt>(ViewLayers.Prompt);
 		Manager<MoPubAdManager>.Instance.CacheAds(false);

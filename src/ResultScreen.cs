@@ -298,7 +298,7 @@ public class ResultScreen : View
 			UIManager.CloseAllViewOfLayer(ViewLayers.Prompt);
 			AudioManager.PlayMusic(Manager<MashLabManager>.Instance.music);
 		};
-		TransitionModal.TransitionTo("MashLab", typeof(MashLabScreen));
+		TransitionModal.TransitionTo(ReferenceManager.MASHLAB_SCENE, typeof(MashLabScreen));
 	}
 
 	public void LaunchNext()
@@ -327,7 +327,7 @@ public class ResultScreen : View
 	private void OnComicStripEnd()
 	{
 		UIManager.CloseAllViewOfLayer(ViewLayers.Prompt);
-		TransitionModal.TransitionTo("MashLab", typeof(StorySelectorScreen));
+		TransitionModal.TransitionTo(ReferenceManager.MASHLAB_SCENE, typeof(StorySelectorScreen));
 		ComicStripScreen.OnComicStripEnd -= OnComicStripEnd;
 	}
 

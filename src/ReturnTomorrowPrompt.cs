@@ -72,9 +72,8 @@ public class ReturnTomorrowPrompt : View
 		}
 		else
 		{
-			string text = amount + " " + coinsText;
 			prizeName.text = string.Empty;
-			prizeDesc.text = text;
+			prizeDesc.text = amount + " " + coinsText;
 			prizeImage.texture = coinImage;
 		}
 	}

@@ -126,19 +126,19 @@ public class QTESpider : QTE
 
         for (int i = 0; i < TARGET_COUNT; i++)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(qteSpideyTargetPrefab);
+            GameObject targetObject = UnityEngine.Object.Instantiate(qteSpideyTargetPrefab);
             // Targets are children of the QTE camera so their positions are local to it.
-            gameObject.transform.parent = QTECam.transform;
-            gameObject.SetActive(false);
+            targetObject.transform.parent = QTECam.transform;
+            targetObject.SetActive(false);
             Vector3 targetPos = new Vector3();
             targetPos.x = spideyWeb.transform.localPosition.x + Mathf.Sin(angle * i + Mathf.PI) * radius;
             targetPos.y = spideyWeb.transform.localPosition.y + Mathf.Cos(angle * i + Mathf.PI) * radius;
             targetPos.z = spideyWeb.transform.localPosition.z;
-            gameObject.transform.localPosition = targetPos;
-            QTESpideyTarget target = gameObject.AddComponent<QTESpideyTarget>();
+            targetObject.transform.localPosition = targetPos;
+            QTESpideyTarget target = targetObject.AddComponent<QTESpideyTarget>();
             target.Initialize();
             targetList.Add(target);
-            targetLeft.Add(gameObject);
+            targetLeft.Add(targetObject);
         }
     }
 

@@ -278,8 +278,8 @@ public class QTESpider : QTE
         if (mustRemoveDrag)
         {
             mustRemoveDrag = false;
-            RemoveVisualOnUI removeness = new RemoveVisualOnUI(1);
-            removeness.DoAction();
+            RemoveVisualOnUI removeDrag = new RemoveVisualOnUI(1);
+            removeDrag.DoAction();
         }
 
         // With no target left the loop in TrackInput ends on its next check.

@@ -165,11 +165,11 @@ public class MashLabScreen : View
     {
         for (int i = 0; i < heroSelectors.Count; i++)
         {
-            MashLabHeroSelector ms = heroSelectors[i];
+            MashLabHeroSelector selector = heroSelectors[i];
 
-            if (ms.Hero.Id != id)
+            if (selector.Hero.Id != id)
             {
-                ms.GetComponent<UButton>().interactable = false;
+                selector.GetComponent<UButton>().interactable = false;
             }
         }
     }
@@ -194,10 +194,10 @@ public class MashLabScreen : View
             heroSelectors.Add(selector);
 
 
-            UButton b = go.GetComponent<UButton>();
+            UButton button = go.GetComponent<UButton>();
             // selector is declared inside the loop, so each button's lambda captures its own
             // selector.
-            b.onClick.AddListener(() =>
+            button.onClick.AddListener(() =>
             {
                 selector.SelectHero();
             });
@@ -430,10 +430,10 @@ public class MashLabScreen : View
         GameObject go = null;
         for (int i = 0; i < heroSelectors.Count; i++)
         {
-            MashLabHeroSelector s = heroSelectors[i];
-            if (s.Hero.Id == id)
+            MashLabHeroSelector selector = heroSelectors[i];
+            if (selector.Hero.Id == id)
             {
-                go = s.gameObject;
+                go = selector.gameObject;
                 break;
             }
         }

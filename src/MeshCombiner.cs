@@ -68,7 +68,6 @@ public static class MeshCombiner
         List<Material> materials = new List<Material>();
 
         MeshRenderer[] allChildrenMeshRenderers = target.GetComponentsInChildren<MeshRenderer>();
-        List<MeshFilter> listMeshFilters = new List<MeshFilter>();
         for (int i = 0; i < allChildrenMeshRenderers.Length; i++)
         {
             foreach (Material material in allChildrenMeshRenderers[i].sharedMaterials)

@@ -112,8 +112,7 @@ public class QTEThor : QTE
 
     IEnumerator WaitAndEndInput()
     {
-        int result = finalResult;
-        combatHud.PlaySpecialInputResult(result, new Vector2(0.5f, 0.5f));
+        combatHud.PlaySpecialInputResult(finalResult, new Vector2(0.5f, 0.5f));
         yield return new WaitForSeconds(2.0f);
         Destroy(parent);
 

@@ -121,7 +121,7 @@ public class MashBrawlUI : MonoBehaviour
         if (onMashBrawlDone != null)
         {
             // True when the gauge finishes at or below 50.
-            onMashBrawlDone(mashBrawlSuccessPercentage <= 50 ? true : false);
+            onMashBrawlDone(mashBrawlSuccessPercentage <= 50);
         }
         animator.SetTrigger("Out");
     }

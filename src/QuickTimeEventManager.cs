@@ -79,7 +79,7 @@ public class QuickTimeEventManager : Manager<QuickTimeEventManager>
 	private IEnumerator AttackQTE(Character target, int attackIndex, Action<bool> onDone)
 	{
 		CharacterBone bone = attackBones[UnityEngine.Random.Range(0, attackBones.Count)];
-		GameObject instance = (GameObject)Instantiate(Load(attackQtePrefab));
+		GameObject instance = Instantiate(Load(attackQtePrefab));
 		instance.transform.SetParent(target.transform.FindChild(bone.ToString()), false);
 		attackQte = instance.GetComponent<AttackQteFX>();
 		attackQte.wantedBone = bone;
@@ -187,7 +187,7 @@ public class QuickTimeEventManager : Manager<QuickTimeEventManager>
 			return;
 		}
 
-		specialQTEObject = (GameObject)Instantiate(prefab);
+		specialQTEObject = Instantiate(prefab);
 		QTEScriptRef scriptRef = specialQTEObject.GetComponentInChildren<QTEScriptRef>();
 		specialQTE = scriptRef != null ? scriptRef.qteScriptRef : specialQTEObject.GetComponentInChildren<QTE>();
 		// The QTE destroys its own objects once it has called back.

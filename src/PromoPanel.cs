@@ -54,9 +54,9 @@ public class PromoPanel : ShopBase
         InitializePromo();
         base.RefreshState();
 
-        // Despite the name, the checkmark is shown when the product is already unlocked.
-        bool locked = Product.IsUnlocked();
+        // The checkmark is shown when the product is already unlocked.
+        bool unlocked = Product.IsUnlocked();
 
-        checkmark.SetActive(locked);
+        checkmark.SetActive(unlocked);
     }
 }

@@ -112,7 +112,7 @@ public class ResultScreen : View
 		instance = this;
 		// Checked only until the key exists, so showEndGame is set from level completion just that
 		// many times.
-		if (!Preference.ActiveProfile.HasKey("END_GAME_SHOWN"))
+		if (!Preference.ActiveProfile.HasKey(ReferenceManager.END_GAME_SHOWN_KEY))
 		{
 			Manager<LevelManager>.Instance.showEndGame = Manager<LevelManager>.Instance.HasCompletedEveryLevel();
 		}
@@ -146,12 +146,10 @@ public class ResultScreen : View
 
 	private void AddUpsellPart(int heroId, AbstractPart.BodyPartsType bodyPartsType)
 	{
-		string value = Enum.GetName(typeof(AbstractPart.BodyPartsType), bodyPartsType);
 		UpsellPart upsellPart = new UpsellPart();
 		upsellPart.heroId = heroId;
-		upsellPart.partName = value;
-		UpsellPart item = upsellPart;
-		upsellPartList.Add(item);
+		upsellPart.partName = Enum.GetName(typeof(AbstractPart.BodyPartsType), bodyPartsType);
+		upsellPartList.Add(upsellPart);
 	}
 
 	private void BuildUpsellPartList()
@@ -163,26 +161,26 @@ public class ResultScreen : View
 		// the only suggestion is that story's head.
 		if (!Manager<LevelManager>.Instance.story.HasHeadBonus || Manager<LevelManager>.Instance.story.id == playerMashData.headId || !(UnityEngine.Random.value < 0.8f))
 		{
-			// Hero ids here run from 1 to the playable count, so index num maps to id num + 1;
+			// Hero ids here run from 1 to the playable count, so index maps to id index + 1;
 			// parts the player already wears are skipped.
-			for (int num = playableHeroIds.Count - 1; num >= 0; num--)
+			for (int index = playableHeroIds.Count - 1; index >= 0; index--)
 			{
-				int num2 = num + 1;
-				if (playerMashData.chestId != num2)
+				int heroId = index + 1;
+				if (playerMashData.chestId != heroId)
 				{
-					AddUpsellPart(num2, AbstractPart.BodyPartsType.Chest);
+					AddUpsellPart(heroId, AbstractPart.BodyPartsType.Chest);
 				}
-				if (playerMashData.headId != num2)
+				if (playerMashData.headId != heroId)
 				{
-					AddUpsellPart(num2, AbstractPart.BodyPartsType.Head);
+					AddUpsellPart(heroId, AbstractPart.BodyPartsType.Head);
 				}
-				if (playerMashData.leftArmId != num2)
+				if (playerMashData.leftArmId != heroId)
 				{
-					AddUpsellPart(num2, AbstractPart.BodyPartsType.LeftArm);
+					AddUpsellPart(heroId, AbstractPart.BodyPartsType.LeftArm);
 				}
-				if (playerMashData.rightArmId != num2)
+				if (playerMashData.rightArmId != heroId)
 				{
-					AddUpsellPart(num2, AbstractPart.BodyPartsType.RightArm);
+					AddUpsellPart(heroId, AbstractPart.BodyPartsType.RightArm);
 				}
 			}
 		}
@@ -205,9 +203,9 @@ public class ResultScreen : View
 		bool result = false;
 		// With no stored value the day starts fresh: not shown, zero victories.
 		DailyInterstitial value = new DailyInterstitial(DateTime.Now, false, 0);
-		if (Preference.ActiveProfile.HasKey("DAILY_INTERSTITIAL_KEY"))
+		if (Preference.ActiveProfile.HasKey(ReferenceManager.DAILY_INTERSTITIAL_KEY))
 		{
-			value = (DailyInterstitial)Preference.ActiveProfile.GetValue("DAILY_INTERSTITIAL_KEY");
+			value = (DailyInterstitial)Preference.ActiveProfile.GetValue(ReferenceManager.DAILY_INTERSTITIAL_KEY);
 			if (GameManager.HasDayChanged(value.date))
 			{
 				value.date = DateTime.Now;
@@ -221,13 +219,13 @@ public class ResultScreen : View
 			// Range(int, int) excludes the upper bound, so after the increment a first win draws
 			// from 1 or 2 (half chance) and a second win always yields 2; once shown, no more
 			// draws until the day changes.
-			result = (UnityEngine.Random.Range(value.victories, 3) == 2);
+			result = (UnityEngine.Random.Range(value.victories, ReferenceManager.INTERSTITIAL_VICTORY_RANGE + 1) == ReferenceManager.INTERSTITIAL_VICTORY_RANGE);
 		}
 		if (result)
 		{
 			value.shown = true;
 		}
-		Preference.ActiveProfile.SetValue("DAILY_INTERSTITIAL_KEY", value);
+		Preference.ActiveProfile.SetValue(ReferenceManager.DAILY_INTERSTITIAL_KEY, value);
 		return result;
 	}
 
@@ -239,20 +237,20 @@ public class ResultScreen : View
 	{
 		if (Manager<CombatManager>.Instance.PlayerKO)
 		{
-			return (int)((float)Manager<CombatManager>.Instance.CombatSettings.moneyGameLost * Manager<GameManager>.Instance.CoinMultiplier);
+			return (int)(Manager<CombatManager>.Instance.CombatSettings.moneyGameLost * Manager<GameManager>.Instance.CoinMultiplier);
 		}
 		if (Manager<CombatManager>.Instance.OverrideCashReward)
 		{
-			return (int)((float)Manager<CombatManager>.Instance.OverridedCashReward * Manager<GameManager>.Instance.CoinMultiplier);
+			return (int)(Manager<CombatManager>.Instance.OverridedCashReward * Manager<GameManager>.Instance.CoinMultiplier);
 		}
 		int moneyMin = Manager<CombatManager>.Instance.CombatSettings.moneyMin;
 		int moneyMax = Manager<CombatManager>.Instance.CombatSettings.moneyMax;
-		int num = moneyMax - moneyMin;
-		// Example: min 100, max 200 gives 20 steps, so num2 is 100 plus a multiple of 5 below 200;
+		int steps = moneyMax - moneyMin;
+		// Example: min 100, max 200 gives 20 steps, so amount is 100 plus a multiple of 5 below 200;
 		// moneyMax itself is never reached.
-		num /= 5;
-		int num2 = moneyMin + (int)((float)num * UnityEngine.Random.value) * 5;
-		return (int)((float)num2 * Manager<GameManager>.Instance.CoinMultiplier);
+		steps /= 5;
+		int amount = moneyMin + (int)(steps * UnityEngine.Random.value) * 5;
+		return (int)(amount * Manager<GameManager>.Instance.CoinMultiplier);
 	}
 
 	private void InitializeButtons()
@@ -261,10 +259,10 @@ public class ResultScreen : View
 		{
 			// Retry and Mash Lab are disabled while a cinematic is queued, so the player goes
 			// through Next to see it.
-			bool flag = LevelManager.CinematicToPlay != null;
+			bool cinematicQueued = LevelManager.CinematicToPlay != null;
 			nextLevelButton.Interactable = !Manager<CombatManager>.Instance.PlayerKO;
-			retryButton.Interactable = !flag;
-			mashLabButton.Interactable = !flag;
+			retryButton.Interactable = !cinematicQueued;
+			mashLabButton.Interactable = !cinematicQueued;
 		}
 	}
 
@@ -300,7 +298,7 @@ public class ResultScreen : View
 			UIManager.CloseAllViewOfLayer(ViewLayers.Prompt);
 			AudioManager.PlayMusic(Manager<MashLabManager>.Instance.music);
 		};
-		TransitionModal.TransitionTo("MashLab", typeof(MashLabScreen));
+		TransitionModal.TransitionTo(ReferenceManager.MASHLAB_SCENE, typeof(MashLabScreen));
 	}
 
 	public void LaunchNext()
@@ -329,7 +327,7 @@ public class ResultScreen : View
 	private void OnComicStripEnd()
 	{
 		UIManager.CloseAllViewOfLayer(ViewLayers.Prompt);
-		TransitionModal.TransitionTo("MashLab", typeof(StorySelectorScreen));
+		TransitionModal.TransitionTo(ReferenceManager.MASHLAB_SCENE, typeof(StorySelectorScreen));
 		ComicStripScreen.OnComicStripEnd -= OnComicStripEnd;
 	}
 
@@ -455,27 +453,27 @@ public class ResultScreen : View
 	{
 		Manager<InventoryManager>.Instance.addCurrency(amount);
 		Manager<ELVOFENAnalyticsManager>.Instance.LogInAppAction("coins", amount.ToString(), Manager<CombatManager>.Instance.playerMashData.headId.ToString(), "coins", amount.ToString(), "coins", "consumable", Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage, Manager<InventoryManager>.Instance.Currency.ToString(), Manager<LevelManager>.Instance.selectedLevel.AnalyticsTag);
-		GameObject gameObject = UnityEngine.Object.Instantiate(coinRewardPrefab);
-		gameObject.GetComponent<RectTransform>().SetParent(rewardContainer, false);
-		ResultScreenReward component = gameObject.GetComponent<ResultScreenReward>();
-		component.label.text = "+" + amount;
+		GameObject rewardObject = UnityEngine.Object.Instantiate(coinRewardPrefab);
+		rewardObject.GetComponent<RectTransform>().SetParent(rewardContainer, false);
+		ResultScreenReward reward = rewardObject.GetComponent<ResultScreenReward>();
+		reward.label.text = "+" + amount;
 	}
 
 	private void RewardMedal(LevelManager.Difficulty difficulty)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(medalRewardPrefab);
-		gameObject.GetComponent<RectTransform>().SetParent(rewardContainer, false);
-		ResultScreenReward component = gameObject.GetComponent<ResultScreenReward>();
+		GameObject rewardObject = UnityEngine.Object.Instantiate(medalRewardPrefab);
+		rewardObject.GetComponent<RectTransform>().SetParent(rewardContainer, false);
+		ResultScreenReward reward = rewardObject.GetComponent<ResultScreenReward>();
 		switch (difficulty)
 		{
 		case LevelManager.Difficulty.Easy:
-			component.image.texture = Manager<ReferenceManager>.Instance.medalBronze;
+			reward.image.texture = Manager<ReferenceManager>.Instance.medalBronze;
 			break;
 		case LevelManager.Difficulty.Normal:
-			component.image.texture = Manager<ReferenceManager>.Instance.medalSilver;
+			reward.image.texture = Manager<ReferenceManager>.Instance.medalSilver;
 			break;
 		case LevelManager.Difficulty.Hard:
-			component.image.texture = Manager<ReferenceManager>.Instance.medalGold;
+			reward.image.texture = Manager<ReferenceManager>.Instance.medalGold;
 			break;
 		}
 	}
@@ -497,7 +495,7 @@ public class ResultScreen : View
 
 	public void ShowInterstitialAd()
 	{
-		bool flag = false;
+		bool adReady = false;
 		// HasInterstitialAd is evaluated only when MoPub is enabled, so victories are counted only
 		// then.
 		if (Manager<MoPubAdManager>.Instance.MoPubEnabled && HasInterstitialAd())
@@ -505,11 +503,11 @@ public class ResultScreen : View
 			Manager<ELVOFENAnalyticsManager>.Instance.LogAdActionEvent(MoPubHelper.GetAdvertisingId(), "interstitial_static_ad", "initial_or_second_victory_interstitial", float.NaN, "trigger_achieved", string.Empty, string.Empty, string.Empty, string.Empty);
 			if (Manager<MoPubAdManager>.Instance.IsPostGameAdReady())
 			{
-				flag = true;
+				adReady = true;
 			}
 		}
 		// Any path without a ready ad still runs the queued actions straight away.
-		if (flag && !CheatManager.skipMoPubAds)
+		if (adReady && !CheatManager.skipMoPubAds)
 		{
 			MoPubAdManager.interstitialDismissEvent += OnInterstitialCheck;
 			Manager<MoPubAdManager>.Instance.ShowPostgame();

@@ -219,7 +219,7 @@ public class ResultScreen : View
 			// Range(int, int) excludes the upper bound, so after the increment a first win draws
 			// from 1 or 2 (half chance) and a second win always yields 2; once shown, no more
 			// draws until the day changes.
-			result = (UnityEngine.Random.Range(value.victories, ReferenceManager.INTERSTITIAL_VICTORY_RANGE + 1) == ReferenceManager.INTERSTITIAL_VICTORY_RANGE);
+			result = (UnityEngine.Random.Range(value.victories, 3) == 2);
 		}
 		if (result)
 		{

@@ -214,7 +214,7 @@ public class CameraManager : Manager<CameraManager>
 
 
         // Warning prompt...
-        if (!Preference.ActiveProfile.HasKey("IN_APP_WARNING_SHOWN"))
+        if (!Preference.ActiveProfile.HasKey(ReferenceManager.IN_APP_WARNING_SHOWN_KEY))
         {
             // Prompts wait for the loading screen to finish, then 0.5 seconds more before they
             // show.
@@ -227,7 +227,7 @@ public class CameraManager : Manager<CameraManager>
         else
         {
             // Handle Age Gate for Mopub           
-            if (!Preference.ActiveProfile.HasKey("MOPUB_QUALIFIED"))
+            if (!Preference.ActiveProfile.HasKey(ReferenceManager.MOPUB_QUALIFIED_KEY))
             {
                 // Holds the load until the age gate callback saves the result, so MOPUB_QUALIFIED
                 // exists before it is read further down.
@@ -237,7 +237,7 @@ public class CameraManager : Manager<CameraManager>
                 {
                     bool isAdult = result == AgeGatePrompt.Result.SUCCESS;
                     block = false;
-                    Preference.ActiveProfile.SetValue("MOPUB_QUALIFIED", isAdult);
+                    Preference.ActiveProfile.SetValue(ReferenceManager.MOPUB_QUALIFIED_KEY, isAdult);
                 };
 
                 UIManager.ShowView<AgeGatePrompt>(ViewLayers.Prompt, new AgeGateInfo(6));
@@ -258,7 +258,7 @@ public class CameraManager : Manager<CameraManager>
             {
                 // Reads MOPUB_QUALIFIED directly; this branch relies on the key having been set by
                 // the age gate step above.
-                Manager<MoPubAdManager>.Instance.ToggleMoPubAds((bool)Preference.ActiveProfile.GetValue("MOPUB_QUALIFIED"));
+                Manager<MoPubAdManager>.Instance.ToggleMoPubAds((bool)Preference.ActiveProfile.GetValue(ReferenceManager.MOPUB_QUALIFIED_KEY));
 
                 while (!loadingComplete)
                     yield return null;

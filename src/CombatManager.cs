@@ -234,9 +234,9 @@ public class CombatManager : Manager<CombatManager>
 		Preference.OnProfileLoaded -= OnProfileLoaded;
 		
 		// Without a saved configuration, playerMashData keeps its serialized value.
-		if (Preference.ActiveProfile.HasKey("PLAYER_MASH_CONFIGURATION"))
+		if (Preference.ActiveProfile.HasKey(ReferenceManager.PLAYER_MASH_CONFIGURATION_KEY))
 		{
-			playerMashData = (MashedCharacterData)Preference.ActiveProfile.GetValue("PLAYER_MASH_CONFIGURATION");
+			playerMashData = (MashedCharacterData)Preference.ActiveProfile.GetValue(ReferenceManager.PLAYER_MASH_CONFIGURATION_KEY);
 		}
 	}
 	
@@ -1058,9 +1058,9 @@ public class CombatManager : Manager<CombatManager>
 		// day.
 		DailyRespawn dailyTracker = new DailyRespawn(System.DateTime.Now, 0);
 		
-		if (Preference.ActiveProfile.HasKey("DAILY_RESPAWN_KEY"))
+		if (Preference.ActiveProfile.HasKey(ReferenceManager.DAILY_RESPAWN_KEY))
 		{
-			dailyTracker = (DailyRespawn)Preference.ActiveProfile.GetValue("DAILY_RESPAWN_KEY");
+			dailyTracker = (DailyRespawn)Preference.ActiveProfile.GetValue(ReferenceManager.DAILY_RESPAWN_KEY);
 			
 			if (GameManager.HasDayChanged(dailyTracker.date))
 			{
@@ -1069,13 +1069,13 @@ public class CombatManager : Manager<CombatManager>
 			}
 		}
 		
-		if (dailyTracker.respawnCount < 3)
+		if (dailyTracker.respawnCount < ReferenceManager.DAILY_RESPAWN_COUNT)
 		{
 			result = true;
 			
 			// The tracker is saved whenever a revive is offered. OnPostDeathVideoPrompt reads this
 			// key without checking it, so it must exist by then.
-			Preference.ActiveProfile.SetValue("DAILY_RESPAWN_KEY", dailyTracker);
+			Preference.ActiveProfile.SetValue(ReferenceManager.DAILY_RESPAWN_KEY, dailyTracker);
 		}
 		
 		return result;
@@ -1515,9 +1515,9 @@ public class CombatManager : Manager<CombatManager>
 			Manager<ELVOFENAnalyticsManager>.Instance.LogAdActionEvent(MoPubHelper.GetAdvertisingId(), "rewarded_video", "continue_life_video_offer", float.NaN, "reward_received", string.Empty, string.Empty, string.Empty, string.Empty);
 			
 			// keep track...
-			DailyRespawn dailyTracker = (DailyRespawn)Preference.ActiveProfile.GetValue("DAILY_RESPAWN_KEY");
+			DailyRespawn dailyTracker = (DailyRespawn)Preference.ActiveProfile.GetValue(ReferenceManager.DAILY_RESPAWN_KEY);
 			dailyTracker.respawnCount++;
-			Preference.ActiveProfile.SetValue("DAILY_RESPAWN_KEY", dailyTracker);
+			Preference.ActiveProfile.SetValue(ReferenceManager.DAILY_RESPAWN_KEY, dailyTracker);
 			
 			mCurrentEnemyIndex--;
 			StartCoroutine(ReviveCharacter(playerHero));

@@ -51,7 +51,7 @@ public class ComicStripScreen : View
 		}
 		else if (automaticNavigation)
 		{
-			TransitionModal.TransitionTo("MashLab", typeof(LevelScreen));
+			TransitionModal.TransitionTo(ReferenceManager.MASHLAB_SCENE, typeof(LevelScreen));
 		}
 	}
 

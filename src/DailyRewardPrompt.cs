@@ -20,7 +20,7 @@ public class DailyRewardPrompt : View
 		Manager<ELVOFENAnalyticsManager>.Instance.LogTimingEvent(string.Empty);
 		Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage = "daily_reward";
 		Manager<ELVOFENAnalyticsManager>.Instance.LogPageViewEvent(Manager<ELVOFENAnalyticsManager>.Instance.CurrentPage);
-		Manager<MoPubAdManager>.Instance.ToggleMoPubAds((bool)Preference.ActiveProfile.GetValue("MOPUB_QUALIFIED"));
+		Manager<MoPubAdManager>.Instance.ToggleMoPubAds((bool)Preference.ActiveProfile.GetValue(ReferenceManager.MOPUB_QUALIFIED_KEY));
 
 		PopulatePrizes();
 	}

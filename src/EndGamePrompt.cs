@@ -26,7 +26,7 @@ public class EndGamePrompt : UI.View
 		Manager<LevelManager>.Instance.showEndGame = false;
 
 		// Store the flag.
-		Preference.ActiveProfile.SetValue( "END_GAME_SHOWN" , true );
+		Preference.ActiveProfile.SetValue( ReferenceManager.END_GAME_SHOWN_KEY , true );
 	}
 
 	#endregion

@@ -58,10 +58,10 @@ public class GameManager : Manager<GameManager>
 
 		// This method only reads the key, so the event below fires on every call that returns
 		// true.
-		if (Preference.ActiveProfile.HasKey( "DAILY_REWARD_KEY" ))
+		if (Preference.ActiveProfile.HasKey( ReferenceManager.DAILY_REWARD_KEY ))
 		{
 			// The key must hold a DateTime; any other stored type makes this cast throw.
-			DateTime oldDate = (DateTime)Preference.ActiveProfile.GetValue("DAILY_REWARD_KEY");
+			DateTime oldDate = (DateTime)Preference.ActiveProfile.GetValue(ReferenceManager.DAILY_REWARD_KEY);
 			DateTime newDate = DateTime.Now;
 			
 			if (newDate.Year == oldDate.Year)

@@ -24,9 +24,9 @@ public class InAppWarningPrompt : UI.View
 	/// </summary>
 	public void OnOkTouched()
 	{
-		Preference.ActiveProfile.SetValue( "IN_APP_WARNING_SHOWN" , true );
+		Preference.ActiveProfile.SetValue( ReferenceManager.IN_APP_WARNING_SHOWN_KEY , true );
 		
-		if( Preference.ActiveProfile.HasKey( "MOPUB_QUALIFIED" ) )
+		if( Preference.ActiveProfile.HasKey( ReferenceManager.MOPUB_QUALIFIED_KEY ) )
 		{
 			CheckForDailyReward();
 		}
@@ -37,7 +37,7 @@ public class InAppWarningPrompt : UI.View
 			{
 				bool qualified = (result == AgeGatePrompt.Result.SUCCESS);
 				
-				Preference.ActiveProfile.SetValue( "MOPUB_QUALIFIED" , qualified );
+				Preference.ActiveProfile.SetValue( ReferenceManager.MOPUB_QUALIFIED_KEY , qualified );
 				
 				CheckForDailyReward();
 			};

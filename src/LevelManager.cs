@@ -602,7 +602,7 @@ public class LevelManager : Manager<LevelManager>
 			AudioManager.PlayMusic(Manager<MashLabManager>.Instance.music);
 		}
 
-		yield return SceneManager.LoadSceneAsync("MashLab");
+		yield return SceneManager.LoadSceneAsync(ReferenceManager.MASHLAB_SCENE);
 
 		yield return new WaitForSeconds(0.25f);
 
@@ -754,10 +754,10 @@ public class LevelManager : Manager<LevelManager>
 	/// </summary>
 	IEnumerator LoadSaveGame()
 	{
-		if (!Preference.ActiveProfile.HasKey("Progress"))
+		if (!Preference.ActiveProfile.HasKey(ReferenceManager.LEVEL_PROGRESSION_KEY))
 			yield break;
 
-		Progress p = Preference.ActiveProfile.GetValue<Progress>("Progress");
+		Progress p = Preference.ActiveProfile.GetValue<Progress>(ReferenceManager.LEVEL_PROGRESSION_KEY);
 
 		// Out of date, we need to reset progression on new save.
 		if( p.version != SAVE_VERSION ) {
@@ -894,7 +894,7 @@ public class LevelManager : Manager<LevelManager>
 			p.stories[i] = ss;
 		}
 
-		Preference.ActiveProfile.SetValue("Progress", p);
+		Preference.ActiveProfile.SetValue(ReferenceManager.LEVEL_PROGRESSION_KEY, p);
 	}
 
 

@@ -81,9 +81,9 @@ public class StorySelectorScreen : View
 	{
 		// Only an already true flag is rewritten, so it is reset to false if not every level is
 		// completed any more; a missing key stays missing.
-		if (Preference.ActiveProfile.HasKey("END_GAME_SHOWN") && (bool)Preference.ActiveProfile.GetValue("END_GAME_SHOWN"))
+		if (Preference.ActiveProfile.HasKey(ReferenceManager.END_GAME_SHOWN_KEY) && (bool)Preference.ActiveProfile.GetValue(ReferenceManager.END_GAME_SHOWN_KEY))
 		{
-			Preference.ActiveProfile.SetValue("END_GAME_SHOWN", Manager<LevelManager>.Instance.HasCompletedEveryLevel());
+			Preference.ActiveProfile.SetValue(ReferenceManager.END_GAME_SHOWN_KEY, Manager<LevelManager>.Instance.HasCompletedEveryLevel());
 		}
 		if (Manager<LevelManager>.Instance.showEndGame)
 		{
